@@ -1,0 +1,124 @@
+using UnityEngine;
+
+public class FadingSequence : MonoBehaviour
+{
+	public delegate void FadingEvent();
+	public FadingEvent OnFinished;
+	
+	private Texture2D texture;
+
+	private float alphaValue;
+	private float targetValue;
+	
+	private bool waitForNextLevel;
+	
+	private float tweenDuration = .9f;
+
+	public void Init()
+	{
+		texture = new Texture2D (1, 1);
+		// The texture is 1×1, so (1,1) lies outside it; the fade color relies on the texture's
+		// wrap mode.
+		texture.SetPixel (1, 1, Color.black);
+		texture.Apply ();
+	}
+	
+	void ApplyColor(Color newCol)
+	{
+		texture.SetPixel(1, 1, newCol);
+		texture.Apply();
+	}
+	
+	void Update()
+	{
+		// This keeps updating while any overlay is visible, even when it is already at its target.
+		if(alphaValue != targetValue || alphaValue != 0)
+			UpdateValue();
+	}
+	
+	void OnGUI()
+	{
+		drawGui();
+	}
+
+	void OnLevelWasLoaded(int index)
+	{
+		waitForNextLevel = false;
+	}
+	
+	void UpdateValue()
+	{
+		// The fade is frozen until a level finishes loading.
+		if(waitForNextLevel)
+			return;
+		
+		//Arrived at target
+		if(Mathf.Abs(targetValue-alphaValue) < Time.deltaTime/tweenDuration)
+		{
+			alphaValue = targetValue ;
+			
+			if(OnFinished!=null)
+			{
+				// OnFinished runs on every frame the value sits at a nonzero target, not just
+				// once.
+				OnFinished();
+			}
+		}
+		else
+		{
+			// The fade moves a fixed rate of 1/tweenDuration per second, so a full fade takes
+			// tweenDuration seconds.
+			alphaValue += Time.deltaTime/tweenDuration * Mathf.Sign(targetValue-alphaValue);
+		}
+	}
+
+	void drawGui()
+	{
+		if(alphaValue > 0 && texture != null)
+		{
+			GUI.color = new Color(1, 1, 1, alphaValue );
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), texture);
+		}
+	}
+	
+	public void FadeOut(float dur)
+	{
+		FadeOut(dur, Color.black);
+	}
+	
+	public void FadeOut(float dur, Color fadeCol)
+	{
+		ApplyColor(fadeCol);
+		tweenDuration = dur;
+		alphaValue = 0;
+		targetValue = 1;
+	}
+	
+	public void FadeIn(float dur)
+	{
+		FadeIn(dur, Color.black);
+	}
+	
+	public void FadeIn(float dur, Color fadeCol)
+	{
+		ApplyColor(fadeCol);
+		tweenDuration = dur;
+		alphaValue = 1;
+		targetValue = 0;
+	}
+	
+	/// <summary>
+	/// SetColor shows the full opaque overlay immediately, with no tween.
+	/// </summary>
+	public void SetColor(Color col)
+	{
+		ApplyColor(col);
+		alphaValue = 1;
+		targetValue = 1;
+	}
+	
+	public void WaitForNextLevel()
+	{
+		waitForNextLevel = true;
+	}
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class MonsterTemplate : IInventoryOwner
+{
+    public GameObject prefab;
+    public Vector3 position;
+    public int sectionId;
+    public MapBlock startBlock;
+    public bool spawned;
+    public GameObject spawnedObject;
+    public Enemy spawnedEnemy;   
+    public bool mirrored;
+    public bool persistent;
+    public bool isMiniBoss;
+
+    private Inventory inventory;
+
+    /// <summary>
+    /// Each monster is mirrored with a 50% chance, decided once when it is created.
+    /// </summary>
+    public MonsterTemplate()
+    {
+        this.mirrored = (Random.value < 0.5f);
+    }
+
+    public Vector3 WorldPosition
+    {
+        get
+        {
+            return this.position;
+        }
+    }
+
+    public Inventory Inventory
+    {
+        get
+        {
+            // Created on first read, so reading this property never returns null, even on monsters
+            // that carry no items.
+            if (this.inventory == null)
+            {
+                this.inventory = new Inventory();
+            }
+            return this.inventory;
+        }
+        set
+        {
+            this.inventory = value;
+        }
+    }
+}
