@@ -1,0 +1,201 @@
+// Stand-in for the engine's UnityEngine.Quaternion: rotations computed for real, with the engine's
+// conventions (Euler angles in degrees, applied z, then x, then y; left-handed, y up, z forward).
+using System;
+
+namespace UnityEngine
+{
+	public struct Quaternion
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		{
+			axis = axis.normalized;
+			if (axis.sqrMagnitude < 1E-12f) return identity;
+			float half = angle * Mathf.Deg2Rad * 0.5f;
+			float s = Mathf.Sin(half);
+			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, Mathf.Cos(half));
+		}
+
+		public static Quaternion Euler(float x, float y, float z)
+		{
+			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+		}
+
+		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
+
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				// Inverse of Euler: rotation = Ry * Rx * Rz.
+				Vector3 fwd = this * Vector3.forward;
+				Vector3 upv = this * Vector3.up;
+				float ex = Mathf.Asin(-fwd.y);
+				float ey, ez;
+				if (Mathf.Abs(fwd.y) < 0.9999f)
+				{
+					ey = Mathf.Atan2(fwd.x, fwd.z);
+					Vector3 right = this * Vector3.right;
+					ez = Mathf.Atan2(right.y, upv.y);
+				}
+				else
+				{
+					Vector3 right = this * Vector3.right;
+					ey = Mathf.Atan2(-right.z, right.x);
+					ez = 0f;
+				}
+				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+			}
+			set { this = Euler(value); }
+		}
+
+		private static float Wrap(float angle)
+		{
+			angle = angle % 360f;
+			if (angle < 0f) angle += 360f;
+			if (angle >= 359.9999f) angle = 0f;
+			return angle;
+		}
+
+		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+
+		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+
+		public static float Angle(Quaternion a, Quaternion b)
+		{
+			float dot = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
+			return dot > 0.999999f ? 0f : Mathf.Acos(dot) * 2f * Mathf.Rad2Deg;
+		}
+
+		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
+
+		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		{
+			forward = forward.normalized;
+			if (forward.sqrMagnitude < 1E-12f) return identity;
+			Vector3 right = Vector3.Cross(upwards, forward);
+			if (right.sqrMagnitude < 1E-12f) return FromToRotation(Vector3.forward, forward);
+			right = right.normalized;
+			Vector3 up = Vector3.Cross(forward, right);
+			// Rotation matrix with columns right, up, forward.
+			float m00 = right.x, m01 = up.x, m02 = forward.x;
+			float m10 = right.y, m11 = up.y, m12 = forward.y;
+			float m20 = right.z, m21 = up.z, m22 = forward.z;
+			float trace = m00 + m11 + m22;
+			Quaternion q;
+			if (trace > 0f)
+			{
+				float s = Mathf.Sqrt(trace + 1f) * 2f;
+				q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+			}
+			else if (m00 > m11 && m00 > m22)
+			{
+				float s = Mathf.Sqrt(1f + m00 - m11 - m22) * 2f;
+				q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+			}
+			else if (m11 > m22)
+			{
+				float s = Mathf.Sqrt(1f + m11 - m00 - m22) * 2f;
+				q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+			}
+			else
+			{
+				float s = Mathf.Sqrt(1f + m22 - m00 - m11) * 2f;
+				q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
+			}
+			return Normalize(q);
+		}
+
+		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+		{
+			Vector3 from = fromDirection.normalized;
+			Vector3 to = toDirection.normalized;
+			float dot = Vector3.Dot(from, to);
+			if (dot > 0.999999f) return identity;
+			if (dot < -0.999999f)
+			{
+				Vector3 axis = Vector3.Cross(Vector3.right, from);
+				if (axis.sqrMagnitude < 1E-06f) axis = Vector3.Cross(Vector3.up, from);
+				return AngleAxis(180f, axis);
+			}
+			Vector3 c = Vector3.Cross(from, to);
+			return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
+		}
+
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float dot = Dot(a, b);
+			if (dot < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); dot = -dot; }
+			if (dot > 0.9995f) return Lerp(a, b, t);
+			float theta = Mathf.Acos(dot);
+			float sin = Mathf.Sin(theta);
+			float wa = Mathf.Sin((1f - t) * theta) / sin;
+			float wb = Mathf.Sin(t * theta) / sin;
+			return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+		}
+
+		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
+		}
+
+		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+		{
+			float angle = Angle(from, to);
+			if (angle == 0f) return to;
+			return Slerp(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
+		}
+
+		private static Quaternion Normalize(Quaternion q)
+		{
+			float m = Mathf.Sqrt(Dot(q, q));
+			if (m < 1E-12f) return identity;
+			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+		}
+
+		public static Quaternion operator *(Quaternion a, Quaternion b)
+		{
+			return new Quaternion(
+				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+		}
+
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
+			float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2;
+			float xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
+			float wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
+			return new Vector3(
+				(1f - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
+				(xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
+				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
+		}
+
+		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
+		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Quaternion)) return false;
+			Quaternion q = (Quaternion)other;
+			return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
+		}
+
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
+		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
+	}
+}
