@@ -1,0 +1,14 @@
+// Stand-in for the UI toolkit's (NGUI 2.x) UICamera: the component on the UI camera that turns
+// touches into messages (OnClick, OnPress...). No input reaches it here; Notify is how a message
+// is sent to a UI object, the way the toolkit does on a click.
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	/// <summary>Sends funcName(obj) to go's scripts, if go is there and active.</summary>
+	public static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (go != null && go.activeInHierarchy)
+			go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+	}
+}
