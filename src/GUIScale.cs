@@ -13,14 +13,14 @@ public class GUIScale : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Auto uses a 320 reference height and Narrow 360. Other aspects, or no UIRoot, leave it
+	/// Wide uses a 320 reference height and Narrow 360. Other aspects, or no UIRoot, leave it
 	/// unchanged.
 	/// </summary>
 	public void ApplyScale(){
 		UIRoot uiRoot = GetComponent<UIRoot>();
 
 		if(uiRoot != null){
-			if(Options.DisplayAspect == Options.Aspect.Auto){
+			if(Options.DisplayAspect == Options.Aspect.Wide){
 				uiRoot.manualHeight = 320; 
 			}else if(Options.DisplayAspect == Options.Aspect.Narrow){
 				uiRoot.manualHeight = 360;

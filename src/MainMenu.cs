@@ -67,8 +67,8 @@ public class MainMenu : MonoBehaviour
             ambientSound.Play(true);
         }
 
-        // Fade in only when coming from the intro; other screens handle their own transition.
-        if (Main.ScreenManager.LastScreen == ScreenManager.Screens.Intro)
+        // Fade in only when coming from the splash screen; other screens handle their own transition.
+        if (Main.ScreenManager.LastScreen == ScreenManager.Screens.Splash)
         {
             Main.FadingSequence.FadeIn( 1.0f );
         }

@@ -102,7 +102,7 @@ public class PlayerStats : Writable
 			item.Discover(false);
 		}
 
-		foreach (var setItem in Main.SetCollectionManager.SetCollections)
+		foreach (var setItem in Main.SetCollectionManager.Collections)
 		{
 			setItem.Complete();
 		}

@@ -170,6 +170,20 @@ public class SetCollection : Writable, IViewable
         }
     }
 
+    /// <summary>
+    /// Unlocks every item that is still locked, which unlocks the set.
+    /// </summary>
+    public void Complete()
+    {
+        foreach (SetCollectionItem setItem in setItems)
+        {
+            if (!setItem.Unlocked)
+            {
+                setItem.Unlock();
+            }
+        }
+    }
+
     public string Requirements
     {
         get
