@@ -42,7 +42,7 @@ public class DoodadGroup
     /// later.
     /// </summary>
     public DoodadGroup(GameObject[] models, MapBlockMaterial appereance, DoodadCategory category, bool placeOnReachable, int sizeInGrid, int minProtectionLevel, int groupsToSpawn, int maxGroupSize,
-        float minDistance, float maxDistance, bool canOverlap, bool blockGrid)
+        float minDistance, float maxDistance, bool canOverlap = false, bool blockGrid = true)
         : this(models, appereance, category, placeOnReachable, sizeInGrid, minProtectionLevel, groupsToSpawn, maxGroupSize, minDistance, maxDistance, canOverlap, blockGrid, null, new TerrainTexture[0], -1)
     { }
     public DoodadGroup(GameObject[] models, MapBlockMaterial appereance, DoodadCategory category, bool placeOnReachable, int sizeInGrid, int minProtectionLevel, int groupsToSpawn, int maxGroupSize,

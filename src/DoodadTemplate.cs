@@ -16,7 +16,7 @@ public class DoodadTemplate {
 
     float maxRandomOffset;
 
-    public DoodadTemplate(GameObject gameObject, DoodadGroup group, DoodadTile tile, float scale) {
+    public DoodadTemplate(GameObject gameObject, DoodadGroup group, DoodadTile tile, float scale = 1f) {
         // Even-sized groups are shifted by half a tile so they centre on a tile corner; odd sizes
         // and size 0 stay put. sizeInGrid 2 gives 3 % 2 / 2 = 0.5, and 3 gives 0.
         float halfTileDiff = (group.sizeInGrid + 1) % 2 / 2.0f;

@@ -19,7 +19,7 @@ public class DropTemplate
 	/// This constructor passes a one-element array holding the default GameTag value, not an empty
 	/// array.
 	/// </summary>
-	public DropTemplate(DropType type, float stdChance, float increase) : this(type, stdChance, increase, new GameTag[1]) {}
+	public DropTemplate(DropType type, float stdChance, float increase = 0f) : this(type, stdChance, increase, new GameTag[1]) {}
 
 	public DropTemplate(DropType type, float stdChance, float increase, GameTag[] gameTags) : this(type, stdChance, increase, gameTags, null) {}
 

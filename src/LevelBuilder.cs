@@ -236,8 +236,8 @@ public class LevelBuilder
 
     void SpawnChest(LevelAbstract level) {
         Vector2 chestCenter = level.chestSection.blocks[level.chestSection.blocks.Length-1].baseRect.center;
-        // Placed on the ground at (centre - 1) * 4, turned 180° around y. The scene must contain
-        // an object named QuestItems, because GameObject.Find returns null otherwise.
+        // Placed on the ground at (centre - 1) * 4, turned 180° around y, under the QuestItems
+        // object that QuestItemGenerator.SpawnQuestItems created in step 17.
         GameObject chest = (GameObject)GameObject.Instantiate(Game.AssetLibrary.Get(level.chestModel, "Models/"), new Vector3((chestCenter.x - 1) * 4, 0, (chestCenter.y - 1) * 4), Quaternion.Euler(0, 180, 0));
         chest.transform.parent = GameObject.Find("QuestItems").transform;
     }

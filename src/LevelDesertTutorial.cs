@@ -188,17 +188,17 @@ public class LevelDesertTutorial : LevelDesertBase
 	{
 		MonsterMob trollMob = new MonsterMob(new MonsterUnit[]
 		{
-			new MonsterUnit(this.pathTroll, 4, 0, false)
+			new MonsterUnit(pathTroll, 4, 0, false)
 		});
 		MonsterMob warTrollMob = new MonsterMob(new MonsterUnit[]
 		{
-			new MonsterUnit(this.pathWarTroll, 2, 2, false),
-			new MonsterUnit(this.pathTroll, 4, 4, false)
+			new MonsterUnit(pathWarTroll, 2, 2, false),
+			new MonsterUnit(pathTroll, 4, 4, false)
 		});
 		MonsterMob bossMob = new MonsterMob(new MonsterUnit[]
 		{
 			new MonsterUnit("Units/Enemys/Trolls/WartrollTutorialBoss", 1, 1, true),
-			new MonsterUnit(this.pathTroll, 4, 4, false)
+			new MonsterUnit(pathTroll, 4, 4, false)
 		});
 		MapBlockTemplate startBlock = new MapBlockTemplate(4, 4, 4, 0)
 		{

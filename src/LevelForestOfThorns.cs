@@ -130,7 +130,7 @@ public class LevelForestOfThorns : LevelForestBase
 		// used here.
 		allFromFolder = new GameObject[]
 		{
-			Game.AssetLibrary.Get(this.pathHouse, "Models/") as GameObject
+			Game.AssetLibrary.Get(pathHouse, "Models/") as GameObject
 		};
 		doodadGroup = new DoodadGroup(allFromFolder, MapBlockMaterial.Natural, DoodadCategory.Forest_TrollHut, true, 4, 0, 2, 1, 5f, 30f, false, true);
 		this.doodadGroups.Add(doodadGroup);
@@ -223,35 +223,35 @@ public class LevelForestOfThorns : LevelForestBase
 	{
 		MonsterMob trollMob = new MonsterMob(new MonsterUnit[]
 		{
-			new MonsterUnit(this.pathTroll, 3, 4, false)
+			new MonsterUnit(pathTroll, 3, 4, false)
 		});
 		MonsterMob shamanMob = new MonsterMob(new MonsterUnit[]
 		{
 			new MonsterUnit("Units/Enemys/Trolls/TrollShaman", 1, 2, false),
-			new MonsterUnit(this.pathTroll, 4, 5, false)
+			new MonsterUnit(pathTroll, 4, 5, false)
 		});
 		MonsterMob axeThrowerMob = new MonsterMob(new MonsterUnit[]
 		{
 			new MonsterUnit("Units/Enemys/Trolls/TrollAxeThrower", 2, 3, false),
-			new MonsterUnit(this.pathTroll, 2, 3, false)
+			new MonsterUnit(pathTroll, 2, 3, false)
 		});
 		MonsterMob ogreMob = new MonsterMob(new MonsterUnit[]
 		{
-			new MonsterUnit(this.pathOgreClub, 1, 1, false),
+			new MonsterUnit(pathOgreClub, 1, 1, false),
 			new MonsterUnit("Units/Enemys/Trolls/TrollAxeThrower", 2, 2, false)
 		});
 		MonsterMob ogreBossMob = new MonsterMob(new MonsterUnit[]
 		{
-			new MonsterUnit(this.pathOgreClub, 1, 1, true),
+			new MonsterUnit(pathOgreClub, 1, 1, true),
 			new MonsterUnit("Units/Enemys/Trolls/TrollAxeThrower", 2, 2, false)
 		});
 		MonsterMob ogreKeyMob = new MonsterMob(new MonsterUnit[]
 		{
-			new MonsterUnit(this.pathOgreClub, 1, 0, false)
+			new MonsterUnit(pathOgreClub, 1, 0, false)
 		});
 		MonsterMob satyrMob = new MonsterMob(new MonsterUnit[]
 		{
-			new MonsterUnit(this.pathSatyrClawFighter, 1, 0, false)
+			new MonsterUnit(pathSatyrClawFighter, 1, 0, false)
 		});
 		MapBlockTemplate startBlock = new MapBlockTemplate(3, 3, 4, 0)
 		{

@@ -35,7 +35,7 @@ public class MapBlockTemplate {
     public MapBlockTemplate(int width, int length) : this(width, length, new int[4], new int[4]) {
     }
 
-    public MapBlockTemplate(int width, int length, int r, int d) : this(width, length, new int[] { r, r, r, r }, new int[] { d, d, d, d }) {
+    public MapBlockTemplate(int width, int length, int r, int d = 0) : this(width, length, new int[] { r, r, r, r }, new int[] { d, d, d, d }) {
     }
 
     /// <summary>

@@ -368,7 +368,7 @@
               for(int b = 0; b < section.blocks.Length; b++)
               {
                   MapBlock block = section.blocks[b];
-                  if (block.positionType == MapBlockPositionType.None)
+                  if (block.positionType == MapBlockPositionType.Unknown)
                   {
                       block.positionType = MapBlockPositionType.SidePath;
                   }

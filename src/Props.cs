@@ -427,6 +427,11 @@ public static class Props
 	public const int LEVEL_ACT3_BOSS = 10;
 	public const int LEVEL_ACT4_ICYABYSS = 11;
 	public const int LEVEL_ACT4_BOSS = 13;
+
+	/// <summary>
+	/// Level ids by place: the prologue's two levels and the first level of each act.
+	/// </summary>
+	public enum LV { Blob_Dungeon = 0, Desert_Outskirts = 1, Desert_StartOfPath = 2, Forest_Entrance = 5, Stronghold_CaveEntrance = 8, Ice_Entrance = 11 }
 	
 	public static int[] SCORE_ENEMIES = new int[] { 50, 70, 90 };	 	// [bronze, silver, gold]
 	public static int[] SCORE_HITCHAIN = new int[] { 10, 20, 30 };	 	// [bronze, silver, gold]

@@ -273,6 +273,12 @@ public enum MapCellType {
 	BorderHidden = 3,
 
 	BorderVisible = 4,
+
+	Wall = 5,
+
+	Deep = 6,
+
+	Chasm = 7,
 }
 
 public enum PropertyType {
