@@ -1,16 +1,57 @@
-// Stand-ins for the engine's Time, Application, Debug, Resources and TextAsset, and the frame loop
-// (SKELETON: the object-model helper implements it).
+// Stand-ins for the engine's Time, Application, Debug, Resources and TextAsset. Time is advanced by
+// the stand-in's frame loop (EngineLoop) by a fixed step; Application.LoadLevel unloads the scene
+// synchronously (no scene files: nothing is created for the loaded scene); Resources gives text
+// files under the output's Resources/ folder and blank placeholders for the missing art.
 using System;
+using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time { get; set; }
-		public static float deltaTime { get; set; }
-		public static float timeScale { get; set; }
-		public static float realtimeSinceStartup { get; set; }
-		public static int frameCount { get; set; }
+		// Kept in double so that long runs add up the fixed steps exactly enough; read as float.
+		internal static double s_Time;
+		internal static double s_Realtime;
+		internal static float s_DeltaTime;
+		internal static float s_UnscaledDeltaTime;
+		internal static int s_FrameCount;
+		private static float s_TimeScale = 1f;
+
+		public static float time { get { return (float)s_Time; } }
+		public static float deltaTime { get { return s_DeltaTime; } }
+		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
+		public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
+		public static int frameCount { get { return s_FrameCount; } }
+
+		public static float timeScale
+		{
+			get { return s_TimeScale; }
+			set { s_TimeScale = value < 0f ? 0f : value; }
+		}
+
+		/// <summary>One step of the loop: 1/targetFrameRate (30 when unset), scaled by timeScale for game time.</summary>
+		internal static void Advance()
+		{
+			int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
+			double step = 1.0 / rate;
+			double scaled = step * s_TimeScale;
+			s_DeltaTime = (float)scaled;
+			s_UnscaledDeltaTime = (float)step;
+			s_Time += scaled;
+			s_Realtime += step;
+			s_FrameCount++;
+		}
+
+		internal static void Reset()
+		{
+			s_Time = 0.0;
+			s_Realtime = 0.0;
+			s_DeltaTime = 0f;
+			s_UnscaledDeltaTime = 0f;
+			s_FrameCount = 0;
+			s_TimeScale = 1f;
+		}
 	}
 
 	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, OSXDashboardPlayer, LinuxPlayer, Android }
@@ -19,15 +60,60 @@ namespace UnityEngine
 
 	public static class Application
 	{
+		private static readonly Dictionary<string, int> levelIndices = new Dictionary<string, int>();
+		private static string dataPath;
+		private static int frameRate = -1;
+
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get; set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static int targetFrameRate { get; set; }
-		public static string persistentDataPath { get; set; }
-		public static void LoadLevel(string name) { throw new NotImplementedException(); }
-		public static void Quit() { throw new NotImplementedException(); }
+		public static int targetFrameRate { get { return frameRate; } set { frameRate = value; } }
+
+		/// <summary>A writable folder (made on demand); a test may point it elsewhere.</summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (string.IsNullOrEmpty(dataPath))
+					dataPath = Path.Combine(Path.GetTempPath(), "engine-standin", "persistentData");
+				Directory.CreateDirectory(dataPath);
+				return dataPath;
+			}
+			set { dataPath = value; }
+		}
+
+		/// <summary>
+		/// Loads a scene at once: every scene object not kept by DontDestroyOnLoad is destroyed now
+		/// (OnDisable/OnDestroy), then the kept ones get OnLevelWasLoaded(index). The caller goes on.
+		/// </summary>
+		public static void LoadLevel(string name)
+		{
+			int index;
+			if (name == null)
+				name = "";
+			if (!levelIndices.TryGetValue(name, out index))
+			{
+				index = levelIndices.Count;
+				levelIndices[name] = index;
+			}
+			loadedLevelName = name;
+			EngineScene.LoadLevel(index);
+		}
+
+		public static void Quit()
+		{
+			Debug.Log("Application.Quit()");
+			EngineLoop.QuitRequested = true;
+		}
+
+		internal static void Reset()
+		{
+			loadedLevelName = null;
+			frameRate = -1;
+			levelIndices.Clear();
+		}
 	}
 
 	public static class Debug
@@ -51,15 +137,105 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path) { throw new NotImplementedException(); }
-		public static Object Load(string path, Type systemTypeInstance) { throw new NotImplementedException(); }
-		public static T Load<T>(string path) where T : Object { throw new NotImplementedException(); }
-	}
+		private static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes" };
+		private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-	/// <summary>The stand-in's own frame loop (not an engine name): host/ and the tests drive frames only through it.</summary>
-	public static class EngineLoop
-	{
-		public static void RunFrames(int count) { throw new NotImplementedException(); }
-		public static void EndRun() { throw new NotImplementedException(); }
+		public static Object Load(string path)
+		{
+			return Load(path, null);
+		}
+
+		/// <summary>
+		/// A text file under the output's Resources/ folder as a TextAsset (asked for no type, Object
+		/// or TextAsset); for the missing art a blank placeholder named after the path's last part:
+		/// Texture/Texture2D, AudioClip, Material, Shader, or a GameObject outside the scene (asked for
+		/// GameObject, or for no type when no text file is there). Any other type: null.
+		/// </summary>
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (path == null)
+				return null;
+			Type type = systemTypeInstance;
+			if (type == null || type == typeof(Object) || type == typeof(TextAsset))
+			{
+				TextAsset text = LoadText(path);
+				if (text != null)
+					return text;
+				if (type == typeof(TextAsset))
+					return null;
+				return Placeholder(path, typeof(GameObject));
+			}
+			if (type == typeof(GameObject) || type == typeof(Texture) || type == typeof(Texture2D)
+				|| type == typeof(AudioClip) || type == typeof(Material) || type == typeof(Shader))
+				return Placeholder(path, type);
+			return null;
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path, typeof(T)) as T;
+		}
+
+		private static string LastPart(string path)
+		{
+			string trimmed = path.TrimEnd('/');
+			int slash = trimmed.LastIndexOf('/');
+			return slash < 0 ? trimmed : trimmed.Substring(slash + 1);
+		}
+
+		private static TextAsset LoadText(string path)
+		{
+			string key = "text:" + path;
+			Object cached;
+			if (cache.TryGetValue(key, out cached) && !cached.m_Destroyed)
+				return (TextAsset)cached;
+			string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+			foreach (string extension in textExtensions)
+			{
+				string file = Path.Combine(folder, path + extension);
+				if (File.Exists(file))
+				{
+					TextAsset asset = new TextAsset();
+					asset.text = File.ReadAllText(file);
+					asset.name = LastPart(path);
+					cache[key] = asset;
+					return asset;
+				}
+			}
+			return null;
+		}
+
+		private static Object Placeholder(string path, Type type)
+		{
+			if (type == typeof(Texture))
+				type = typeof(Texture2D);
+			string key = type.Name + ":" + path;
+			Object cached;
+			if (cache.TryGetValue(key, out cached) && !cached.m_Destroyed)
+				return cached;
+			string name = LastPart(path);
+			Object made;
+			if (type == typeof(GameObject))
+				made = GameObject.CreateOutsideScene(name);
+			else if (type == typeof(Texture2D))
+				made = new Texture2D(1, 1);
+			else if (type == typeof(AudioClip))
+				made = new AudioClip();
+			else if (type == typeof(Material))
+				made = new Material((Shader)null);
+			else
+				made = new Shader();
+			made.name = name;
+			cache[key] = made;
+			return made;
+		}
+
+		/// <summary>EngineLoop.EndRun: forgets the loaded files and placeholders.</summary>
+		internal static void ClearCache()
+		{
+			foreach (Object o in cache.Values)
+				o.m_Destroyed = true;
+			cache.Clear();
+		}
 	}
 }

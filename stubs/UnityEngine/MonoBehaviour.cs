@@ -1,29 +1,96 @@
-// Stand-in for the engine's UnityEngine.MonoBehaviour (SKELETON: the object-model helper implements it).
+// Stand-in for the engine's UnityEngine.MonoBehaviour and its coroutines (Coroutine, WaitForSeconds,
+// WaitForEndOfFrame). The engine calls a behaviour's Awake, OnEnable, Start, Update, LateUpdate,
+// OnGUI, OnDisable and OnDestroy by name (EngineScene, EngineMessages); coroutines are stepped by
+// the stand-in's frame loop (EngineCoroutines, EngineLoop).
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public Coroutine StartCoroutine(IEnumerator routine) { throw new NotImplementedException(); }
-		public Coroutine StartCoroutine(string methodName) { throw new NotImplementedException(); }
-		public void StopCoroutine(IEnumerator routine) { throw new NotImplementedException(); }
-		public void StopCoroutine(Coroutine routine) { throw new NotImplementedException(); }
-		public void StopCoroutine(string methodName) { throw new NotImplementedException(); }
-		public void StopAllCoroutines() { throw new NotImplementedException(); }
-		public void Invoke(string methodName, float time) { throw new NotImplementedException(); }
-		public void CancelInvoke() { throw new NotImplementedException(); }
+		internal bool m_Awoken;
+		internal bool m_Started;
+		internal bool m_EnableCalled;
+		internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null)
+			{
+				Debug.LogError("StartCoroutine: the routine is null");
+				return null;
+			}
+			return EngineCoroutines.Start(this, routine, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName)
+		{
+			MethodInfo method = EngineMessages.Find(GetType(), methodName, 0);
+			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			IEnumerator routine = EngineMessages.Invoke(method, this, null) as IEnumerator;
+			if (routine == null)
+				return null;
+			return EngineCoroutines.Start(this, routine, methodName);
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine c in m_Coroutines.ToArray())
+				if (c.m_Routine == routine)
+					EngineCoroutines.Stop(c);
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null && routine.m_Owner == this)
+				EngineCoroutines.Stop(routine);
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			foreach (Coroutine c in m_Coroutines.ToArray())
+				if (c.m_MethodName == methodName)
+					EngineCoroutines.Stop(c);
+		}
+
+		public void StopAllCoroutines()
+		{
+			EngineCoroutines.StopAll(this);
+		}
+
 		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
 
-	public sealed class Coroutine : YieldInstruction { }
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour m_Owner;
+		internal IEnumerator m_Routine;
+		internal string m_MethodName;
+		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+		internal EngineCoroutines.Wait m_Wait;
+		internal int m_YieldFrame;
+		internal double m_ResumeAt;
+		internal Coroutine m_WaitingFor;
+		internal List<Coroutine> m_Waiters;
+		internal bool m_Done;
+
+		internal Coroutine() { }
+	}
 
 	public sealed class WaitForSeconds : YieldInstruction
 	{
-		public WaitForSeconds(float seconds) { }
+		internal float m_Seconds;
+
+		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
