@@ -132,7 +132,7 @@ public class IngameGui : MonoBehaviour
         foreach(ButtonTweener bt in tweeners)
         {
             bt.FastHide();
-            bt.StartUnit();
+            bt.StartUnit(0f);
         }
 
         // categorize what notification should be shown for not tutorial levels

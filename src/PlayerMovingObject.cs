@@ -27,7 +27,7 @@ public class PlayerMovingObject : MovingObject
 	{
 		base.HandleFootstep();
 		if (monoHolder.audioHandler != null) {
-			monoHolder.audioHandler.Play(currentFootstepSoundType, with_culling:true);
+			monoHolder.audioHandler.Play(currentFootstepSoundType, true);
 		}
 
 		// Counts every footstep, including ones with no audio handler.

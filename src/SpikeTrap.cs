@@ -33,9 +33,9 @@ public class SpikeTrap : MonoBehaviour
 		audioHandler = GetComponent<AudioHandler>();
 	}
 
-	void Sensor_sensorEvent (BraveDor.Model.SensorEvent type, Attackable actor)
+	void Sensor_sensorEvent (SensorEvent type, Attackable actor)
 	{
-		if (type == SensorEvent.ATTACKABLE_ENTERED) {
+		if (type == SensorEvent.ActorDetected) {
 			if (IsValidTarget (actor)) {
 				Trigger ();
 			}

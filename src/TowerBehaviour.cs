@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using BraveDor.Model;
 
 /// <summary>
 /// Controls the state machine of a tower.

@@ -5,6 +5,12 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
+	/// <summary>The camera that saw the last touch; set by whoever sends a touch here.</summary>
+	public static Camera currentCamera;
+
+	/// <summary>Screen position of the last touch, in pixels.</summary>
+	public static Vector2 lastTouchPosition;
+
 	/// <summary>Sends funcName(obj) to go's scripts, if go is there and active.</summary>
 	public static void Notify(GameObject go, string funcName, object obj)
 	{

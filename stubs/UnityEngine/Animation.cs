@@ -87,11 +87,24 @@ namespace UnityEngine
 			return false;
 		}
 
+		/// <summary>Records the clip name by making its state, as Play does; nothing fades or
+		/// plays.</summary>
+		public void CrossFade(string animation, float fadeLength)
+		{
+			State(animation);
+		}
+
 		/// <summary>Rewinds every state, as the engine's Stop does.</summary>
 		public void Stop()
 		{
 			for (int i = 0; i < states.Count; i++)
 				states[i].time = 0f;
+		}
+
+		/// <summary>Rewinds the named state, as the engine's Stop(name) does.</summary>
+		public void Stop(string name)
+		{
+			State(name).time = 0f;
 		}
 
 		public IEnumerator GetEnumerator()

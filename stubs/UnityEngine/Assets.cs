@@ -302,6 +302,19 @@ namespace UnityEngine
 		public Color[] colors { get { return Copy(meshColors); } set { meshColors = Copy(value); } }
 		public Bounds bounds { get { return meshBounds; } set { meshBounds = value; } }
 
+		/// <summary>Empties the mesh: no vertices, triangles, normals, uvs or colours.</summary>
+		public void Clear()
+		{
+			meshVertices = new Vector3[0];
+			meshTriangles = new int[0];
+			meshNormals = new Vector3[0];
+			meshUv = new Vector2[0];
+			meshUv2 = new Vector2[0];
+			meshUv3 = new Vector2[0];
+			meshColors = new Color[0];
+			meshBounds = new Bounds(Vector3.zero, Vector3.zero);
+		}
+
 		/// <summary>Per-vertex normals: the area-weighted sum of the normals of the triangles that
 		/// use the vertex, normalized.</summary>
 		public void RecalculateNormals()

@@ -1,0 +1,13 @@
+/// <summary>
+/// The act II boss is defeated; LevelManager plays it through GameplayCam's boss-defeat sequence.
+/// What the scene showed lived in the level's scene objects, which are not here, so it ends as
+/// soon as it plays.
+/// </summary>
+public class CutsceneActII_Outro : Cutscene
+{
+	public override void Play()
+	{
+		base.Play();
+		Stop();
+	}
+}

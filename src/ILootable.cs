@@ -1,0 +1,7 @@
+/// <summary>
+/// Marks an inventory item that a collector takes into its own inventory when it loots a
+/// container (the key is one).
+/// </summary>
+public interface ILootable
+{
+}
