@@ -60,7 +60,9 @@ public class SaveGame
 			return;
 		}
 
-		using (XmlReader xmlReader = XmlReader.Create(FilePath))
+		XmlReaderSettings settings = new XmlReaderSettings();
+		settings.IgnoreWhitespace = true;
+		using (XmlReader xmlReader = XmlReader.Create(FilePath, settings))
 		{
 			IXmlLineInfo lineInfo = (IXmlLineInfo)xmlReader;
 			xmlReader.MoveToContent();

@@ -138,6 +138,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		private static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes" };
+		private static readonly string[] audioExtensions = { ".wav", ".ogg" };
 		private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
 		public static Object Load(string path)
@@ -147,7 +148,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// A text file under the output's Resources/ folder as a TextAsset (asked for no type, Object
-		/// or TextAsset); for the missing art a blank placeholder named after the path's last part:
+		/// or TextAsset), a sound file there as an AudioClip (asked for no type); for the missing art a blank placeholder named after the path's last part:
 		/// Texture/Texture2D, AudioClip, Material, Shader, or a GameObject outside the scene (asked for
 		/// GameObject, or for no type when no text file is there). Any other type: null.
 		/// </summary>
@@ -163,6 +164,8 @@ namespace UnityEngine
 					return text;
 				if (type == typeof(TextAsset))
 					return null;
+				if (HasFile(path, audioExtensions))
+					return Placeholder(path, typeof(AudioClip));
 				return Placeholder(path, typeof(GameObject));
 			}
 			if (type == typeof(GameObject) || type == typeof(Texture) || type == typeof(Texture2D)
@@ -181,6 +184,17 @@ namespace UnityEngine
 			string trimmed = path.TrimEnd('/');
 			int slash = trimmed.LastIndexOf('/');
 			return slash < 0 ? trimmed : trimmed.Substring(slash + 1);
+		}
+
+		private static bool HasFile(string path, string[] extensions)
+		{
+			string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+			foreach (string extension in extensions)
+			{
+				if (File.Exists(Path.Combine(folder, path + extension)))
+					return true;
+			}
+			return false;
 		}
 
 		private static TextAsset LoadText(string path)
