@@ -21,6 +21,8 @@ public abstract class EngineTest : IDisposable
 		dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataPath);
 		Application.persistentDataPath = dataPath;
+		// A new process starts with the code's default language.
+		XpathHelper.language = "en";
 		console = Console.Out;
 		Console.SetOut(log);
 	}
