@@ -49,8 +49,9 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Ends a run so the next one boots fresh: destroys every object (kept ones and prefab
-		/// placeholders too, with OnDisable/OnDestroy), drops pending coroutines and Destroy calls,
-		/// and resets Time, Application.loadedLevelName/targetFrameRate and the Resources cache.
+		/// placeholders too, with OnDisable/OnDestroy), drops pending coroutines, Destroy calls and
+		/// key presses, and resets Time, Application.loadedLevelName/targetFrameRate and the
+		/// Resources cache.
 		/// </summary>
 		public static void EndRun()
 		{
@@ -61,6 +62,7 @@ namespace UnityEngine
 			Resources.ClearCache();
 			Time.Reset();
 			Application.Reset();
+			Input.Reset();
 			QuitRequested = false;
 		}
 

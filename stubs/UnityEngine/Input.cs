@@ -40,6 +40,12 @@ namespace UnityEngine
 			pressedAt[key] = Time.frameCount;
 		}
 
+		/// <summary>Forgets every press; a new run (EngineLoop.EndRun) starts with no key down.</summary>
+		internal static void Reset()
+		{
+			pressedAt.Clear();
+		}
+
 		public static bool GetKeyDown(KeyCode key) { return PressFrame(key) + 1 == Time.frameCount; }
 
 		public static bool GetKey(KeyCode key) { return PressFrame(key) + 1 == Time.frameCount; }
