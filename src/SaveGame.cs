@@ -54,6 +54,15 @@ public class SaveGame
 	/// </summary>
 	public void Load()
 	{
+		// Each service that keeps progress registers itself here as it is built.
+		List<string> parts = new List<string>();
+		foreach (Writable writable in writables)
+		{
+			if (!parts.Contains(writable.GetWritableType()))
+				parts.Add(writable.GetWritableType());
+		}
+		Debug.Log("Save game holds " + string.Join(", ", parts.ToArray()) + ".");
+
 		if (!File.Exists(FilePath))
 		{
 			Debug.Log("No save game yet.");
