@@ -1,0 +1,158 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The level menu (J12) and the act unlock on it (J13), reached from the main menu.
+/// </summary>
+public class LevelMenuTests : EngineTest
+{
+	private Transform root;
+
+	/// <summary>Boots with the progress given, goes to the level menu as Play does, and builds its scene (woken as one).</summary>
+	private LevelMenu Open(System.Action progress, int locks = 0)
+	{
+		Boot();
+		progress();
+		Main.ScreenManager.ChangeScreen(ScreenManager.Screens.LevelMenu);
+		root = new GameObject("LevelMenuScene").transform;
+		root.gameObject.SetActive(false);
+		Scene.Add<CameraShaker>("Camera", root);
+		ButtonManager manager = Scene.Add<ButtonManager>("ButtonManager", root);
+		manager.buttonHiLite = Scene.Add<UISprite>("HiLite", manager);
+		manager.frameHiLite = Scene.Add<UISlicedSprite>("Frame", manager);
+		manager.buttonCol1 = manager.buttonCol2 = manager.buttonCol3 = manager.buttonCol4 = new ButtonHandler[0];
+		LevelMenu menu = Scene.Add<LevelMenu>("LevelMenu", root);
+		menu.disableCollider = menu.gameObject.AddComponent<BoxCollider>();
+		menu.exitButton = Scene.Button("Exit", menu);
+		menu.naviUp = Scene.Button("Up", menu);
+		menu.naviDown = Scene.Button("Down", menu);
+		menu.draggablePanel = Scene.Add<UIDraggablePanel>("Panel", menu);
+		menu.actButtons = new LevelMenuActButton[4];
+		for (int i = 0; i < 4; i++)
+		{
+			menu.actButtons[i] = Scene.Add<LevelMenuActButton>("Act" + i, menu);
+			menu.actButtons[i].button = Scene.Button("Button", menu.actButtons[i]);
+		}
+		menu.prologueLabel = Scene.Add<UILabel>("Prologue", menu);
+		menu.act1Label = Scene.Add<UILabel>("Act1", menu);
+		menu.act2Label = Scene.Add<UILabel>("Act2", menu);
+		menu.act3Label = Scene.Add<UILabel>("Act3", menu);
+		menu.act4Label = Scene.Add<UILabel>("Act4", menu);
+		menu.prologueButtons = Levels(menu, 0, 2);
+		menu.act1Buttons = Levels(menu, 2, 3);
+		menu.act2Buttons = Levels(menu, 5, 3);
+		menu.act3Buttons = Levels(menu, 8, 3);
+		menu.act4Buttons = Levels(menu, 11, 3);
+		for (int act = 0; act < locks; act++)
+			Lock(act);
+		root.gameObject.SetActive(true);
+		Frames(1);
+		return menu;
+	}
+
+	private LevelButton[] Levels(LevelMenu menu, int first, int count)
+	{
+		LevelButton[] buttons = new LevelButton[count];
+		for (int i = 0; i < count; i++)
+		{
+			LevelButton b = buttons[i] = Scene.Add<LevelButton>("Level" + (first + i), menu.draggablePanel);
+			b.nameLabel = Scene.Add<UILabel>("Name", b);
+			b.description = new GameObject("Description");
+			b.description.transform.parent = b.transform;
+			b.descriptionLabel = Scene.Add<UILabel>("DescriptionLabel", b.description.transform);
+			b.descriptionHolder = Scene.Add<UISlicedSprite>("DescriptionHolder", b.description.transform);
+			b.progress = new GameObject("Progress");
+			b.progress.transform.parent = b.transform;
+			b.progressRunes = new UISprite[3];
+			for (int r = 0; r < 3; r++)
+				b.progressRunes[r] = Scene.Add<UISprite>("Rune" + r, b.progress.transform);
+			b.button = Scene.Button("Button", b);
+		}
+		return buttons;
+	}
+
+	private void Lock(int act)
+	{
+		LevelMenuLocked l = Scene.Add<LevelMenuLocked>("Lock" + act, root);
+		l.actIndex = act;
+		l.gameObject.AddComponent<Animation>();
+		l.gameObject.AddComponent<BoxCollider>();
+		l.unlockButton = Scene.Button("Unlock", l);
+		l.lockAnimation = Scene.Add<Animation>("LockAnimation", l);
+		l.keyTrans = Scene.Add<CopyTransform>("Key", l);
+		l.keyTrans.target = Scene.Add<Transform>("KeyTarget", l);
+		l.previewLeft = Scene.Add<UISprite>("PreviewLeft", l);
+		l.previewRight = Scene.Add<UISprite>("PreviewRight", l);
+		l.lockParticles = Scene.Add<ParticleSystem>("LockParticles", l);
+		l.unlockParticles = new[] { Scene.Add<ParticleSystem>("UnlockParticles", l) };
+		l.lockArmature = Scene.Add<Transform>("Armature", l);
+	}
+
+	private static LevelButton Level(int id)
+	{
+		return GameObject.Find("Level" + id).GetComponent<LevelButton>();
+	}
+
+	[Fact]
+	public void LevelsOpenByWinsAndRunesAndAnOpenLevelLoadsTheGame()
+	{
+		LevelMenu menu = Open(() => { Main.PlayerStats.SolveLevel(0); Main.PlayerStats.UnlockAct(0); });
+
+		Assert.Equal("Tutorial", Level(0).nameLabel.text);
+		Assert.True(Level(0).button.IsEnabled);
+		Assert.False(Level(1).button.IsEnabled);
+		Assert.Equal("Rune fragments missing: 1", Level(1).descriptionLabel.text);
+		Assert.True(Level(2).button.IsEnabled);
+		Assert.Equal("buttonLong_normal", Level(2).button.Target.spriteName);
+		Assert.True(Level(2).progress.activeSelf);
+		Assert.False(Level(3).button.IsEnabled);
+		Assert.Equal("buttonLong_locked", Level(3).button.Target.spriteName);
+		Assert.True(menu.actButtons[0].button.IsEnabled);
+		Assert.False(menu.actButtons[1].button.IsEnabled);
+
+		Scene.Click(Level(3).button);
+		Assert.Equal("LevelMenu", Application.loadedLevelName);
+		Scene.Click(Level(2).button);
+		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.Equal(2, Main.ScreenManager.SelectedLevel);
+	}
+
+	[Fact]
+	public void TheLegendLevelGoesThroughTheStory()
+	{
+		LevelMenu menu = Open(() => { Main.PlayerStats.SolveLevel(0); Main.PlayerStats.RuneFragments = 1; Main.PlayerStats.UnlockAct(0); });
+
+		Scene.Click(Level(1).button);
+
+		Assert.Equal("Story", Application.loadedLevelName);
+		Assert.Equal(1, Main.ScreenManager.SelectedLevel);
+	}
+
+	[Fact]
+	public void ReachingAnActPlaysItsUnlockWithInputOffThenEscapeReturns()
+	{
+		LevelMenu menu = Open(() => Main.PlayerStats.SolveLevel(0), 2);
+		LevelMenuLocked act0 = GameObject.Find("Lock0").GetComponent<LevelMenuLocked>();
+		LevelMenuLocked act1 = GameObject.Find("Lock1").GetComponent<LevelMenuLocked>();
+
+		Assert.True(Main.PlayerStats.ActUnlocked(0));
+		Assert.False(Main.PlayerStats.ActUnlocked(1));
+		Assert.False(act1.keyTrans.gameObject.activeSelf);
+		Assert.False(menu.UIEnabled);
+		Input.PressKey(KeyCode.Escape);
+		Frames(1);
+		Assert.Equal("LevelMenu", Application.loadedLevelName);
+
+		Frames(6 * 30 + 10);
+		Assert.True(menu.UIEnabled);
+		Assert.True(Object.FindObjectOfType<ButtonManager>().enabled);
+		Assert.True(act0.gameObject.activeSelf);
+		Frames(9 * 30);
+		Assert.False(act0.gameObject.activeSelf);
+		Assert.True(act1.gameObject.activeSelf);
+
+		Input.PressKey(KeyCode.Escape);
+		Frames(1);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What a screen's scene would hold, built for the tests: a button is a ButtonHandler with its
+/// collider, image button and child label; a click is the toolkit's OnClick.
+/// </summary>
+static class Scene
+{
+	public static T Add<T>(string name, Component parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	public static ButtonHandler Button(string name, Component parent = null)
+	{
+		ButtonHandler button = Add<ButtonHandler>(name, parent);
+		button.gameObject.AddComponent<BoxCollider>();
+		button.gameObject.AddComponent<UIImageButton>().target = Add<UISprite>("Background", button);
+		Add<UILabel>("Label", button);
+		return button;
+	}
+
+	public static string Text(ButtonHandler button)
+	{
+		return button.GetComponentInChildren<UILabel>().text;
+	}
+
+	public static void Click(Component button)
+	{
+		UICamera.Notify(button.gameObject, "OnClick", null);
+	}
+}
+
+/// <summary>
+/// The start (J1): the startup scene's object with FadingSequence and Main builds the services.
+/// </summary>
+public class StartTests : EngineTest
+{
+	[Fact]
+	public void StartBuildsTheServicesLoadsTheSaveAndAppliesItsQuality()
+	{
+		// A new process starts on the project's first quality level.
+		QualitySettings.SetQualityLevel(0, true);
+		Boot();
+
+		Assert.Contains("Sets inited.", Log);
+		Assert.Contains("Save game holds Options, PlayerStats, SetCollectionManager, CharacterStatsManager, WeaponManager, SkillManager, Achievement, AchievementManager, Statistic.", Log);
+		Assert.Contains("No save game yet.", Log);
+		Assert.Contains("Not signed in to Play Games.", Log);
+		Assert.Equal(30, Application.targetFrameRate);
+		Assert.True(Main.PlayerStats.firstStart);
+		Assert.Equal("MobileFantastic", QualitySettings.names[QualitySettings.GetQualityLevel()]);
+
+		Main.Options.qualitySetting = Options.Quality.Low;
+		Main.PlayerStats.firstStart = false;
+		Main.SaveGame.Save();
+		EngineLoop.EndRun();
+		Boot();
+
+		Assert.Contains("Save game loaded.", Log);
+		Assert.False(Main.PlayerStats.firstStart);
+		Assert.Equal("MobileLow", QualitySettings.names[QualitySettings.GetQualityLevel()]);
+		Assert.DoesNotContain("Exception", Log);
+	}
+
+	[Fact]
+	public void TheStartupSceneLoadedAgainKeepsTheFirstMain()
+	{
+		Boot();
+		PlayerStats stats = Main.PlayerStats;
+
+		GameObject copy = Boot();
+		Frames(1);
+
+		Assert.True(copy == null);
+		Assert.Same(stats, Main.PlayerStats);
+		Assert.Single(Object.FindObjectsOfType<Main>());
+	}
+}
