@@ -43,8 +43,6 @@ public class StartTests : EngineTest
 	[Fact]
 	public void StartBuildsTheServicesLoadsTheSaveAndAppliesItsQuality()
 	{
-		// A new process starts on the project's first quality level.
-		QualitySettings.SetQualityLevel(0, true);
 		Boot();
 
 		Assert.Contains("Sets inited.", Log);

@@ -63,6 +63,7 @@ namespace UnityEngine
 			Time.Reset();
 			Application.Reset();
 			Input.Reset();
+			QualitySettings.Reset();
 			QuitRequested = false;
 		}
 

@@ -121,6 +121,9 @@ namespace UnityEngine
 			if (index >= 0 && index < levelNames.Length)
 				level = index;
 		}
+
+		/// <summary>A new run starts on the first level, as a new process does.</summary>
+		internal static void Reset() { level = 0; }
 	}
 
 	public static class StaticBatchingUtility
