@@ -14,8 +14,8 @@ public class CollectableQuestItem : Collectable {
 	/// </summary>
 	void Start() {
 		SoundFader fader = SoundManager.Instance.CreateSound( SoundEffectClip.QUESTITEM_FX, gameObject.transform );
-		fader.Volume = 1.0f;
 		fader.Play( true );
+		fader.Volume = 1.0f;
 	}
 
 	public override void Pickup(CollectingObject collectingObject) {
