@@ -12,7 +12,7 @@ public class Cutscene : MonoBehaviour
 	public delegate void CutsceneEvent();
 
 	/// <summary>
-	/// Raised once per play, when the scene stops.
+	/// Raised when the scene stops.
 	/// </summary>
 	public CutsceneEvent OnFinish;
 
@@ -34,14 +34,11 @@ public class Cutscene : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ends the scene and raises OnFinish; a scene that is not playing is left as it is.
+	/// Ends the scene and raises OnFinish, also for a scene skipped before it began to play (during
+	/// GameplayCam's fade into it), so whoever waits for its end goes on.
 	/// </summary>
 	public virtual void Stop()
 	{
-		if (!isPlaying)
-		{
-			return;
-		}
 		isPlaying = false;
 		if (OnFinish != null)
 		{

@@ -150,7 +150,9 @@ namespace UnityEngine
 		/// A text file under the output's Resources/ folder as a TextAsset (asked for no type, Object
 		/// or TextAsset), a sound file there as an AudioClip (asked for no type); for the missing art a blank placeholder named after the path's last part:
 		/// Texture/Texture2D, AudioClip, Material, Shader, or a GameObject outside the scene (asked for
-		/// GameObject, or for no type when no text file is there). Any other type: null.
+		/// GameObject, or for no type when no text file is there; asked for no type where a placeholder of
+		/// another type was already made for the path, that one, as the engine gives the asset there
+		/// whatever its type). Any other type: null.
 		/// </summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -166,6 +168,14 @@ namespace UnityEngine
 					return null;
 				if (HasFile(path, audioExtensions))
 					return Placeholder(path, typeof(AudioClip));
+				// The asset at the path, whatever its type: a placeholder already made there for a
+				// typed load (a test places a material, texture or shader that way).
+				foreach (KeyValuePair<string, Object> entry in cache)
+				{
+					if (!entry.Key.StartsWith("text:") && entry.Key.Substring(entry.Key.IndexOf(':') + 1) == path
+						&& !entry.Value.m_Destroyed)
+						return entry.Value;
+				}
 				return Placeholder(path, typeof(GameObject));
 			}
 			if (type == typeof(GameObject) || type == typeof(Texture) || type == typeof(Texture2D)

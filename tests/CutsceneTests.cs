@@ -1,0 +1,84 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J22, the cutscenes: GameplayCam fades into a scene, plays it, and hands the camera back when the
+/// scene raises OnFinish.
+/// </summary>
+public class CutsceneTests : EngineTest
+{
+	int finished;
+	int handedBack;
+
+	/// <summary>A boss section's scene object, and the cutscene's listeners a boss would hold.</summary>
+	T Scene<T>() where T : Cutscene
+	{
+		T scene = GameScene.Child<T>(null, typeof(T).Name);
+		scene.OnFinish += () => finished++;
+		Game.GameplayCam.FinishedCutscene += () => handedBack++;
+		return scene;
+	}
+
+	[Fact]
+	public void BossIntroPlaysAfterTheFadeAndItsEndHandsBackTheCamera()
+	{
+		Player player = Play.Level();
+		Assert.False(Game.GameplayCam.IsInCutScene);
+
+		Game.GameplayCam.PlayCutscene(Scene<CutsceneActII_Intro>());
+		Play.Press(Game.IngameGui.actionButton1);
+		Frames(10);
+		Assert.True(Game.GameplayCam.IsInCutScene);
+		Assert.Equal("stand", Play.Combo(player));
+		Assert.Equal(0, finished);
+
+		// The fade into the scene takes a second of real time
+		Frames(25);
+		Assert.Equal(1, finished);
+		Assert.Equal(1, handedBack);
+		Assert.False(Game.GameplayCam.IsInCutScene);
+		Assert.True(Play.Clean(Log), Log);
+	}
+
+	[Fact]
+	public void SceneSkippedDuringTheFadeStillEnds()
+	{
+		Play.Level();
+		Game.GameplayCam.PlayCutscene(Scene<CutsceneActIII_Intro>());
+		Frames(5);
+
+		// A skip takes two presses
+		Game.GameplayCam.SkipCutscene();
+		Assert.True(Game.GameplayCam.IsInCutScene);
+		Game.GameplayCam.SkipCutscene();
+
+		Assert.False(Game.GameplayCam.IsInCutScene);
+		Assert.Equal(1, finished);
+		Assert.Equal(1, handedBack);
+		Frames(40);
+		Assert.Equal(1, finished);
+	}
+
+	[Fact]
+	public void BossDefeatSlowsTimeThenPlaysItsSceneUnskippable()
+	{
+		Play.Level();
+		CutsceneActII_Outro scene = Scene<CutsceneActII_Outro>();
+
+		Game.GameplayCam.PlayCutsceneBossDefeat(scene);
+		Frames(30);
+		Assert.Equal(0.25f, Time.timeScale);
+		Game.GameplayCam.SkipCutscene();
+		Game.GameplayCam.SkipCutscene();
+		Assert.False(scene.isSkippable);
+		Assert.Equal(0, finished);
+
+		// Three real seconds slowed, then the second of the fade into the scene
+		Frames(95);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1, finished);
+		Assert.Equal(1, handedBack);
+		Assert.False(Game.GameplayCam.IsInCutScene);
+		Assert.True(Play.Clean(Log), Log);
+	}
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J18: an enemy's behaviour through its bridges, and its strength scaled by the level's difficulty.
+/// </summary>
+public class EnemyTests : EngineTest
+{
+	[Fact]
+	public void EnemyWakesNearThePlayerThenGoesThroughHitToDeath()
+	{
+		Player player = Play.Level();
+		Enemy far = Play.TrollAhead(player, 25f);
+		Enemy near = Play.TrollAhead(player);
+
+		Assert.Equal(ActionState.Sleep, Play.State(far));
+		Assert.False(far.Components.attackable.enabled);
+		Assert.Equal(ActionState.Idle, Play.State(near));
+
+		Play.Press(Game.IngameGui.actionButton1);
+		Play.Strike(player);
+		Assert.Equal(ActionState.Hit, Play.State(near));
+		// The hit clip plays half a second
+		Frames(16);
+		Assert.Equal(ActionState.Idle, Play.State(near));
+
+		Play.Press(Game.IngameGui.actionButton1);
+		Frames(12);
+		Play.Strike(player);
+		Assert.Equal(ActionState.Dead, Play.State(near));
+		Assert.Equal("DeadEnemies", near.transform.parent.name);
+		Assert.Null(near.GetComponent<EnemyBehaviour>());
+		Assert.DoesNotContain(near.Components.attackable, Game.UnitManager.Attackables);
+		Assert.Equal(1, Game.Statistic.killedEnemys);
+		Assert.True(Play.Clean(Log), Log);
+	}
+
+	[Fact]
+	public void SpawnedEnemiesHitAsHardAsTheDifficultySays()
+	{
+		Player player = Play.Level(troll => troll.GetComponent<AttackingObject>().attackDamage = 40f);
+		Enemy troll = Play.TrollAhead(player);
+
+		Assert.Equal(40f * Game.LevelParameters.difficulty, troll.Components.attackingObject.attackDamage, 3);
+		// A new difficulty replaces the old one
+		Game.Difficulty = 2f;
+		Assert.Equal(80f, troll.Components.attackingObject.attackDamage, 3);
+	}
+}
