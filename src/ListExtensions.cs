@@ -11,8 +11,15 @@ public static class ListExtensions
 		GeneralHelper.Shuffle(list);
 	}
 
+	/// <summary>
+	/// The default (null) for an empty list.
+	/// </summary>
 	public static T PickRandom<T>(this List<T> list)
 	{
+		if (list.Count == 0)
+		{
+			return default(T);
+		}
 		return list[Random.Range(0, list.Count)];
 	}
 

@@ -41,6 +41,11 @@ public class MonsterTemplate : IInventoryOwner
             {
                 this.inventory = new Inventory();
             }
+            // The template owns it until its monster spawns, so a carried item has a position.
+            if (this.inventory.Owner == null)
+            {
+                this.inventory.Owner = this;
+            }
             return this.inventory;
         }
         set

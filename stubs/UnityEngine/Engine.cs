@@ -139,6 +139,9 @@ namespace UnityEngine
 	{
 		private static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes" };
 		private static readonly string[] audioExtensions = { ".wav", ".ogg" };
+		private static readonly string[] imageExtensions = { ".png" };
+		private static readonly string[] materialExtensions = { ".mat" };
+		private static readonly string[] shaderExtensions = { ".shader" };
 		private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
 		public static Object Load(string path)
@@ -148,9 +151,11 @@ namespace UnityEngine
 
 		/// <summary>
 		/// A text file under the output's Resources/ folder as a TextAsset (asked for no type, Object
-		/// or TextAsset), a sound file there as an AudioClip (asked for no type); for the missing art a blank placeholder named after the path's last part:
-		/// Texture/Texture2D, AudioClip, Material, Shader, or a GameObject outside the scene (asked for
-		/// GameObject, or for no type when no text file is there). Any other type: null.
+		/// or TextAsset), a sound, image (.png), material (.mat) or shader file there as an AudioClip,
+		/// Texture2D (of the image's size), Material or Shader (asked for no type); for the missing
+		/// art a blank placeholder named after the path's last part: Texture/Texture2D, AudioClip,
+		/// Material, Shader, or a GameObject outside the scene (asked for GameObject, or for no type
+		/// when no such file is there). Any other type: null.
 		/// </summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -166,6 +171,12 @@ namespace UnityEngine
 					return null;
 				if (HasFile(path, audioExtensions))
 					return Placeholder(path, typeof(AudioClip));
+				if (HasFile(path, imageExtensions))
+					return Placeholder(path, typeof(Texture2D));
+				if (HasFile(path, materialExtensions))
+					return Placeholder(path, typeof(Material));
+				if (HasFile(path, shaderExtensions))
+					return Placeholder(path, typeof(Shader));
 				return Placeholder(path, typeof(GameObject));
 			}
 			if (type == typeof(GameObject) || type == typeof(Texture) || type == typeof(Texture2D)
@@ -195,6 +206,18 @@ namespace UnityEngine
 					return true;
 			}
 			return false;
+		}
+
+		/// <summary>A blank texture of the size a PNG file's header gives; 1x1 when no file is there.</summary>
+		private static Texture2D LoadImageSize(string path)
+		{
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
+			if (!File.Exists(file))
+				return new Texture2D(1, 1);
+			byte[] png = File.ReadAllBytes(file);
+			int width = (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19];
+			int height = (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23];
+			return new Texture2D(width, height);
 		}
 
 		private static TextAsset LoadText(string path)
@@ -232,7 +255,7 @@ namespace UnityEngine
 			if (type == typeof(GameObject))
 				made = GameObject.CreateOutsideScene(name);
 			else if (type == typeof(Texture2D))
-				made = new Texture2D(1, 1);
+				made = LoadImageSize(path);
 			else if (type == typeof(AudioClip))
 				made = new AudioClip();
 			else if (type == typeof(Material))

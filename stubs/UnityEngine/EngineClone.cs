@@ -1,10 +1,11 @@
 // The stand-in's Object.Instantiate (not an engine name). A GameObject (or a component's GameObject)
 // is copied with its whole hierarchy: every component is a new instance of the same type with its
-// fields copied, and every reference inside the copy to an object of the original hierarchy
+// serialized fields copied (the rest keep the new instance's initial values, as in the engine), and
+// every reference inside the copy to an object of the original hierarchy
 // (GameObject, Transform, component) is pointed at its copy; references to outside objects and
 // assets stay. Arrays and List<T> are copied (and their elements remapped); classes marked
 // [Serializable] that are not the runtime's own are copied too; delegates are not copied (the
-// engine does not keep them either); any other reference is shared.
+// engine does not keep them either); any other reference a stand-in's own component holds is shared.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -125,7 +126,7 @@ namespace UnityEngine
 				List<FieldInfo> list = new List<FieldInfo>();
 				foreach (FieldInfo f in t.GetFields(DeclaredFields))
 				{
-					if (f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if (f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType) || !IsSerialized(f))
 						continue;
 					list.Add(f);
 				}
@@ -140,6 +141,33 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != null && !IsCore(t); t = t.BaseType)
 				foreach (FieldInfo f in FieldsOf(t))
 					f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
+		}
+
+		/// <summary>
+		/// The engine copies what it serializes: a script's public or [SerializeField] fields, not
+		/// [NonSerialized] or readonly, of a type it can serialize; the copy keeps its own initial
+		/// values in the rest. The stand-ins' own classes keep their serialized state in their fields.
+		/// </summary>
+		private static bool IsSerialized(FieldInfo f)
+		{
+			if (f.DeclaringType.Assembly == typeof(EngineClone).Assembly)
+				return true;
+			if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
+				return false;
+			return CanSerialize(f.FieldType);
+		}
+
+		private static bool CanSerialize(Type t)
+		{
+			if (t.IsArray)
+				return t.GetArrayRank() == 1 && CanSerialize(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return CanSerialize(t.GetGenericArguments()[0]);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+				return true;
+			if (t.IsValueType && t.Namespace == "UnityEngine")
+				return true;
+			return t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
 		}
 
 		/// <summary>Primitives, enums, strings and structs holding nothing else: copied as they are.</summary>

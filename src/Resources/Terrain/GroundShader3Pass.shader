@@ -1,0 +1,1 @@
+Shader "Terrain/GroundShader3Pass" { SubShader { Pass { } } }

@@ -1,0 +1,1 @@
+Shader "Terrain/GroundShaderAO" { SubShader { Pass { } } }

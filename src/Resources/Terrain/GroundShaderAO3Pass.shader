@@ -1,0 +1,1 @@
+Shader "Terrain/GroundShaderAO3Pass" { SubShader { Pass { } } }
