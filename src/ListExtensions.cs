@@ -12,7 +12,7 @@ public static class ListExtensions
 	}
 
 	/// <summary>
-	/// A random element; the default (null) for an empty list.
+	/// The default (null) for an empty list.
 	/// </summary>
 	public static T PickRandom<T>(this List<T> list)
 	{
