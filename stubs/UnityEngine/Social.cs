@@ -10,7 +10,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		void Authenticate(Action<bool> callback);
 	}
 
 	public interface IAchievement
@@ -51,12 +50,6 @@ namespace UnityEngine.SocialPlatforms
 	internal sealed class NoServiceUser : ILocalUser
 	{
 		public bool authenticated { get { return false; } }
-
-		public void Authenticate(Action<bool> callback)
-		{
-			if (callback != null)
-				callback(false);
-		}
 	}
 }
 
@@ -79,11 +72,7 @@ namespace UnityEngine
 	{
 		private static ISocialPlatform active = new NoServicePlatform();
 
-		public static ISocialPlatform Active
-		{
-			get { return active; }
-			set { active = value != null ? value : new NoServicePlatform(); }
-		}
+		public static ISocialPlatform Active { get { return active; } }
 
 		public static ILocalUser localUser { get { return Active.localUser; } }
 
