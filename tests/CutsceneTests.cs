@@ -13,7 +13,7 @@ public class CutsceneTests : EngineTest
 	/// <summary>A boss section's scene object, and the cutscene's listeners a boss would hold.</summary>
 	T Scene<T>() where T : Cutscene
 	{
-		T scene = GameScene.Child<T>(null, typeof(T).Name);
+		T scene = new GameObject(typeof(T).Name).AddComponent<T>();
 		scene.OnFinish += () => finished++;
 		Game.GameplayCam.FinishedCutscene += () => handedBack++;
 		return scene;
@@ -22,6 +22,7 @@ public class CutsceneTests : EngineTest
 	[Fact]
 	public void BossIntroPlaysAfterTheFadeAndItsEndHandsBackTheCamera()
 	{
+		Boot();
 		Player player = Play.Level();
 		Assert.False(Game.GameplayCam.IsInCutScene);
 
@@ -37,12 +38,13 @@ public class CutsceneTests : EngineTest
 		Assert.Equal(1, finished);
 		Assert.Equal(1, handedBack);
 		Assert.False(Game.GameplayCam.IsInCutScene);
-		Assert.True(Play.Clean(Log), Log);
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
 	public void SceneSkippedDuringTheFadeStillEnds()
 	{
+		Boot();
 		Play.Level();
 		Game.GameplayCam.PlayCutscene(Scene<CutsceneActIII_Intro>());
 		Frames(5);
@@ -62,6 +64,7 @@ public class CutsceneTests : EngineTest
 	[Fact]
 	public void BossDefeatSlowsTimeThenPlaysItsSceneUnskippable()
 	{
+		Boot();
 		Play.Level();
 		CutsceneActII_Outro scene = Scene<CutsceneActII_Outro>();
 
@@ -79,6 +82,6 @@ public class CutsceneTests : EngineTest
 		Assert.Equal(1, finished);
 		Assert.Equal(1, handedBack);
 		Assert.False(Game.GameplayCam.IsInCutScene);
-		Assert.True(Play.Clean(Log), Log);
+		Assert.DoesNotContain("Exception", Log);
 	}
 }

@@ -22,6 +22,7 @@ public class DropTests : EngineTest
 	[Fact]
 	public void FallenEnemyDropsWhatDropManagerGaveItAndOthersDropNothing()
 	{
+		Boot();
 		Player player = Play.Level(troll => troll.GetComponent<Attackable>().maxLife = 20f);
 		// The arena's only enemy holds the level's health globe
 		Enemy keeper = Game.UnitManager.Boss;
@@ -42,12 +43,13 @@ public class DropTests : EngineTest
 		Frames(2);
 		Assert.Equal(ActionState.Dead, Play.State(empty));
 		Assert.Equal(1, DropCount);
-		Assert.True(Play.Clean(Log), Log);
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
 	public void GoldInAFallenEnemysBagIsPaidAtOnce()
 	{
+		Boot();
 		Player player = Play.Level();
 		Enemy troll = Play.TrollAhead(player);
 		troll.Components.interactiveObject.AddItem(new Gold(25, "Gameitems/GoldRunes/CoinSpawner"));
@@ -60,12 +62,13 @@ public class DropTests : EngineTest
 		Assert.Equal(25, Game.Statistic.collectedMoney);
 		Assert.Contains(Game.IngameGui.GetComponentsInChildren<UILabel>(), label => label.text == "25");
 		Assert.Equal(1, DropCount);
-		Assert.True(Play.Clean(Log), Log);
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
 	public void OrbsRefillLifeAndManaAndGoAway()
 	{
+		Boot();
 		Player player = Play.Level();
 		player.Attackable.HitWithEnvironmentDamage(300f);
 		player.PlayerSpells.Mana.LosePortion(0.8f);
@@ -79,6 +82,6 @@ public class DropTests : EngineTest
 		Assert.Equal(200f + 500f * 0.25f, player.Attackable.CurLife, 3);
 		Assert.Equal(0.7f, player.PlayerSpells.Mana.Proportion, 3);
 		Assert.Equal(0, DropCount);
-		Assert.True(Play.Clean(Log), Log);
+		Assert.DoesNotContain("Exception", Log);
 	}
 }

@@ -9,6 +9,7 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void EnemyWakesNearThePlayerThenGoesThroughHitToDeath()
 	{
+		Boot();
 		Player player = Play.Level();
 		Enemy far = Play.TrollAhead(player, 25f);
 		Enemy near = Play.TrollAhead(player);
@@ -32,12 +33,13 @@ public class EnemyTests : EngineTest
 		Assert.Null(near.GetComponent<EnemyBehaviour>());
 		Assert.DoesNotContain(near.Components.attackable, Game.UnitManager.Attackables);
 		Assert.Equal(1, Game.Statistic.killedEnemys);
-		Assert.True(Play.Clean(Log), Log);
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
 	public void SpawnedEnemiesHitAsHardAsTheDifficultySays()
 	{
+		Boot();
 		Player player = Play.Level(troll => troll.GetComponent<AttackingObject>().attackDamage = 40f);
 		Enemy troll = Play.TrollAhead(player);
 

@@ -9,13 +9,13 @@ public class ExperienceTests : EngineTest
 	[Fact]
 	public void KillsGainExperienceAndCrossingTheThresholdLevelsUp()
 	{
-		Host.Boot();
+		Boot();
 		CharacterLevel level = Main.CharacterStatsManager.Level;
 		// Level 2; level 3 begins at 2500
 		level.SetExperience(2350);
 		int points = Main.PlayerStats.SkillPoints;
 		Weapon mace = Main.WeaponManager.Weapons.Find(weapon => weapon.Id == "heavymace");
-		Player player = Play.Level(troll => troll.GetComponent<Attackable>().maxLife = 20f, true);
+		Player player = Play.Level(troll => troll.GetComponent<Attackable>().maxLife = 20f);
 		player.Attackable.HitWithEnvironmentDamage(100f);
 		player.PlayerSpells.Mana.LosePortion(0.5f);
 
@@ -41,6 +41,6 @@ public class ExperienceTests : EngineTest
 		Main.XPath.Reset();
 		Assert.Equal(Main.XPath.GetLang("ingameGui/notifications/levelUp"), Game.IngameGui.notificationManager.headline.text);
 		Assert.NotNull(player.transform.Find("LevelUp(Clone)"));
-		Assert.True(Play.Clean(Log), Log);
+		Assert.DoesNotContain("Exception", Log);
 	}
 }

@@ -14,13 +14,12 @@ public class HelpScreenTests : EngineTest
 
 	static HelpScreen OpenHelp()
 	{
-		GameScene.Load(0);
-		GameScene.Start();
-		GameScene.Gui.ClickedPause();
+		GameScene.Build(0);
+		Game.IngameGui.ClickedPause();
 		Frames(1);
-		GameScene.Click(GameScene.Gui.pauseWin.helpButton);
+		Play.Click(Game.IngameGui.pauseWin.helpButton);
 		Frames(1);
-		return GameScene.Gui.pauseWin.helpScreen;
+		return Game.IngameGui.pauseWin.helpScreen;
 	}
 
 	[Fact]
@@ -28,7 +27,7 @@ public class HelpScreenTests : EngineTest
 	{
 		Boot();
 		HelpScreen help = OpenHelp();
-		PauseWin pause = GameScene.Gui.pauseWin;
+		PauseWin pause = Game.IngameGui.pauseWin;
 
 		Assert.True(help.gameObject.activeSelf);
 		Assert.False(pause.gameObject.activeSelf);
@@ -49,11 +48,11 @@ public class HelpScreenTests : EngineTest
 		Frames(31);
 		Assert.Equal("tutorial_attack_controller", help.comboItems[0].buttonGraphics[0].spriteName);
 
-		GameScene.Click(help.skillsButton);
+		Play.Click(help.skillsButton);
 		Frames(60);
 		Assert.Equal(400 + 250, help.draggablePanel.transform.localPosition.y, 0);
 
-		GameScene.Click(help.exitButton);
+		Play.Click(help.exitButton);
 		Assert.False(help.gameObject.activeSelf);
 		Assert.True(pause.gameObject.activeSelf);
 		Assert.False(pause.brickWall.activeSelf);

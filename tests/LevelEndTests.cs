@@ -34,7 +34,7 @@ public class LevelEndTests : EngineTest
 	public void ChestOpensOnlyAfterItsKeeperFallsAndWinsTheLevelOnce()
 	{
 		Boot();
-		LevelScene.Build(0, 1234);
+		GameScene.Build(0, 1234);
 		Frames(2);
 		NotificationManager notification = Game.IngameGui.notificationManager;
 
@@ -63,7 +63,7 @@ public class LevelEndTests : EngineTest
 	public void PlayersDeathLosesTheLevelSavesItAndShowsTheResults()
 	{
 		Boot();
-		LevelScene.Build(2, 1234);
+		GameScene.Build(2, 1234);
 		Frames(2);
 
 		Game.UnitManager.Player.Attackable.applyDamage(1e6f);
@@ -84,7 +84,7 @@ public class LevelEndTests : EngineTest
 	public void CheatWinButtonDefeatsTheChestKeeper()
 	{
 		Boot();
-		LevelScene.Build(2, 1234);
+		GameScene.Build(2, 1234);
 		Frames(2);
 
 		UICamera.Notify(Game.IngameGui.cheatWin.gameObject, "OnClick", null);

@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -6,18 +9,34 @@ using Xunit;
 /// </summary>
 public class LevelGenerationTests : EngineTest
 {
+	/// <summary>
+	/// A digest of the layout: each map cell's type and block, each terrain node's type, texture,
+	/// height and path flag, and the main path's blocks.
+	/// </summary>
+	internal static string Layout()
+	{
+		StringBuilder s = new StringBuilder();
+		foreach (MapCell cell in TerrainManager.Instance.MapCells)
+			s.Append((int)cell.type).Append(cell.block == null ? "-" : cell.block.baseRect.ToString()).Append(';');
+		foreach (TerrainNode node in TerrainManager.Instance.Nodes)
+			s.Append((int)node.type).Append(node.texture == null ? "" : node.texture.ToString()).Append(node.position.y).Append(node.isPath).Append(';');
+		foreach (MapBlock block in Game.SectionManager.GetMainPathMapBlocks())
+			s.Append(block.baseRect).Append(';');
+		return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(s.ToString())));
+	}
+
 	[Fact]
 	public void SameLevelAndSeedGiveTheSameLayoutAndAnotherSeedAnother()
 	{
 		Boot();
-		LevelScene.Build(5, 1234);
-		string first = LevelScene.Layout();
+		GameScene.Build(5, 1234);
+		string first = LevelGenerationTests.Layout();
 
-		LevelScene.Build(5, 1234);
-		Assert.Equal(first, LevelScene.Layout());
+		GameScene.Build(5, 1234);
+		Assert.Equal(first, LevelGenerationTests.Layout());
 
-		LevelScene.Build(5, 4321);
-		Assert.NotEqual(first, LevelScene.Layout());
+		GameScene.Build(5, 4321);
+		Assert.NotEqual(first, LevelGenerationTests.Layout());
 		Assert.DoesNotContain("Exception", Log);
 	}
 
@@ -25,11 +44,11 @@ public class LevelGenerationTests : EngineTest
 	public void ALevelKeepsItsOwnSeedUnlessOneIsSet()
 	{
 		Boot();
-		LevelScene.Enter(13);
+		GameScene.Enter(13);
 		Frames(15);
 		Assert.Contains("LEVEL SEED: -929419328", Log);
 
-		LevelScene.Enter(13, 77);
+		GameScene.Enter(13, 77);
 		Frames(15);
 		Assert.Contains("LEVEL SEED: 77", Log);
 	}

@@ -42,7 +42,7 @@ public class QuestTests : EngineTest
 	public void KeyDroppedByItsCarrierOpensTheDoorOnce()
 	{
 		Boot();
-		LevelScene.Build(2, 7);
+		GameScene.Build(2, 7);
 		Gate door = Door<KeyQuest>();
 		MonsterTemplate carrier = Game.UnitManager.Templates.Single(t => t.Inventory != null && t.Inventory.Has<RunicRampage.Key>());
 
@@ -69,7 +69,7 @@ public class QuestTests : EngineTest
 	public void SteppingOnTheLeverOpensTheDoor()
 	{
 		Boot();
-		LevelScene.Build(2, 1);
+		GameScene.Build(2, 1);
 		Gate door = Door<LeverQuest>();
 		HitLever lever = Object.FindObjectOfType<HitLever>();
 
@@ -90,7 +90,7 @@ public class QuestTests : EngineTest
 	public void CageClosesBehindThePlayerUntilTheSectionsMonstersAreDead()
 	{
 		Boot();
-		LevelScene.Build(11, 3);
+		GameScene.Build(11, 3);
 		Gate exit = Door<CageQuest>();
 		LevelSection cage = exit.Quest.TargetSection;
 		Gate entry = Object.FindObjectsOfType<Gate>().Single(gate => gate.Section == cage);
@@ -119,7 +119,7 @@ public class QuestTests : EngineTest
 	public void FountainBossFallsThenItsQuestItemEndsTheLevelWithTheStory()
 	{
 		Boot();
-		LevelScene.Build(7, 1);
+		GameScene.Build(7, 1);
 
 		Game.UnitManager.Boss.GetComponent<Attackable>().killInstantly();
 		Frames(150);
@@ -140,7 +140,7 @@ public class QuestTests : EngineTest
 	public void OgerLordsButtonPairsOpenTheArenaGatesInTurn()
 	{
 		Boot();
-		LevelScene.Build(10, 1);
+		GameScene.Build(10, 1);
 		HitButton[] buttons = Object.FindObjectsOfType<HitButton>().Reverse().ToArray();
 		Gate[] gates = Object.FindObjectsOfType<Gate>().Reverse().ToArray();
 		DwarfAttackingObject dwarf = Game.UnitManager.Player.GetComponent<DwarfAttackingObject>();

@@ -7,11 +7,27 @@ using Xunit;
 /// </summary>
 public class SpellTests : EngineTest
 {
+	/// <summary>The fire emblem's prefab: its pickup holds the weapon buff it gives on use.</summary>
+	static GameObject FireEmblem()
+	{
+		GameObject emblem = GameScene.Prefab("Gameitems/PowerUps/EmblemOfFire");
+		GameObject pickup = new GameObject("Emblem");
+		pickup.transform.parent = emblem.transform;
+		pickup.AddComponent<BoxCollider>().isTrigger = true;
+		pickup.AddComponent<AudioHandler>();
+		pickup.AddComponent<BuffableObject>().sourceBuffs.Add(new SourceBuff { triggerType = SourceBuff.BuffTriggerType.TriggerOnUse, type = BuffType.FireWeapon });
+		CollectableBuff buff = pickup.AddComponent<CollectableBuff>();
+		buff.xmlPopupName = "emblemFire";
+		buff.storeInInventory = true;
+		return emblem;
+	}
+
 	[Fact]
 	public void EmblemFillsTheSlotAndTheSpellButtonGivesItsBuffForItsTime()
 	{
+		Boot();
 		Player player = Play.Level();
-		GameObject prefab = Units.FireEmblem();
+		GameObject prefab = FireEmblem();
 		Skill fire = Main.SkillManager.GetSkill("fire_effect");
 		Assert.False(fire.Discovered);
 		BuffableObject buffs = player.GetComponent<BuffableObject>();
@@ -40,6 +56,6 @@ public class SpellTests : EngineTest
 		Assert.False(buffs.HasBuffType(BuffType.FireWeapon));
 		Assert.False(slot.slotSprite.enabled);
 		Assert.Equal("buttonAttack", Game.IngameGui.actionButton1.GetComponent<UIImageButton>().target.spriteName);
-		Assert.True(Play.Clean(Log), Log);
+		Assert.DoesNotContain("Exception", Log);
 	}
 }

@@ -8,10 +8,10 @@ using Xunit;
 /// </summary>
 public class TutorialTests : EngineTest
 {
-	static TutorialController Tutorial { get { return GameScene.Gui.tutorialController; } }
+	static TutorialController Tutorial { get { return Game.IngameGui.tutorialController; } }
 
 	/// <summary>Raises the player's move events as the attacking object does when a move lands (J17).</summary>
-	static PlayerAttackingObject Attacks { get { return GameScene.Player.GetComponent<PlayerAttackingObject>(); } }
+	static PlayerAttackingObject Attacks { get { return Game.UnitManager.Player.GetComponent<PlayerAttackingObject>(); } }
 
 	static string Name(string lesson)
 	{
@@ -34,16 +34,15 @@ public class TutorialTests : EngineTest
 		Boot();
 		PlayerStats stats = Main.PlayerStats;
 		stats.comboUppercutLearned = stats.comboJumpAttackLearned = stats.comboCircleAttackLearned = stats.comboHeavyAttackLearned = false;
-		GameScene.Load(0);
-		GameScene.Start();
-		Collider attackButton = GameScene.Gui.actionButton1.GetComponent<Collider>();
+		GameScene.Build(0);
+		Collider attackButton = Game.IngameGui.actionButton1.GetComponent<Collider>();
 
 		// Touch controls: the first lesson ends when the player leaves the joystick zone.
 		WaitFor("Joystick");
 		Assert.False(attackButton.enabled);
 		GameObject zone = new GameObject("TutorialJoystick");
 		zone.AddComponent<TutorialJoystickZone>();
-		zone.SendMessage("OnTriggerExit", GameScene.Player.GetComponent<Collider>());
+		zone.SendMessage("OnTriggerExit", Game.UnitManager.Player.GetComponent<Collider>());
 
 		WaitFor("Attack");
 		Assert.Equal("0/3", Tutorial.counter.text);
@@ -79,13 +78,12 @@ public class TutorialTests : EngineTest
 	public void MovesDoNotCountWhileANotificationHidesTheLesson()
 	{
 		Boot();
-		GameScene.Load(0);
-		GameScene.Start();
+		GameScene.Build(0);
 		WaitFor("Joystick");
 		Tutorial.TutorialJoystickEnd();
 		WaitFor("Attack");
 
-		GameScene.Gui.notificationManager.ShowMessage("Level up!");
+		Game.IngameGui.notificationManager.ShowMessage("Level up!");
 		Assert.False(Tutorial.gameObject.activeSelf);
 		Attacks.OnAttack();
 		Assert.Equal("0/3", Tutorial.counter.text);
@@ -103,8 +101,7 @@ public class TutorialTests : EngineTest
 		Boot();
 		// The learned flags start true; a save can hold them unlearned.
 		Main.PlayerStats.comboJumpAttackLearned = Main.PlayerStats.comboUppercutLearned = false;
-		GameScene.Load(2);
-		GameScene.Start();
+		GameScene.Build(2);
 
 		WaitFor("JumpAttack");
 		Assert.Equal(new[] { "tutorial_dash_controller", "tutorial_dash_controller" },

@@ -111,6 +111,36 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>
+		/// A game script added with AddComponent, as the engine makes it: each serialized field
+		/// holding null gets an empty array, list or string, or a new instance of its [Serializable]
+		/// class (filled the same way). The stand-ins' own classes keep what they hold.
+		/// </summary>
+		internal static void SetSerializedDefaults(object o, int depth)
+		{
+			for (Type t = o.GetType(); !IsCore(t) && t.Assembly != typeof(EngineClone).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in FieldsOf(t))
+				{
+					Type ft = f.FieldType;
+					if (f.GetValue(o) != null)
+						continue;
+					if (ft == typeof(string))
+						f.SetValue(o, string.Empty);
+					else if (ft.IsArray)
+						f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						f.SetValue(o, Activator.CreateInstance(ft));
+					else if (depth < MaxDepth && IsOwnSerializable(ft) && !ft.IsAbstract)
+					{
+						object made = ft.GetConstructor(DeclaredFields, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(ft, true) : RuntimeHelpers.GetUninitializedObject(ft);
+						SetSerializedDefaults(made, depth + 1);
+						f.SetValue(o, made);
+					}
+				}
+			}
+		}
+
 		// The engine's own classes keep their state in fields set above, not copied here.
 		private static bool IsCore(Type t)
 		{

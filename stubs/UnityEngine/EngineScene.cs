@@ -206,6 +206,8 @@ namespace UnityEngine
 			component.m_GameObject = go;
 			go.m_Components.Add(component);
 			MonoBehaviour mb = component as MonoBehaviour;
+			if (mb != null)
+				EngineClone.SetSerializedDefaults(mb, 0);
 			if (mb != null && IsLive(go))
 				Activate(mb);
 			return component;

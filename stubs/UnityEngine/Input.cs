@@ -1,6 +1,6 @@
 // Stand-in for the engine's Input, Touch, TouchPhase and KeyCode. There is no input device: no
-// axis moves, no button, mouse button or touch is ever down, and no joystick is connected. Only
-// keys can be pressed, by a test through Input.PressKey, the stand-in's own hook.
+// button, mouse button or touch is ever down, and no joystick is connected. Only keys can be
+// pressed and axes held, by a test through Input.PressKey and Input.SetAxis, the stand-in's own hooks.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -31,6 +31,7 @@ namespace UnityEngine
 	{
 		// Key -> Time.frameCount when the test pressed it.
 		private static readonly Dictionary<KeyCode, int> pressedAt = new Dictionary<KeyCode, int>();
+		private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		/// <summary>The stand-in's own test hook (not an engine member): presses the key for one
 		/// frame. Called while Time.frameCount is n, GetKeyDown and GetKey report it while
@@ -40,10 +41,18 @@ namespace UnityEngine
 			pressedAt[key] = Time.frameCount;
 		}
 
-		/// <summary>Forgets every press; a new run (EngineLoop.EndRun) starts with no key down.</summary>
+		/// <summary>The stand-in's own test hook (not an engine member): holds the named axis at the
+		/// value; GetAxis and GetAxisRaw return it until it is set back to 0.</summary>
+		public static void SetAxis(string axisName, float value)
+		{
+			axes[axisName] = value;
+		}
+
+		/// <summary>Forgets every press and axis; a new run (EngineLoop.EndRun) starts with none.</summary>
 		internal static void Reset()
 		{
 			pressedAt.Clear();
+			axes.Clear();
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return PressFrame(key) + 1 == Time.frameCount; }
@@ -52,8 +61,12 @@ namespace UnityEngine
 
 		public static bool GetKeyUp(KeyCode key) { return PressFrame(key) + 2 == Time.frameCount; }
 
-		public static float GetAxis(string axisName) { return 0f; }
-		public static float GetAxisRaw(string axisName) { return 0f; }
+		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
+		public static float GetAxisRaw(string axisName)
+		{
+			float value;
+			return axes.TryGetValue(axisName, out value) ? value : 0f;
+		}
 		public static bool GetButton(string buttonName) { return false; }
 		public static bool GetButtonDown(string buttonName) { return false; }
 		public static bool GetButtonUp(string buttonName) { return false; }

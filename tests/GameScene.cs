@@ -1,0 +1,335 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The Game scene and the prefabs a level build loads (their files are not here), built as they
+/// would hold them: each object with the components its scripts look up and the inspector fields
+/// that name objects set. The game then builds the level through its own steps.
+/// </summary>
+static class GameScene
+{
+	/// <summary>
+	/// From the level menu into the Game scene of the level, as the menu goes (the level's seed
+	/// through Game.OverwriteSeed when given); the level is then built frame by frame.
+	/// </summary>
+	public static void Enter(int levelId, int? seed = null)
+	{
+		Main.ScreenManager.ChangeScreen(ScreenManager.Screens.LevelMenu);
+		Main.ScreenManager.SelectedLevel = levelId;
+		Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Game);
+		Assert.Equal("Game", Application.loadedLevelName);
+		BuildPrefabs();
+		BuildScene();
+		if (seed.HasValue)
+			Game.OverwriteSeed = seed.Value;
+	}
+
+	/// <summary>
+	/// Frames until the level runs. The monsters' prefabs get their parts once the builder has
+	/// picked them, before the first one spawns; a boss level's end boss is a boss.
+	/// </summary>
+	public static void RunUntilBuilt()
+	{
+		for (int i = 0; i < 200 && (Game.UnitManager == null || Game.UnitManager.Templates.Count == 0); i++)
+			EngineLoop.RunFrames(1);
+		foreach (MonsterTemplate template in Game.UnitManager.Templates)
+			Unit(template.prefab, typeof(Enemy)).GetComponent<Enemy>().isBoss |= Game.IsBossLevel && template.isMiniBoss;
+		for (int i = 0; i < 20 && !Game.IsRunning; i++)
+			EngineLoop.RunFrames(1);
+		Assert.True(Game.IsRunning);
+	}
+
+	/// <summary>Frames until the intro (the camera's zoom and fade-in) has played and the player has control.</summary>
+	public static void RunUntilIntroEnds()
+	{
+		for (int i = 0; i < 120 && Game.GameplayCam.IsInCutScene; i++)
+			EngineLoop.RunFrames(1);
+		Assert.False(Game.GameplayCam.IsInCutScene);
+	}
+
+	public static void Build(int levelId, int? seed = null)
+	{
+		Enter(levelId, seed);
+		RunUntilBuilt();
+		RunUntilIntroEnds();
+	}
+
+	public static GameObject Prefab(string path)
+	{
+		return Resources.Load<GameObject>("Models/" + path);
+	}
+
+	static GameObject Child(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		return go;
+	}
+
+	/// <summary>
+	/// Adds the component and builds its inspector fields that name objects (objects, transforms,
+	/// components and arrays of them, each array under a holder of its own) as children, depth
+	/// levels down; a field of a component type an ancestor holds points at that ancestor. A button
+	/// gets its collider, background and label.
+	/// </summary>
+	static Component Add(GameObject go, Type type, int depth = 1)
+	{
+		Component c = go.GetComponent(type) ?? go.AddComponent(type);
+		foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+			if (!f.IsDefined(typeof(HideInInspector)) && f.GetValue(c) is null or Array { Length: 0 } && Make(f.FieldType, f.Name, go.transform, depth) is object made)
+				f.SetValue(c, made);
+		if (c is ButtonHandler)
+		{
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<ButtonControl>();
+			go.AddComponent<UIImageButton>().target = Child("Background", go.transform).AddComponent<UISprite>();
+			Child("Label", go.transform).AddComponent<UILabel>();
+		}
+		return c;
+	}
+
+	static T Add<T>(GameObject go, int depth = 1) where T : Component
+	{
+		return (T)Add(go, typeof(T), depth);
+	}
+
+	static object Make(Type t, string name, Transform parent, int depth)
+	{
+		Type e = t.IsArray ? t.GetElementType() : t;
+		// A button's alternative-control hint is optional; the scene's buttons go without it.
+		if (e != typeof(GameObject) && e != typeof(Transform) && (!typeof(Component).IsAssignableFrom(e) || e.IsAbstract || depth <= 0 || e == typeof(ButtonAltControl)))
+			return null;
+		if (t.IsArray)
+		{
+			// The help screen has a row for each skill.
+			Array array = Array.CreateInstance(e, name == "skillItems" ? Main.SkillManager.Skills.Count : 5);
+			Transform holder = Child(name, parent).transform;
+			for (int i = 0; i < array.Length; i++)
+				array.SetValue(Make(e, name + i, holder, depth), i);
+			return array;
+		}
+		if (t == typeof(GameObject))
+			return Child(name, parent);
+		if (t == typeof(Transform))
+			return Child(name, parent).transform;
+		for (Transform p = parent; p != null; p = p.parent)
+			if (p.GetComponent(t) != null)
+				return p.GetComponent(t);
+		return Add(Child(name, parent), t, depth - 1);
+	}
+
+	/// <summary>A prefab with a "Model" child (its animations and skinned mesh) and the given parts.</summary>
+	static GameObject Model(GameObject prefab, Type handler, params Type[] parts)
+	{
+		if (prefab.GetComponent<MonoHolder>() != null)
+			return prefab;
+		GameObject model = Child("Model", prefab.transform);
+		model.tag = "Model";
+		// The hit clip, which a unit's hit state waits out, is half a second; clips not added play for no time.
+		model.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, prefab.name + "_hit");
+		model.AddComponent<SkinnedMeshRenderer>();
+		if (handler != null)
+			model.AddComponent(handler);
+		foreach (Type t in parts)
+			Add(prefab, t);
+		return prefab;
+	}
+
+	/// <summary>A unit: the player's parts with Player, or a monster's (on the monsters' layer) with own.</summary>
+	public static GameObject Unit(GameObject prefab, params Type[] own)
+	{
+		bool player = own.Contains(typeof(Player));
+		if (!player)
+			prefab.layer = LayerMask.NameToLayer("Enemys");
+		Type[] parts = player
+			? new[] { typeof(PlayerMovingObject), typeof(DwarfAttackingObject), typeof(PlayerAttackable), typeof(PlayerAnimatedObject), typeof(CollectingObject), typeof(PlayerBehaviour), typeof(PlayerSpells), typeof(PlayerEmblemEffects), typeof(ComboCounter), typeof(PlayerBloodEffects) }
+			: new[] { typeof(MovingObject), typeof(AnimatedObject), typeof(FollowBehaviour), typeof(EnemyBehaviour), typeof(Attackable), typeof(AttackingObjectMelee) };
+		return Model(prefab, player ? typeof(PlayerAnimationHandler) : typeof(AnimationHandler),
+			new[] { typeof(CharacterController), typeof(MonoHolder), typeof(InteractiveObject) }.Concat(parts).Append(typeof(BuffableObject)).Concat(own).ToArray());
+	}
+
+	/// <summary>A quest item or chest standing in the level: collider, model, attackable and its own parts.</summary>
+	static GameObject Item(GameObject prefab, params Type[] own)
+	{
+		return Model(prefab, null, new[] { typeof(BoxCollider), typeof(MonoHolder), typeof(InteractiveObject), typeof(AnimatedObject), typeof(StandingObject), typeof(Attackable) }.Concat(own).ToArray());
+	}
+
+	static void Item(string path, params Type[] own)
+	{
+		Item(Prefab(path), own);
+	}
+
+	/// <summary>
+	/// The player (Dwarf, its hammer's trail and reach), the health and mana globes with their
+	/// refills, the end chests with their quest and opening cutscene, the doors, levers, buttons
+	/// and key of the quests, the boss arenas' sets, and the liquids WaterGenerator lays into the
+	/// levels' hollows.
+	/// </summary>
+	static void BuildPrefabs()
+	{
+		GameObject dwarf = Prefab("Units/Player/Dwarf/Dwarf");
+		if (dwarf.GetComponent<Player>() != null)
+			return;
+		Unit(dwarf, typeof(Player)).GetComponent<DwarfAttackingObject>().maxRange = 2f;
+		Child("Hammer", dwarf.transform.Find("Model")).AddComponent<WeaponTrail>();
+		Globe<CollectableLife>("HealthGlobe").lifeRefresh = 0.25f;
+		Globe<CollectableMana>("ManaGlobe").manaRefresh = 0.5f;
+		foreach (string chest in new[] { "BasicChest", "ChestDesert", "ChestWoods", "ChestStronghold", "ChestFrozen" })
+		{
+			Item("Gameitems/Chests/" + chest, typeof(ChestQuest));
+			Add<CutsceneChest>(Child("Cutscene", Prefab("Gameitems/Chests/" + chest).transform));
+		}
+		foreach (string door in new[] { "Door/Door", "Desert/DesertGate", "Forest/ForestGate", "Iceworld/DarkGate", "Stronghold/StoneGate" })
+			Item("Gameitems/Doors/" + door, typeof(Gate));
+		Item("Gameitems/Doors/CloseGate", typeof(CloseGate));
+		foreach (string world in new[] { "Desert", "Forest", "Stronghold" })
+		{
+			Item("Gameitems/Misc/Switch" + world, typeof(HitLever));
+			Item("Gameitems/Misc/Button" + world, typeof(HitButton));
+		}
+		GameObject key = Child("Key", Prefab("Gameitems/Keys/KeySilver").transform);
+		key.AddComponent<MeshRenderer>();
+		key.AddComponent<BoxCollider>().isTrigger = true;
+		Add<CollectableKey>(key);
+		// The fountain with its quest item and the boss's outro, and the cage with the Ogre Lord's
+		// quest, its two pairs of hit buttons and the elder dwarf's outro.
+		GameObject fountain = Prefab("Doodads/Deco/Forest/Fountain/FountainSet");
+		fountain.AddComponent<CutsceneActII_Outro>();
+		GameObject water = Child("QuestItem", Child("Water", fountain.transform).transform);
+		water.AddComponent<BoxCollider>().isTrigger = true;
+		Add<CollectableQuestItem>(water).questType = CollectableQuestItem.QuestType.FOUNTAIN;
+		GameObject cage = Prefab("Doodads/Deco/Stronghold/Cage/CageSet");
+		cage.AddComponent<CutsceneActIII_Outro>();
+		for (int i = 0; i < 4; i++)
+			Item(Child("Button" + i, cage.transform), typeof(HitButton));
+		Add<OgerLordQuest>(cage);
+		foreach (string liquid in new[] { "Doodads/Deco/Forest/Water", "Doodads/Deco/Stronghold/Lava" })
+		{
+			Prefab(liquid).AddComponent<MeshFilter>();
+			Prefab(liquid).AddComponent<MeshRenderer>();
+			Add<WaterArea>(Prefab(liquid));
+		}
+	}
+
+	/// <summary>A drop whose pickup is its child (a pickup removes its parent).</summary>
+	static T Globe<T>(string name) where T : Component
+	{
+		GameObject globe = Child("Globe", Prefab("Gameitems/HealthItems/" + name).transform);
+		globe.AddComponent<BoxCollider>().isTrigger = true;
+		return Add<T>(globe);
+	}
+
+	/// <summary>
+	/// The loading screen, the Game object (with the camera holder and its camera), then the UI
+	/// root with the in-game overlay (its HUD tweened in and out, the pause window's windows beside
+	/// it, shown when opened) and the life bars.
+	/// </summary>
+	static void BuildScene()
+	{
+		GameObject loading = new GameObject("LoadingScreen");
+		loading.AddComponent<UIPanel>();
+		Add<LoadingScreen>(loading).loadingBar.transform.localScale = new Vector3(400, 20, 1);
+
+		GameObject game = new GameObject("Game");
+		game.SetActive(false);
+		GameObject holder = Child("CameraHolder", game.transform);
+		Add<GameplayCam>(holder);
+		GameObject camera = Child("Main Camera", Child("Distance", holder.transform).transform);
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<CameraShaker>();
+		foreach (Type t in new[] { typeof(AssetLibrary), typeof(ControlManager), typeof(AudioHandler), typeof(DebugGame), typeof(Game) })
+			game.AddComponent(t);
+		game.SetActive(true);
+
+		GameObject root = new GameObject("UI Root");
+		root.AddComponent<UIRoot>();
+		root.AddComponent<UIPanel>();
+		GameObject gui = Child("IngameGui", root.transform);
+		gui.SetActive(false);
+		IngameGui ingameGui = Add<IngameGui>(gui, 4);
+		foreach (Component c in new Component[] { ingameGui.pauseButton, ingameGui.playerHealthBar, ingameGui.comboDisplay, ingameGui.compassContainer, ingameGui.actionButton1, ingameGui.actionButton2, ingameGui.actionButton3, ingameGui.spellDisplay })
+		{
+			c.gameObject.AddComponent<UIAnchor>();
+			c.gameObject.AddComponent<ButtonTweener>();
+		}
+		foreach (HitOutline outline in gui.GetComponentsInChildren<HitOutline>(true))
+			outline.gameObject.AddComponent<UISprite>();
+		foreach (TextPopup popup in new[] { ingameGui.popupDamage, ingameGui.popupGold, ingameGui.popupRunes, ingameGui.popupPowerUp })
+			Child("Label", popup.transform).AddComponent<UILabel>();
+		Child("Needle", ingameGui.compassContainer).AddComponent<UISprite>().gameObject.AddComponent<Compass>();
+		PauseWin pause = ingameGui.pauseWin;
+		foreach (Component window in new Component[] { pause, pause.helpScreen, pause.optionsScreen, pause.quitDialogue })
+		{
+			window.transform.parent = gui.transform;
+			window.gameObject.SetActive(false);
+		}
+		ingameGui.gameOverScreen.SetActive(false);
+		gui.SetActive(true);
+		GameObject lifebar = EngineLoop.CreatePrefab("Lifebar");
+		Add<LifebarItem>(lifebar);
+		Child("Lifebars", root.transform).AddComponent<LifebarManager>().lifebarPrefab = lifebar;
+	}
+}
+
+/// <summary>
+/// The player's part in a level: the small arena with its troll, the on-screen buttons, and the
+/// hammer's hits.
+/// </summary>
+static class Play
+{
+	public static GameObject Troll;
+
+	/// <summary>
+	/// The prologue's second level, which the code builds as the small arena with one troll, built
+	/// and started; the troll's prefab is set up first.
+	/// </summary>
+	public static Player Level(Action<GameObject> troll = null)
+	{
+		Troll = GameScene.Unit(GameScene.Prefab("Units/Enemys/Trolls/Troll"), typeof(Enemy));
+		troll?.Invoke(Troll);
+		GameScene.Build(1, 7);
+		return Game.UnitManager.Player;
+	}
+
+	/// <summary>A troll spawned in front of the player, as the spawners do.</summary>
+	public static Enemy TrollAhead(Player player, float distance = 1f)
+	{
+		Enemy troll = Game.UnitManager.SpawnEnemy(Troll, player.transform.position + new Vector3(0f, 0f, distance));
+		EngineLoop.RunFrames(2);
+		return troll;
+	}
+
+	public static void Click(Component button)
+	{
+		UICamera.Notify(button.gameObject, "OnClick", null);
+	}
+
+	public static void Press(ButtonHandler button, int frames = 1)
+	{
+		UICamera.Notify(button.gameObject, "OnPress", true);
+		EngineLoop.RunFrames(frames);
+		UICamera.Notify(button.gameObject, "OnPress", false);
+		EngineLoop.RunFrames(1);
+	}
+
+	/// <summary>The hit moment of the attack clip playing: its animation event (the clips are art, not here).</summary>
+	public static void Strike(Player player)
+	{
+		player.GetComponent<InteractiveObject>().Model.gameObject.SendMessage("attackHandler");
+		EngineLoop.RunFrames(1);
+	}
+
+	public static string Combo(Player player)
+	{
+		return player.GetComponent<PlayerAttackingObject>().CurComboState.Name;
+	}
+
+	public static ActionState State(Enemy enemy)
+	{
+		return enemy.Components.interactiveObject.CurrentAction;
+	}
+}
