@@ -24,10 +24,14 @@ public static class ListExtensions
 	}
 
 	/// <summary>
-	/// Removes a random element and returns it.
+	/// Removes a random element and returns it; the default for an empty list.
 	/// </summary>
 	public static T PopRandom<T>(this List<T> list)
 	{
+		if (list.Count == 0)
+		{
+			return default(T);
+		}
 		int index = Random.Range(0, list.Count);
 		T item = list[index];
 		list.RemoveAt(index);

@@ -212,6 +212,67 @@ static class GameScene
 			Prefab(liquid).AddComponent<MeshRenderer>();
 			Add<WaterArea>(Prefab(liquid));
 		}
+		DarkMageTower();
+	}
+
+	/// <summary>
+	/// The act IV tower with the fight's set: the boss's marker, the intro, the quest with the
+	/// player's marker, two spawn phases of two claws and the wyrm, and the wyrm's and the
+	/// salvation's scenes (two dwarfs). The Dark Mage: a boss unit with his laser, shield, claws and
+	/// the rune fragment he drops.
+	/// </summary>
+	static void DarkMageTower()
+	{
+		GameObject tower = Prefab("Doodads/Deco/Iceworld/Boss/BossLevelTower");
+		Child("BossMarker", tower.transform).transform.localPosition = new Vector3(0f, 0f, 6f);
+		Child("Intro", tower.transform).AddComponent<CutsceneActIV_Intro>();
+		GameObject quest = Child("Quest", tower.transform);
+		quest.AddComponent<AudioHandler>();
+		Child("PlayerMarker", quest.transform).transform.localPosition = new Vector3(0f, 0f, -6f);
+		DarkMageQuest darkMageQuest = quest.AddComponent<DarkMageQuest>();
+		darkMageQuest.phases = Enumerable.Range(0, 2).Select(p => new SpawnPhase { spawnPoints = Enumerable.Range(0, 2).Select(i => Child("Claw" + p + i, quest.transform).transform).ToList() }).ToList();
+		darkMageQuest.darkWyrmPrefab = Unit(EngineLoop.CreatePrefab("DarkWyrm"), typeof(Enemy));
+		darkMageQuest.transformationEffectsPrefab = EngineLoop.CreatePrefab("TransformationFX");
+		Add<CutsceneActIV_SpawnWyrm>(Child("SpawnWyrm", tower.transform)).gameObject.AddComponent<Animation>();
+		GameObject salvation = Child("Salvation", tower.transform);
+		salvation.AddComponent<Animation>();
+		salvation.AddComponent<CutsceneActIV_Salvation>().dwarfs = Enumerable.Range(0, 2).Select(i =>
+		{
+			GameObject dwarf = Child("Dwarf" + i, salvation.transform);
+			dwarf.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, "Dwarf_salvation");
+			return Add<DarkMageDwarf>(dwarf);
+		}).ToArray();
+		Add<CutsceneActIV_Salvation>(salvation);
+
+		GameObject mage = Prefab("Units/Enemys/BossDarkMage/DarkMage");
+		mage.layer = LayerMask.NameToLayer("Enemys");
+		BossDarkMageBehaviour behaviour = mage.AddComponent<BossDarkMageBehaviour>();
+		behaviour.clawPrefab = Unit(EngineLoop.CreatePrefab("DarkClaw"), typeof(Enemy));
+		behaviour.droppingObject = EngineLoop.CreatePrefab("RuneFragment");
+		GameObject rune = Child("QuestItem", behaviour.droppingObject.transform);
+		rune.AddComponent<BoxCollider>().isTrigger = true;
+		rune.AddComponent<DroppingObject>();
+		Add<CollectableQuestItem>(rune).questType = CollectableQuestItem.QuestType.RUNE;
+		// The laser's beam, switched on with it, hurts through its buff area.
+		Laser laser = mage.AddComponent<Laser>();
+		laser.laserTransform = Child("Laser", mage.transform).transform;
+		laser.laserTransformHeightRotation = Child("Height", laser.laserTransform).transform;
+		GameObject beam = Child("Beam", laser.laserTransformHeightRotation);
+		beam.AddComponent<BoxCollider>().isTrigger = true;
+		beam.AddComponent<BuffableObject>();
+		laser.buffArea = beam.AddComponent<BuffArea>();
+		// The nova: a ring of flames carrying the buff the mage sets.
+		GameObject nova = Prefab("Units/Enemys/BossDarkMage/DarkMage_Circle_Projectile");
+		nova.AddComponent<BoxCollider>().isTrigger = true;
+		nova.AddComponent<CircleSpawnProjectile>().spawnedObject = EngineLoop.CreatePrefab("NovaFlame");
+		nova.GetComponent<CircleSpawnProjectile>().spawnedObject.AddComponent<BuffableObject>();
+		// The shield's buff is a child of its own: the behaviour's fields are built before the
+		// mage holds a BuffableObject.
+		Model(mage, typeof(DarkMageAnimationHandler), typeof(CharacterController), typeof(MonoHolder), typeof(InteractiveObject), typeof(MovingObject), typeof(AnimatedObject),
+			typeof(FollowBehaviour), typeof(BossDarkMageBehaviour), typeof(BossDarkMageAttackable), typeof(BossDarkMageAttackingObject), typeof(Laser), typeof(AudioHandler), typeof(BuffableObject), typeof(Enemy));
+		mage.GetComponent<Enemy>().isBoss = true;
+		// Only his spawn phases end him, not the hammer's damage.
+		mage.GetComponent<Attackable>().invincible = true;
 	}
 
 	/// <summary>A drop whose pickup is its child (a pickup removes its parent).</summary>

@@ -281,7 +281,8 @@ namespace UnityEngine
 			}
 			if (depth < MaxDepth && IsOwnSerializable(type))
 			{
-				object copy = RuntimeHelpers.GetUninitializedObject(type);
+				// Made as the engine makes it, by its constructor: fields it doesn't serialize keep their initial values.
+				object copy = type.GetConstructor(DeclaredFields, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
 				map[value] = copy;
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 					foreach (FieldInfo f in FieldsOf(t))
