@@ -7,21 +7,10 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	private UIWidget mWidget;
-
 	private float alpha
 	{
 		get { UIWidget w = Widget; return w != null ? w.alpha : 0f; }
 		set { UIWidget w = Widget; if (w != null) w.alpha = value; }
-	}
-
-	private UIWidget Widget
-	{
-		get
-		{
-			if (mWidget == null) mWidget = GetComponent<UIWidget>();
-			return mWidget;
-		}
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished) { alpha = Mathf.Lerp(from, to, factor); }

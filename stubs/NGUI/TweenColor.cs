@@ -7,21 +7,10 @@ public class TweenColor : UITweener
 	public Color from = Color.white;
 	public Color to = Color.white;
 
-	private UIWidget mWidget;
-
 	private Color color
 	{
 		get { UIWidget w = Widget; return w != null ? w.color : Color.black; }
 		set { UIWidget w = Widget; if (w != null) w.color = value; }
-	}
-
-	private UIWidget Widget
-	{
-		get
-		{
-			if (mWidget == null) mWidget = GetComponent<UIWidget>();
-			return mWidget;
-		}
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished) { color = Color.Lerp(from, to, factor); }

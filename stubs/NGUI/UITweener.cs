@@ -24,11 +24,22 @@ public abstract class UITweener : MonoBehaviour
 	public string callWhenFinished;
 	public OnFinished onFinished;
 
+	private UIWidget mWidget;
 	private bool mStarted = false;
 	private float mStartTime = 0f;
 	private float mLastTime = 0f;
 	private float mFactor = 0f;
 	private bool mForward = true;
+
+	/// <summary>The widget on the tween's object, for the tweens that change a widget.</summary>
+	protected UIWidget Widget
+	{
+		get
+		{
+			if (mWidget == null) mWidget = GetComponent<UIWidget>();
+			return mWidget;
+		}
+	}
 
 	/// <summary>Starts the tween over from the beginning, in the given direction.</summary>
 	public void Play(bool forward)
