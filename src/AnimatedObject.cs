@@ -29,7 +29,7 @@ public class AnimatedObject : MonoBehaviour
 		}
 		foreach (AnimationState state in ani)
 		{
-			string shortName = state.name.Substring(state.name.IndexOf('_') + 1);
+			string shortName = ShortName(state.name);
 			if (!clipNames.ContainsKey(shortName))
 			{
 				clipNames[shortName] = state.name;
@@ -45,7 +45,7 @@ public class AnimatedObject : MonoBehaviour
 		attackClips.Clear();
 		foreach (AnimationState state in ani)
 		{
-			string shortName = state.name.Substring(state.name.IndexOf('_') + 1);
+			string shortName = ShortName(state.name);
 			if (shortName.StartsWith("attack"))
 			{
 				attackClips.Add(shortName);
@@ -199,6 +199,14 @@ public class AnimatedObject : MonoBehaviour
 			movementAnimationSpeed = value;
 			GetAni("run").speed = value;
 		}
+	}
+
+	/// <summary>
+	/// The clip's name after the model's prefix ("Dwarf_run" gives "run").
+	/// </summary>
+	private static string ShortName(string clipName)
+	{
+		return clipName.Substring(clipName.IndexOf('_') + 1);
 	}
 
 	private string ClipName(string name)
