@@ -98,7 +98,8 @@ namespace UnityEngine
 			}
 		}
 
-		private static void DeactivateTree(GameObject go)
+		/// <summary>OnDisable on the object's behaviours, and their coroutines stopped.</summary>
+		private static void DisableBehaviours(GameObject go)
 		{
 			foreach (Component c in go.m_Components.ToArray())
 			{
@@ -108,6 +109,11 @@ namespace UnityEngine
 				Disable(mb);
 				EngineCoroutines.StopAll(mb);
 			}
+		}
+
+		private static void DeactivateTree(GameObject go)
+		{
+			DisableBehaviours(go);
 			foreach (Transform child in go.m_Transform.m_Children.ToArray())
 			{
 				GameObject g = child.m_GameObject;
@@ -442,16 +448,7 @@ namespace UnityEngine
 					c.m_Destroying = true;
 			}
 			foreach (GameObject g in tree)
-			{
-				foreach (Component c in g.m_Components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || mb.m_Destroyed)
-						continue;
-					Disable(mb);
-					EngineCoroutines.StopAll(mb);
-				}
-			}
+				DisableBehaviours(g);
 			foreach (GameObject g in tree)
 			{
 				foreach (Component c in g.m_Components.ToArray())
