@@ -137,11 +137,15 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		private static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes" };
-		private static readonly string[] audioExtensions = { ".wav", ".ogg" };
-		private static readonly string[] imageExtensions = { ".png" };
-		private static readonly string[] materialExtensions = { ".mat" };
-		private static readonly string[] shaderExtensions = { ".shader" };
+		// The asset a file under Resources/ stands for, by its extension, in the order looked for.
+		private static readonly Dictionary<string, Type> typeByExtension = new Dictionary<string, Type>
+		{
+			{ ".xml", typeof(TextAsset) }, { ".txt", typeof(TextAsset) }, { ".json", typeof(TextAsset) }, { ".bytes", typeof(TextAsset) },
+			{ ".wav", typeof(AudioClip) }, { ".ogg", typeof(AudioClip) }, { ".png", typeof(Texture2D) },
+			{ ".mat", typeof(Material) }, { ".shader", typeof(Shader) },
+		};
+		// The file found for each path asked for (null: none), so each path is looked up once.
+		private static readonly Dictionary<string, string> files = new Dictionary<string, string>();
 		private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
 		public static Object Load(string path)
@@ -164,20 +168,13 @@ namespace UnityEngine
 			Type type = systemTypeInstance;
 			if (type == null || type == typeof(Object) || type == typeof(TextAsset))
 			{
-				TextAsset text = LoadText(path);
-				if (text != null)
-					return text;
+				string file = FileAt(path);
+				Type found = file != null ? typeByExtension[Path.GetExtension(file)] : typeof(GameObject);
+				if (found == typeof(TextAsset))
+					return LoadText(path, file);
 				if (type == typeof(TextAsset))
 					return null;
-				if (HasFile(path, audioExtensions))
-					return Placeholder(path, typeof(AudioClip));
-				if (HasFile(path, imageExtensions))
-					return Placeholder(path, typeof(Texture2D));
-				if (HasFile(path, materialExtensions))
-					return Placeholder(path, typeof(Material));
-				if (HasFile(path, shaderExtensions))
-					return Placeholder(path, typeof(Shader));
-				return Placeholder(path, typeof(GameObject));
+				return Placeholder(path, found);
 			}
 			if (type == typeof(GameObject) || type == typeof(Texture) || type == typeof(Texture2D)
 				|| type == typeof(AudioClip) || type == typeof(Material) || type == typeof(Shader))
@@ -197,22 +194,30 @@ namespace UnityEngine
 			return slash < 0 ? trimmed : trimmed.Substring(slash + 1);
 		}
 
-		private static bool HasFile(string path, string[] extensions)
+		private static string FileAt(string path)
 		{
+			string file;
+			if (files.TryGetValue(path, out file))
+				return file;
 			string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
-			foreach (string extension in extensions)
+			foreach (string extension in typeByExtension.Keys)
 			{
-				if (File.Exists(Path.Combine(folder, path + extension)))
-					return true;
+				string candidate = Path.Combine(folder, path + extension);
+				if (File.Exists(candidate))
+				{
+					file = candidate;
+					break;
+				}
 			}
-			return false;
+			files[path] = file;
+			return file;
 		}
 
 		/// <summary>A blank texture of the size a PNG file's header gives; 1x1 when no file is there.</summary>
 		private static Texture2D LoadImageSize(string path)
 		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
-			if (!File.Exists(file))
+			string file = FileAt(path);
+			if (file == null || Path.GetExtension(file) != ".png")
 				return new Texture2D(1, 1);
 			byte[] png = File.ReadAllBytes(file);
 			int width = (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19];
@@ -220,26 +225,17 @@ namespace UnityEngine
 			return new Texture2D(width, height);
 		}
 
-		private static TextAsset LoadText(string path)
+		private static TextAsset LoadText(string path, string file)
 		{
 			string key = "text:" + path;
 			Object cached;
 			if (cache.TryGetValue(key, out cached) && !cached.m_Destroyed)
 				return (TextAsset)cached;
-			string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
-			foreach (string extension in textExtensions)
-			{
-				string file = Path.Combine(folder, path + extension);
-				if (File.Exists(file))
-				{
-					TextAsset asset = new TextAsset();
-					asset.text = File.ReadAllText(file);
-					asset.name = LastPart(path);
-					cache[key] = asset;
-					return asset;
-				}
-			}
-			return null;
+			TextAsset asset = new TextAsset();
+			asset.text = File.ReadAllText(file);
+			asset.name = LastPart(path);
+			cache[key] = asset;
+			return asset;
 		}
 
 		private static Object Placeholder(string path, Type type)
@@ -273,6 +269,7 @@ namespace UnityEngine
 			foreach (Object o in cache.Values)
 				o.m_Destroyed = true;
 			cache.Clear();
+			files.Clear();
 		}
 	}
 }
