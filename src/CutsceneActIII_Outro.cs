@@ -1,5 +1,6 @@
 /// <summary>
-/// The elder dwarf is freed from his cage; OgerLordQuest plays it.
+/// The elder dwarf is freed from his cage; OgerLordQuest plays it. When it has played, the level
+/// is won through LevelManager.QuestComplete, which goes on to the story.
 /// What the scene showed lived in the level's scene objects, which are not here, so it ends as
 /// soon as it plays.
 /// </summary>
@@ -9,5 +10,6 @@ public class CutsceneActIII_Outro : Cutscene
 	{
 		base.Play();
 		Stop();
+		Game.LevelManager.QuestComplete();
 	}
 }

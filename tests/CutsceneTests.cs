@@ -10,34 +10,40 @@ public class CutsceneTests : EngineTest
 	int finished;
 	int handedBack;
 
-	/// <summary>A boss section's scene object, and the cutscene's listeners a boss would hold.</summary>
+	/// <summary>The level's scene object (a new one where the level holds none), and the cutscene's listeners a boss would hold.</summary>
 	T Scene<T>() where T : Cutscene
 	{
-		T scene = new GameObject(typeof(T).Name).AddComponent<T>();
+		T scene = Object.FindObjectOfType<T>() ?? new GameObject(typeof(T).Name).AddComponent<T>();
 		scene.OnFinish += () => finished++;
 		Game.GameplayCam.FinishedCutscene += () => handedBack++;
 		return scene;
 	}
 
 	[Fact]
-	public void BossIntroPlaysAfterTheFadeAndItsEndHandsBackTheCamera()
+	public void BossIntroStartsTheLevelsMusicAfterTheFadeAndItsEndHandsBackTheCamera()
 	{
 		Boot();
-		Player player = Play.Level();
-		Assert.False(Game.GameplayCam.IsInCutScene);
-
+		GameScene.Build(7, 1);
+		// Boss levels leave the music to the boss's intro.
+		FMODSoundFader music = Object.FindObjectOfType<FMODSoundFader>();
+		Assert.False(music.IsPlaying);
+		// The boss's own behaviour, which plays the intro when the boss wakes, as it does here.
+		Game.UnitManager.Boss.gameObject.AddComponent<BossSatyrBehaviour>();
 		Game.GameplayCam.PlayCutscene(Scene<CutsceneActII_Intro>());
 		Play.Press(Game.IngameGui.actionButton1);
 		Frames(10);
 		Assert.True(Game.GameplayCam.IsInCutScene);
-		Assert.Equal("stand", Play.Combo(player));
-		Assert.Equal(0, finished);
+		Assert.Equal("stand", Play.Combo(Game.UnitManager.Player));
+		Assert.False(music.IsPlaying);
 
-		// The fade into the scene takes a second of real time
+		// The fade into the scene takes a second of real time; the hello clip is not here, so it
+		// ends at once.
 		Frames(25);
+		Assert.True(music.IsPlaying);
 		Assert.Equal(1, finished);
 		Assert.Equal(1, handedBack);
 		Assert.False(Game.GameplayCam.IsInCutScene);
+		Assert.False(Object.FindObjectOfType<CutsceneActII_Intro>().introCam.activeSelf);
 		Assert.DoesNotContain("Exception", Log);
 	}
 
@@ -46,7 +52,7 @@ public class CutsceneTests : EngineTest
 	{
 		Boot();
 		Play.Level();
-		Game.GameplayCam.PlayCutscene(Scene<CutsceneActIII_Intro>());
+		Game.GameplayCam.PlayCutscene(Scene<CutsceneActII_Outro>());
 		Frames(5);
 
 		// A skip takes two presses

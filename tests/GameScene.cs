@@ -194,10 +194,11 @@ static class GameScene
 		key.AddComponent<MeshRenderer>();
 		key.AddComponent<BoxCollider>().isTrigger = true;
 		Add<CollectableKey>(key);
-		// The fountain with its quest item and the boss's outro, and the cage with the Ogre Lord's
-		// quest, its two pairs of hit buttons and the elder dwarf's outro.
+		// The fountain with its quest item and the boss's intro and outro, and the cage with the Ogre
+		// Lord's quest, its two pairs of hit buttons and the elder dwarf's outro.
 		GameObject fountain = Prefab("Doodads/Deco/Forest/Fountain/FountainSet");
 		fountain.AddComponent<CutsceneActII_Outro>();
+		Add<CutsceneActII_Intro>(fountain);
 		GameObject water = Child("QuestItem", Child("Water", fountain.transform).transform);
 		water.AddComponent<BoxCollider>().isTrigger = true;
 		Add<CollectableQuestItem>(water).questType = CollectableQuestItem.QuestType.FOUNTAIN;

@@ -137,6 +137,26 @@ public class QuestTests : EngineTest
 	}
 
 	[Fact]
+	public void OgerLordsEndingFreesTheElderDwarfAndWinsTheLevel()
+	{
+		Boot();
+		GameScene.Build(10, 2);
+		OgerLordQuest quest = Object.FindObjectOfType<OgerLordQuest>();
+
+		Game.UnitManager.Boss.GetComponent<Attackable>().killInstantly();
+		Frames(150);
+		// The key the boss drops, picked up, carried into the elder dwarf's cage zone.
+		Game.UnitManager.Player.GetComponent<CollectingObject>().Inventory.Add(quest.cageKey);
+		quest.triggerZone.SendMessage("OnTriggerEnter", Game.UnitManager.Player.GetComponent<Collider>());
+		for (int i = 0; i < 200 && Application.loadedLevelName == "Game"; i++)
+			Frames(1);
+
+		Assert.Equal("Story", Application.loadedLevelName);
+		Assert.Contains("winsPerLevel=\"0,0,0,0,0,0,0,0,0,0,1,0,0,0\"", File.ReadAllText(Path.Combine(dataPath, "savegame.xml")));
+		Assert.DoesNotContain("Exception", Log);
+	}
+
+	[Fact]
 	public void OgerLordsButtonPairsOpenTheArenaGatesInTurn()
 	{
 		Boot();
