@@ -16,14 +16,15 @@ public class EnemyTests : EngineTest
 
 		Assert.Equal(ActionState.Sleep, Play.State(far));
 		Assert.False(far.Components.attackable.enabled);
-		Assert.Equal(ActionState.Idle, Play.State(near));
+		// In reach and in view, the near one attacks at once
+		Assert.Equal(ActionState.Attack, Play.State(near));
 
 		Play.Press(Game.IngameGui.actionButton1);
 		Play.Strike(player);
 		Assert.Equal(ActionState.Hit, Play.State(near));
-		// The hit clip plays half a second
+		// The hit clip plays half a second; the attack's cooldown runs on
 		Frames(16);
-		Assert.Equal(ActionState.Idle, Play.State(near));
+		Assert.Equal(ActionState.AttackCooldown, Play.State(near));
 
 		Play.Press(Game.IngameGui.actionButton1);
 		Frames(12);

@@ -378,9 +378,9 @@ static class Play
 	}
 
 	/// <summary>The hit moment of the attack clip playing: its animation event (the clips are art, not here).</summary>
-	public static void Strike(Player player)
+	public static void Strike(Component unit)
 	{
-		player.GetComponent<InteractiveObject>().Model.gameObject.SendMessage("attackHandler");
+		unit.GetComponent<InteractiveObject>().Model.gameObject.SendMessage("attackHandler");
 		EngineLoop.RunFrames(1);
 	}
 

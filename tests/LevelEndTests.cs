@@ -60,21 +60,31 @@ public class LevelEndTests : EngineTest
 	}
 
 	[Fact]
-	public void PlayersDeathLosesTheLevelSavesItAndShowsTheResults()
+	public void PlayerBeatenToDeathByATrollLosesTheLevelSavesItAndShowsTheResults()
 	{
 		Boot();
-		GameScene.Build(2, 1234);
-		Frames(2);
+		Player player = Play.Level();
+		Enemy troll = Play.TrollAhead(player, 4f);
+		float damage = troll.Components.attackingObject.TotalAttackDamage;
 
-		Game.UnitManager.Player.Attackable.applyDamage(1e6f);
-		Frames(2);
+		// The troll sees the player, runs up to him and attacks; each attack clip's hit takes its
+		// damage (no crit, dodge or reduction) from the player's 500 life
+		for (int i = 0, hits = 0; i < 1000 && !Game.IngameGui.gameOverScreen.activeSelf; i++)
+		{
+			if (Play.State(troll) == ActionState.Attack)
+			{
+				Play.Strike(troll);
+				Assert.Equal(Mathf.Max(0f, 500f - ++hits * damage), player.Attackable.CurLife, 3);
+			}
+			Frames(1);
+		}
 
 		Assert.True(Game.IngameGui.gameOverScreen.activeSelf);
 		Assert.True(Main.GlobalStatistic.LastLevelStatistic.levelLost);
 		Assert.Equal(1, Main.GlobalStatistic.totalDeaths);
 		Assert.Equal("1", Saved("Statistic").Attribute("totalDeaths").Value);
 		Assert.Equal("1", Saved("PlayerStats").Attribute("lossesInRow").Value);
-		Assert.Equal(0, Main.PlayerStats.VictoriesPerLevel[2]);
+		Assert.Equal(0, Main.PlayerStats.VictoriesPerLevel[1]);
 		RunWhileIn("Game");
 		Assert.Equal("Statistic", Application.loadedLevelName);
 		Assert.DoesNotContain("Exception", Log);

@@ -1,8 +1,8 @@
 // Stand-ins for the engine's physics: Collider, BoxCollider, CapsuleCollider, CharacterController,
 // ControllerColliderHit, Rigidbody, Physics, RaycastHit, Ray, Plane and LayerMask. No physics is
-// simulated: colliders keep their shape values, casts hit nothing, and CharacterController.Move
-// moves its transform by the motion without meeting anything. Ray and Plane are plain geometry and
-// compute for real.
+// simulated: colliders keep their shape values, a line is tested against their bounds, and
+// CharacterController.Move moves its transform by the motion without meeting anything. Ray and
+// Plane are plain geometry and compute for real.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -118,7 +118,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		private Collider hitCollider;
+		internal Collider hitCollider;
 
 		public Collider collider { get { return hitCollider; } }
 	}
@@ -128,11 +128,38 @@ namespace UnityEngine
 		/// <summary>Nothing collides here, so there is nothing to ignore.</summary>
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
 
-		/// <summary>No physics scene: a line never hits anything.</summary>
+		/// <summary>The nearest active, enabled collider under the mask whose bounds the segment
+		/// from start to end crosses.</summary>
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			float nearest = float.PositiveInfinity;
+			Vector3 along = end - start;
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				Vector3 lo = c.bounds.min, hi = c.bounds.max;
+				float enter = 0f, leave = 1f;
+				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0
+					&& Slab(start.x, along.x, lo.x, hi.x, ref enter, ref leave) && Slab(start.y, along.y, lo.y, hi.y, ref enter, ref leave)
+					&& Slab(start.z, along.z, lo.z, hi.z, ref enter, ref leave) && enter < nearest)
+				{
+					nearest = enter;
+					hitInfo.hitCollider = c;
+				}
+			}
+			return (object)hitInfo.hitCollider != null;
+		}
+
+		/// <summary>Narrows [enter, leave], the part of the segment between lo and hi on one axis;
+		/// false when nothing is left.</summary>
+		private static bool Slab(float from, float along, float lo, float hi, ref float enter, ref float leave)
+		{
+			if (along == 0f)
+				return from >= lo && from <= hi;
+			float t0 = (lo - from) / along, t1 = (hi - from) / along;
+			enter = Mathf.Max(enter, Mathf.Min(t0, t1));
+			leave = Mathf.Min(leave, Mathf.Max(t0, t1));
+			return enter <= leave;
 		}
 	}
 
