@@ -1,110 +1,7 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using PickType = ChestPickItem.PickType;
-
-/// <summary>
-/// Builds what a screen's scene or a slot prefab would hold: each empty public field of a game
-/// component that names a GameObject, Transform or component gets an object of its own, inside a
-/// holder under the component (so hiding a field's parent hides that field only); arrays get six.
-/// Buttons get a collider, an image button with its sprite and a child label; the game's own
-/// components are filled in turn (buttons keep their defaults).
-/// </summary>
-internal static class Ui
-{
-	public static T Add<T>(Transform parent, string name = null) where T : Component
-	{
-		return (T)Make(typeof(T), parent, name ?? typeof(T).Name, false);
-	}
-
-	public static T Fill<T>(T c) where T : Component
-	{
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			Type t = f.FieldType;
-			if (t.IsArray && IsObject(t.GetElementType()) && (f.GetValue(c) == null || ((Array)f.GetValue(c)).Length == 0))
-			{
-				Array a = Array.CreateInstance(t.GetElementType(), 6);
-				for (int i = 0; i < a.Length; i++) a.SetValue(Make(t.GetElementType(), c.transform, f.Name + i, true), i);
-				f.SetValue(c, a);
-			}
-			else if (IsObject(t) && (f.GetValue(c) as UnityEngine.Object) == null)
-				f.SetValue(c, Make(t, c.transform, f.Name, true));
-		}
-		return c;
-	}
-
-	/// <summary>A slot prefab: the slot with its marker, collider and drag contents.</summary>
-	public static GameObject Template<T>() where T : ItemSlot
-	{
-		GameObject prefab = EngineLoop.CreatePrefab(typeof(T).Name);
-		prefab.AddComponent<BoxCollider>();
-		prefab.AddComponent<UIDragPanelContents>();
-		Fill(prefab.AddComponent<Exclamation>());
-		Fill(prefab.AddComponent<T>());
-		return prefab;
-	}
-
-	/// <summary>A panel of the Forge: the manager, its draggable panel holding the slots.</summary>
-	public static T Panel<T>(Transform parent, GameObject template) where T : ItemSlotManager
-	{
-		T manager = new GameObject(typeof(T).Name).AddComponent<T>();
-		manager.transform.parent = parent;
-		GameObject panel = new GameObject("Panel");
-		panel.transform.parent = manager.transform;
-		manager.ItemContainer = panel.AddComponent<UIPanel>();
-		manager.draggablePanel = panel.AddComponent<UIDraggablePanel>();
-		manager.container = panel.transform;
-		manager.itemSlotTemplate = template;
-		return manager;
-	}
-
-	/// <summary>The UI camera the scene holds (the "!" markers look through it).</summary>
-	public static void Camera()
-	{
-		new GameObject("UICamera", typeof(Camera), typeof(UICamera));
-	}
-
-	public static void Click(Component button)
-	{
-		UICamera.Notify(button.gameObject, "OnClick", null);
-	}
-
-	public static string Text(string path, params object[] args)
-	{
-		return Main.XPath.GetLangRoot(path, args);
-	}
-
-	private static bool IsObject(Type t)
-	{
-		return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
-	}
-
-	private static object Make(Type t, Transform parent, string name, bool inHolder)
-	{
-		if (inHolder)
-		{
-			GameObject holder = new GameObject(name + "Holder");
-			holder.transform.parent = parent;
-			parent = holder.transform;
-		}
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		if (t == typeof(GameObject)) return go;
-		if (t == typeof(Transform)) return go.transform;
-		if (typeof(ButtonHandler).IsAssignableFrom(t))
-		{
-			go.AddComponent<BoxCollider>();
-			go.AddComponent<UIImageButton>().target = Add<UISprite>(go.transform, "Background");
-			Add<UILabel>(go.transform, "Label");
-		}
-		Component c = go.AddComponent(t);
-		if (t.Assembly == typeof(Main).Assembly && !(c is ButtonHandler)) Fill(c);
-		return c;
-	}
-}
 
 /// <summary>
 /// The chest pick after a won level (J28), reached as the game walks its screens.
@@ -132,9 +29,9 @@ public class ChestPickTests : EngineTest
 	/// <summary>The chest pick scene: notifications, gold bar, key window and the screen.</summary>
 	internal static ChestPick BuildChestPick(out ChestPickIAPWindow window)
 	{
-		Ui.Add<NotificationManager>(null);
-		window = Ui.Add<ChestPickIAPWindow>(null);
-		ChestPick screen = Ui.Add<ChestPick>(null);
+		Ui.Fill(Ui.Add<NotificationManager>());
+		window = Ui.Fill(Ui.Add<ChestPickIAPWindow>());
+		ChestPick screen = Ui.Fill(Ui.Add<ChestPick>());
 		foreach (ChestPickItem item in screen.items) item.skillpointsSprite.AddComponent<UISprite>();
 		Frames(1);
 		return screen;

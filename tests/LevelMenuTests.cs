@@ -16,28 +16,28 @@ public class LevelMenuTests : EngineTest
 		Main.ScreenManager.ChangeScreen(ScreenManager.Screens.LevelMenu);
 		root = new GameObject("LevelMenuScene").transform;
 		root.gameObject.SetActive(false);
-		Scene.Add<CameraShaker>("Camera", root);
-		ButtonManager manager = Scene.Add<ButtonManager>("ButtonManager", root);
-		manager.buttonHiLite = Scene.Add<UISprite>("HiLite", manager);
-		manager.frameHiLite = Scene.Add<UISlicedSprite>("Frame", manager);
+		Ui.Add<CameraShaker>("Camera", root);
+		ButtonManager manager = Ui.Add<ButtonManager>("ButtonManager", root);
+		manager.buttonHiLite = Ui.Add<UISprite>("HiLite", manager);
+		manager.frameHiLite = Ui.Add<UISlicedSprite>("Frame", manager);
 		manager.buttonCol1 = manager.buttonCol2 = manager.buttonCol3 = manager.buttonCol4 = new ButtonHandler[0];
-		LevelMenu menu = Scene.Add<LevelMenu>("LevelMenu", root);
+		LevelMenu menu = Ui.Add<LevelMenu>("LevelMenu", root);
 		menu.disableCollider = menu.gameObject.AddComponent<BoxCollider>();
-		menu.exitButton = Scene.Button("Exit", menu);
-		menu.naviUp = Scene.Button("Up", menu);
-		menu.naviDown = Scene.Button("Down", menu);
-		menu.draggablePanel = Scene.Add<UIDraggablePanel>("Panel", menu);
+		menu.exitButton = Ui.Button("Exit", menu);
+		menu.naviUp = Ui.Button("Up", menu);
+		menu.naviDown = Ui.Button("Down", menu);
+		menu.draggablePanel = Ui.Add<UIDraggablePanel>("Panel", menu);
 		menu.actButtons = new LevelMenuActButton[4];
 		for (int i = 0; i < 4; i++)
 		{
-			menu.actButtons[i] = Scene.Add<LevelMenuActButton>("Act" + i, menu);
-			menu.actButtons[i].button = Scene.Button("Button", menu.actButtons[i]);
+			menu.actButtons[i] = Ui.Add<LevelMenuActButton>("Act" + i, menu);
+			menu.actButtons[i].button = Ui.Button("Button", menu.actButtons[i]);
 		}
-		menu.prologueLabel = Scene.Add<UILabel>("Prologue", menu);
-		menu.act1Label = Scene.Add<UILabel>("Act1", menu);
-		menu.act2Label = Scene.Add<UILabel>("Act2", menu);
-		menu.act3Label = Scene.Add<UILabel>("Act3", menu);
-		menu.act4Label = Scene.Add<UILabel>("Act4", menu);
+		menu.prologueLabel = Ui.Add<UILabel>("Prologue", menu);
+		menu.act1Label = Ui.Add<UILabel>("Act1", menu);
+		menu.act2Label = Ui.Add<UILabel>("Act2", menu);
+		menu.act3Label = Ui.Add<UILabel>("Act3", menu);
+		menu.act4Label = Ui.Add<UILabel>("Act4", menu);
 		menu.prologueButtons = Levels(menu, 0, 2);
 		menu.act1Buttons = Levels(menu, 2, 3);
 		menu.act2Buttons = Levels(menu, 5, 3);
@@ -55,37 +55,37 @@ public class LevelMenuTests : EngineTest
 		LevelButton[] buttons = new LevelButton[count];
 		for (int i = 0; i < count; i++)
 		{
-			LevelButton b = buttons[i] = Scene.Add<LevelButton>("Level" + (first + i), menu.draggablePanel);
-			b.nameLabel = Scene.Add<UILabel>("Name", b);
+			LevelButton b = buttons[i] = Ui.Add<LevelButton>("Level" + (first + i), menu.draggablePanel);
+			b.nameLabel = Ui.Add<UILabel>("Name", b);
 			b.description = new GameObject("Description");
 			b.description.transform.parent = b.transform;
-			b.descriptionLabel = Scene.Add<UILabel>("DescriptionLabel", b.description.transform);
-			b.descriptionHolder = Scene.Add<UISlicedSprite>("DescriptionHolder", b.description.transform);
+			b.descriptionLabel = Ui.Add<UILabel>("DescriptionLabel", b.description.transform);
+			b.descriptionHolder = Ui.Add<UISlicedSprite>("DescriptionHolder", b.description.transform);
 			b.progress = new GameObject("Progress");
 			b.progress.transform.parent = b.transform;
 			b.progressRunes = new UISprite[3];
 			for (int r = 0; r < 3; r++)
-				b.progressRunes[r] = Scene.Add<UISprite>("Rune" + r, b.progress.transform);
-			b.button = Scene.Button("Button", b);
+				b.progressRunes[r] = Ui.Add<UISprite>("Rune" + r, b.progress.transform);
+			b.button = Ui.Button("Button", b);
 		}
 		return buttons;
 	}
 
 	private void Lock(int act)
 	{
-		LevelMenuLocked l = Scene.Add<LevelMenuLocked>("Lock" + act, root);
+		LevelMenuLocked l = Ui.Add<LevelMenuLocked>("Lock" + act, root);
 		l.actIndex = act;
 		l.gameObject.AddComponent<Animation>();
 		l.gameObject.AddComponent<BoxCollider>();
-		l.unlockButton = Scene.Button("Unlock", l);
-		l.lockAnimation = Scene.Add<Animation>("LockAnimation", l);
-		l.keyTrans = Scene.Add<CopyTransform>("Key", l);
-		l.keyTrans.target = Scene.Add<Transform>("KeyTarget", l);
-		l.previewLeft = Scene.Add<UISprite>("PreviewLeft", l);
-		l.previewRight = Scene.Add<UISprite>("PreviewRight", l);
-		l.lockParticles = Scene.Add<ParticleSystem>("LockParticles", l);
-		l.unlockParticles = new[] { Scene.Add<ParticleSystem>("UnlockParticles", l) };
-		l.lockArmature = Scene.Add<Transform>("Armature", l);
+		l.unlockButton = Ui.Button("Unlock", l);
+		l.lockAnimation = Ui.Add<Animation>("LockAnimation", l);
+		l.keyTrans = Ui.Add<CopyTransform>("Key", l);
+		l.keyTrans.target = Ui.Add<Transform>("KeyTarget", l);
+		l.previewLeft = Ui.Add<UISprite>("PreviewLeft", l);
+		l.previewRight = Ui.Add<UISprite>("PreviewRight", l);
+		l.lockParticles = Ui.Add<ParticleSystem>("LockParticles", l);
+		l.unlockParticles = new[] { Ui.Add<ParticleSystem>("UnlockParticles", l) };
+		l.lockArmature = Ui.Add<Transform>("Armature", l);
 	}
 
 	private static LevelButton Level(int id)
@@ -110,9 +110,9 @@ public class LevelMenuTests : EngineTest
 		Assert.True(menu.actButtons[0].button.IsEnabled);
 		Assert.False(menu.actButtons[1].button.IsEnabled);
 
-		Scene.Click(Level(3).button);
+		Ui.Click(Level(3).button);
 		Assert.Equal("LevelMenu", Application.loadedLevelName);
-		Scene.Click(Level(2).button);
+		Ui.Click(Level(2).button);
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(2, Main.ScreenManager.SelectedLevel);
 	}
@@ -122,7 +122,7 @@ public class LevelMenuTests : EngineTest
 	{
 		LevelMenu menu = Open(() => { Main.PlayerStats.SolveLevel(0); Main.PlayerStats.RuneFragments = 1; Main.PlayerStats.UnlockAct(0); });
 
-		Scene.Click(Level(1).button);
+		Ui.Click(Level(1).button);
 
 		Assert.Equal("Story", Application.loadedLevelName);
 		Assert.Equal(1, Main.ScreenManager.SelectedLevel);

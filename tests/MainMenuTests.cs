@@ -9,22 +9,22 @@ public class MainMenuTests : EngineTest
 	/// <summary>The MainMenu scene's objects: the UI camera and the menu with its buttons.</summary>
 	private static MainMenu BuildMenu()
 	{
-		Scene.Add<UICamera>("UICamera").gameObject.AddComponent<Camera>();
-		MainMenu menu = Scene.Add<MainMenu>("MainMenu");
-		menu.playButton = Scene.Button("Play", menu);
-		menu.forgeButton = Scene.Button("Shop", menu);
-		menu.optionsButton = Scene.Button("Options", menu);
-		menu.creditsButton = Scene.Button("Credits", menu);
-		menu.statsButton = Scene.Button("Stats", menu);
-		menu.statsBackButton = Scene.Button("StatsBack", menu);
-		menu.feedbackButton = Scene.Button("Feedback", menu);
-		menu.facebookButton = Scene.Button("Facebook", menu);
-		menu.bottomButton = Scene.Button("PlayGames", menu);
+		Ui.Add<UICamera>("UICamera").gameObject.AddComponent<Camera>();
+		MainMenu menu = Ui.Add<MainMenu>("MainMenu");
+		menu.playButton = Ui.Button("Play", menu);
+		menu.forgeButton = Ui.Button("Shop", menu);
+		menu.optionsButton = Ui.Button("Options", menu);
+		menu.creditsButton = Ui.Button("Credits", menu);
+		menu.statsButton = Ui.Button("Stats", menu);
+		menu.statsBackButton = Ui.Button("StatsBack", menu);
+		menu.feedbackButton = Ui.Button("Feedback", menu);
+		menu.facebookButton = Ui.Button("Facebook", menu);
+		menu.bottomButton = Ui.Button("PlayGames", menu);
 		foreach (ButtonHandler badged in new[] { menu.forgeButton, menu.bottomButton })
-			badged.gameObject.AddComponent<Exclamation>().exclamationMarker = Scene.Add<UISprite>("Exclamation", badged);
-		menu.menu = Scene.Add<UIPanel>("Menu", menu);
-		menu.statsWin = Scene.Add<StatsWin>("StatsWin", menu);
-		menu.scoreLabel = Scene.Add<UILabel>("Score", menu);
+			badged.gameObject.AddComponent<Exclamation>().exclamationMarker = Ui.Add<UISprite>("Exclamation", badged);
+		menu.menu = Ui.Add<UIPanel>("Menu", menu);
+		menu.statsWin = Ui.Add<StatsWin>("StatsWin", menu);
+		menu.scoreLabel = Ui.Add<UILabel>("Score", menu);
 		Frames(1);
 		return menu;
 	}
@@ -42,19 +42,19 @@ public class MainMenuTests : EngineTest
 		Main.PlayerStats.SkillPoints = 1;
 		MainMenu menu = BuildMenu();
 
-		Assert.Equal("Play", Scene.Text(menu.playButton));
-		Assert.Equal("Shop", Scene.Text(menu.forgeButton));
+		Assert.Equal("Play", Ui.Text(menu.playButton));
+		Assert.Equal("Shop", Ui.Text(menu.forgeButton));
 		Assert.Equal("1234", menu.scoreLabel.text);
 		Assert.True(Badge(menu.forgeButton));
 		Assert.False(Badge(menu.bottomButton));
 
-		Scene.Click(menu.bottomButton);
+		Ui.Click(menu.bottomButton);
 		Assert.Equal(3, Log.Split("Not signed in to Play Games.").Length);
 		Input.PressKey(KeyCode.Escape);
 		Frames(1);
 		Assert.True(EngineLoop.QuitRequested);
 
-		Scene.Click(menu.playButton);
+		Ui.Click(menu.playButton);
 		Assert.Equal("Story", Application.loadedLevelName);
 		Assert.Equal(0, Main.ScreenManager.SelectedLevel);
 	}
@@ -68,7 +68,7 @@ public class MainMenuTests : EngineTest
 		Boot();
 		BuildMenu();
 
-		Scene.Click(GameObject.Find(button).GetComponent<ButtonHandler>());
+		Ui.Click(GameObject.Find(button).GetComponent<ButtonHandler>());
 
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
@@ -82,7 +82,7 @@ public class MainMenuTests : EngineTest
 		int finished = 0;
 		Main.FadingSequence.OnFinished += () => finished = Time.frameCount;
 
-		Scene.Click(menu.playButton);
+		Ui.Click(menu.playButton);
 		int loaded = Time.frameCount;
 
 		Assert.Equal("LevelMenu", Application.loadedLevelName);

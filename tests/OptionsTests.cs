@@ -19,26 +19,26 @@ public class OptionsTests : EngineTest
 	/// <summary>The Options scene's objects.</summary>
 	private static OptionsScreen Build()
 	{
-		OptionsScreen s = Scene.Add<OptionsScreen>("Options");
+		OptionsScreen s = Ui.Add<OptionsScreen>("Options");
 		foreach (var field in typeof(OptionsScreen).GetFields())
 		{
 			if (field.FieldType == typeof(UILabel))
-				field.SetValue(s, Scene.Add<UILabel>(field.Name, s));
+				field.SetValue(s, Ui.Add<UILabel>(field.Name, s));
 			else if (field.FieldType == typeof(UISprite))
-				field.SetValue(s, Scene.Add<UISprite>(field.Name, s));
+				field.SetValue(s, Ui.Add<UISprite>(field.Name, s));
 			else if (field.FieldType == typeof(UISlider))
-				field.SetValue(s, Scene.Add<UISlider>(field.Name, s));
+				field.SetValue(s, Ui.Add<UISlider>(field.Name, s));
 			else if (field.FieldType == typeof(ButtonHandler))
-				field.SetValue(s, Scene.Button(field.Name, s));
+				field.SetValue(s, Ui.Button(field.Name, s));
 		}
 		s.musicToggle.gameObject.AddComponent<ButtonControl>();
 		s.soundToggle.gameObject.AddComponent<ButtonControl>();
-		LanguageSelector l = s.languageSelector = Scene.Add<LanguageSelector>("Language", s);
-		l.languagePrev = Scene.Button("Prev", l);
-		l.languageNext = Scene.Button("Next", l);
-		l.languageCurrentLabel = Scene.Add<UILabel>("Current", l);
-		l.languageApplyLabel = Scene.Add<UILabel>("ApplyLabel", l);
-		l.languageCantApply = Scene.Add<UILabel>("CantApply", l);
+		LanguageSelector l = s.languageSelector = Ui.Add<LanguageSelector>("Language", s);
+		l.languagePrev = Ui.Button("Prev", l);
+		l.languageNext = Ui.Button("Next", l);
+		l.languageCurrentLabel = Ui.Add<UILabel>("Current", l);
+		l.languageApplyLabel = Ui.Add<UILabel>("ApplyLabel", l);
+		l.languageCantApply = Ui.Add<UILabel>("CantApply", l);
 		Frames(1);
 		return s;
 	}
@@ -55,7 +55,7 @@ public class OptionsTests : EngineTest
 		Assert.Equal("Music", s.musicLabel.text);
 		Assert.Equal(0.5f, s.musicSlider.sliderValue);
 
-		Scene.Click(s.musicToggle);
+		Ui.Click(s.musicToggle);
 		Assert.False(Main.Options.MusicEnabled);
 		Assert.False(s.musicCheck.gameObject.activeSelf);
 		Assert.Equal(0f, s.musicSlider.sliderValue);
@@ -72,7 +72,7 @@ public class OptionsTests : EngineTest
 		Assert.Equal(0.1f, Main.Options.SoundVol, 5);
 		Assert.True(s.soundCheck.gameObject.activeSelf);
 
-		Scene.Click(s.backButton);
+		Ui.Click(s.backButton);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		string save = File.ReadAllText(Path.Combine(dataPath, "savegame.xml"));
 		Assert.Contains("musicVol=\"0.3\"", save);
@@ -85,19 +85,19 @@ public class OptionsTests : EngineTest
 		OptionsScreen s = Open();
 		Assert.Equal("button_pressed", s.qualityFantasticButton.Target.spriteName);
 
-		Scene.Click(s.qualityLowButton);
+		Ui.Click(s.qualityLowButton);
 		Assert.Equal("MobileLow", QualitySettings.names[QualitySettings.GetQualityLevel()]);
 		Assert.Equal("button_pressed", s.qualityLowButton.Target.spriteName);
 		Assert.Equal("button_dark", s.qualityFantasticButton.Target.spriteName);
 		Assert.False(Main.Options.VignetteEnabled);
 		Assert.False(s.vignetteToggle.IsEnabled);
-		Scene.Click(s.vignetteToggle);
+		Ui.Click(s.vignetteToggle);
 		Assert.False(Main.Options.VignetteEnabled);
 
-		Scene.Click(s.qualityFantasticButton);
+		Ui.Click(s.qualityFantasticButton);
 		Assert.Equal("MobileFantastic", QualitySettings.names[QualitySettings.GetQualityLevel()]);
 		Assert.True(s.vignetteToggle.IsEnabled);
-		Scene.Click(s.vignetteToggle);
+		Ui.Click(s.vignetteToggle);
 		Assert.True(Main.Options.VignetteEnabled);
 		Assert.True(s.vignetteCheck.gameObject.activeSelf);
 	}
@@ -110,15 +110,15 @@ public class OptionsTests : EngineTest
 		string[] english = Main.WeaponManager.Weapons.Select(weapon => weapon.Name).ToArray();
 		Assert.Equal("English", l.languageCurrentLabel.text);
 
-		Scene.Click(l.languagePrev);
+		Ui.Click(l.languagePrev);
 		Assert.Equal("Chinese (CN)", l.languageCurrentLabel.text);
-		Scene.Click(l.languageNext);
-		Scene.Click(l.languageNext);
+		Ui.Click(l.languageNext);
+		Ui.Click(l.languageNext);
 		Assert.Equal("Deutsch", l.languageCurrentLabel.text);
 		Assert.Equal("Die Sprache lässt sich nur im Hauptmenü ändern.", l.languageCantApply.text);
 		Assert.Equal("en", Options.Language);
 
-		Scene.Click(s.languageApply);
+		Ui.Click(s.languageApply);
 		Assert.Equal("de", Options.Language);
 		Assert.NotEqual(english, Main.WeaponManager.Weapons.Select(weapon => weapon.Name).ToArray());
 		Assert.Equal("Options", Application.loadedLevelName);
@@ -135,7 +135,7 @@ public class OptionsTests : EngineTest
 		OptionsScreen s = Open();
 		Assert.Equal("button_pressed", s.analogStickFixed.Target.spriteName);
 
-		Scene.Click(s.analogStickDetached);
+		Ui.Click(s.analogStickDetached);
 
 		Assert.False(Main.Options.AnalogStickIsFixed);
 		Assert.Equal("button_dark", s.analogStickFixed.Target.spriteName);
@@ -149,17 +149,17 @@ public class OptionsTests : EngineTest
 		Assert.False(s.cheatButton.gameObject.activeSelf);
 
 		for (int i = 0; i < 5; i++)
-			Scene.Click(s.revealUnlockAll);
+			Ui.Click(s.revealUnlockAll);
 		Assert.False(s.cheatButton.gameObject.activeSelf);
-		Scene.Click(s.revealUnlockAll);
+		Ui.Click(s.revealUnlockAll);
 		Assert.True(s.cheatButton.gameObject.activeSelf);
 
-		Scene.Click(s.cheatButton);
+		Ui.Click(s.cheatButton);
 		Assert.True(Main.PlayerStats.cheatModeActive);
 		Assert.Equal(50000, Main.PlayerStats.Money);
 		Assert.Equal(12, Main.PlayerStats.UnlockedLevel);
 		Assert.All(Main.SetCollectionManager.Collections, set => Assert.True(set.Unlocked));
-		Assert.StartsWith("Review Mode ENABLED!", Scene.Text(s.cheatButton));
+		Assert.StartsWith("Review Mode ENABLED!", Ui.Text(s.cheatButton));
 		Assert.False(s.cheatButton.IsEnabled);
 	}
 }

@@ -11,8 +11,8 @@ public class ResultsTests : EngineTest
 	internal static StatisticScreen BuildResults()
 	{
 		Ui.Camera();
-		Ui.Add<NotificationManager>(null);
-		StatisticScreen screen = Ui.Add<StatisticScreen>(null);
+		Ui.Fill(Ui.Add<NotificationManager>());
+		StatisticScreen screen = Ui.Fill(Ui.Add<StatisticScreen>());
 		Ui.Fill(screen.shopButton.gameObject.AddComponent<Exclamation>());
 		Frames(1);
 		return screen;

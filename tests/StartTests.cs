@@ -2,40 +2,6 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// What a screen's scene would hold, built for the tests: a button is a ButtonHandler with its
-/// collider, image button and child label; a click is the toolkit's OnClick.
-/// </summary>
-static class Scene
-{
-	public static T Add<T>(string name, Component parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent.transform;
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
-	}
-
-	public static ButtonHandler Button(string name, Component parent = null)
-	{
-		ButtonHandler button = Add<ButtonHandler>(name, parent);
-		button.gameObject.AddComponent<BoxCollider>();
-		button.gameObject.AddComponent<UIImageButton>().target = Add<UISprite>("Background", button);
-		Add<UILabel>("Label", button);
-		return button;
-	}
-
-	public static string Text(ButtonHandler button)
-	{
-		return button.GetComponentInChildren<UILabel>().text;
-	}
-
-	public static void Click(Component button)
-	{
-		UICamera.Notify(button.gameObject, "OnClick", null);
-	}
-}
-
-/// <summary>
 /// The start (J1): the startup scene's object with FadingSequence and Main builds the services.
 /// </summary>
 public class StartTests : EngineTest

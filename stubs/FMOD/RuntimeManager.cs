@@ -8,7 +8,7 @@ namespace FMODUnity
 	{
 		public static EventInstance CreateInstance(string path)
 		{
-			return new EventInstance(path);
+			return new EventInstance();
 		}
 	}
 }

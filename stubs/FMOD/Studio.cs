@@ -1,6 +1,6 @@
 // Stand-in for the sound middleware's FMOD.Studio API: an event instance and its parameters. No
-// banks and no sound are here: an instance keeps its path, whether it was started, stopped or
-// released, its volume and its parameters. An event has no parameters of its own (they would come
+// banks and no sound are here: an instance keeps whether it was started, stopped or released, its
+// volume and its parameters. An event has no parameters of its own (they would come
 // from its bank); getParameter(name) creates the named one on first use and keeps it, so values
 // set through it read back and getParameterCount/getParameterByIndex list it.
 using System.Collections.Generic;
@@ -48,18 +48,15 @@ namespace FMOD.Studio
 
 	public class EventInstance
 	{
-		private string mPath;
 		private bool mStarted;
 		private bool mReleased;
 		private float mVolume = 1f;
 		private List<ParameterInstance> mParameters = new List<ParameterInstance>();
 
-		internal EventInstance(string path) { mPath = path; }
+		internal EventInstance() { }
 
 		// Stand-in only: the state of the instance, for tests to read.
-		public string path { get { return mPath; } }
 		public bool isStarted { get { return mStarted; } }
-		public bool isReleased { get { return mReleased; } }
 		public float volume { get { return mVolume; } }
 
 		public RESULT start()

@@ -1,16 +1,13 @@
-// Stand-in for the UI toolkit's (NGUI 2.x) UILabel: a widget that keeps its text, font and line
-// width. Nothing is printed, so relativeSize is an estimate (see below).
+// Stand-in for the UI toolkit's (NGUI 2.x) UILabel: a widget that keeps its text and line width.
+// Nothing is printed, so relativeSize is an estimate (see below).
 using UnityEngine;
 
 public class UILabel : UIWidget
 {
 	private string mText = "";
-	private UIFont mFont;
 	private int mLineWidth = 0;
 
 	public string text { get { return mText; } set { mText = value != null ? value : ""; } }
-
-	public UIFont font { get { return mFont; } set { mFont = value; } }
 
 	/// <summary>Maximum line width in pixels, 0 for none.</summary>
 	public int lineWidth { get { return mLineWidth; } set { mLineWidth = value; } }

@@ -2,7 +2,7 @@
 // it waits `delay` seconds, then moves its factor from 0 to 1 (or back, played in reverse) over
 // `duration` seconds, eased by `method`, and hands each sampled factor to the tween. It runs on the
 // real-time clock, as the toolkit's tweens do by default, so menus tween while the game is paused.
-// When done it disables itself, calls onFinished and sends callWhenFinished to eventReceiver.
+// When done it disables itself and sends callWhenFinished to eventReceiver.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -15,14 +15,11 @@ public abstract class UITweener : MonoBehaviour
 		EaseInOut,
 	}
 
-	public delegate void OnFinished(UITweener tween);
-
 	public Method method = Method.Linear;
 	public float delay = 0f;
 	public float duration = 1f;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
-	public OnFinished onFinished;
 
 	private UIWidget mWidget;
 	private bool mStarted = false;
@@ -88,7 +85,6 @@ public abstract class UITweener : MonoBehaviour
 		if (done)
 		{
 			enabled = false;
-			if (onFinished != null) onFinished(this);
 			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		}

@@ -270,7 +270,6 @@ namespace UnityEngine
 		private Vector2[] meshUv2 = new Vector2[0];
 		private Vector2[] meshUv3 = new Vector2[0];
 		private Color[] meshColors = new Color[0];
-		private Bounds meshBounds;
 
 		// The mesh filter that holds this mesh as its own (MeshFilter.mesh), if any.
 		internal MeshFilter instanceOwner;
@@ -290,7 +289,6 @@ namespace UnityEngine
 			meshUv2 = source.uv2;
 			meshUv3 = source.uv3;
 			meshColors = source.colors;
-			meshBounds = source.meshBounds;
 		}
 
 		public Vector3[] vertices { get { return Copy(meshVertices); } set { meshVertices = Copy(value); } }
@@ -300,7 +298,6 @@ namespace UnityEngine
 		public Vector2[] uv2 { get { return Copy(meshUv2); } set { meshUv2 = Copy(value); } }
 		public Vector2[] uv3 { get { return Copy(meshUv3); } set { meshUv3 = Copy(value); } }
 		public Color[] colors { get { return Copy(meshColors); } set { meshColors = Copy(value); } }
-		public Bounds bounds { get { return meshBounds; } set { meshBounds = value; } }
 
 		/// <summary>Empties the mesh: no vertices, triangles, normals, uvs or colours.</summary>
 		public void Clear()
@@ -312,7 +309,6 @@ namespace UnityEngine
 			meshUv2 = new Vector2[0];
 			meshUv3 = new Vector2[0];
 			meshColors = new Color[0];
-			meshBounds = new Bounds(Vector3.zero, Vector3.zero);
 		}
 
 		/// <summary>Per-vertex normals: the area-weighted sum of the normals of the triangles that
@@ -335,18 +331,8 @@ namespace UnityEngine
 			meshNormals = result;
 		}
 
-		public void RecalculateBounds()
-		{
-			if (meshVertices.Length == 0)
-			{
-				meshBounds = new Bounds(Vector3.zero, Vector3.zero);
-				return;
-			}
-			Bounds b = new Bounds(meshVertices[0], Vector3.zero);
-			for (int i = 1; i < meshVertices.Length; i++)
-				b.Encapsulate(meshVertices[i]);
-			meshBounds = b;
-		}
+		/// <summary>Nothing reads a mesh's bounds here, so none are kept.</summary>
+		public void RecalculateBounds() { }
 
 		private static T[] Copy<T>(T[] source)
 		{

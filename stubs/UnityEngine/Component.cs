@@ -42,11 +42,6 @@ namespace UnityEngine
 			return (object)m_GameObject == null ? default(T) : m_GameObject.GetComponentInChildren<T>();
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			return (object)m_GameObject == null ? default(T) : m_GameObject.GetComponentInParent<T>();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return (object)m_GameObject == null ? new T[0] : m_GameObject.GetComponents<T>();
@@ -71,11 +66,6 @@ namespace UnityEngine
 		{
 			if ((object)m_GameObject != null) m_GameObject.SendMessage(methodName, value);
 		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			if ((object)m_GameObject != null) m_GameObject.BroadcastMessage(methodName);
-		}
 	}
 
 	public class Behaviour : Component
@@ -94,11 +84,6 @@ namespace UnityEngine
 				if (behaviour != null)
 					EngineScene.EnabledChanged(behaviour);
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_Enabled && !m_Destroyed && EngineScene.IsLive(m_GameObject); }
 		}
 	}
 }

@@ -126,7 +126,6 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DebugBreak() { }
 	}
 

@@ -19,7 +19,7 @@ namespace UnityEngine
 		private static readonly List<Coroutine> running = new List<Coroutine>();
 		private static List<Coroutine> endOfFrame = new List<Coroutine>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (Object.IsDead(owner) || !EngineScene.IsLive(owner.m_GameObject))
 			{
@@ -29,8 +29,6 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine();
 			c.m_Owner = owner;
-			c.m_Routine = routine;
-			c.m_MethodName = methodName;
 			c.m_Stack.Push(routine);
 			owner.m_Coroutines.Add(c);
 			running.Add(c);

@@ -127,30 +127,20 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>SendMessage / BroadcastMessage: every MonoBehaviour of the object (and of its active descendants).</summary>
-		internal static void SendToObject(GameObject go, string name, bool hasValue, object value, SendMessageOptions options, bool broadcast)
+		/// <summary>SendMessage: every MonoBehaviour of the object.</summary>
+		internal static void SendToObject(GameObject go, string name, bool hasValue, object value, SendMessageOptions options)
 		{
 			// Like the engine, nothing reaches an inactive object (and nothing is reported for it).
 			if (!EngineScene.IsLive(go))
 				return;
 			bool received = false;
-			List<GameObject> targets = new List<GameObject>();
-			if (broadcast)
-				EngineScene.CollectTree(go, targets, true);
-			else
-				targets.Add(go);
-			foreach (GameObject g in targets)
+			foreach (Component c in go.m_Components.ToArray())
 			{
-				if (g.m_Destroyed)
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb == null || mb.m_Destroyed)
 					continue;
-				foreach (Component c in g.m_Components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || mb.m_Destroyed)
-						continue;
-					if (Send(mb, name, hasValue, value))
-						received = true;
-				}
+				if (Send(mb, name, hasValue, value))
+					received = true;
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");

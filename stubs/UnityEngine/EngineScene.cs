@@ -526,7 +526,7 @@ namespace UnityEngine
 			object result = Call(mb, EngineMessages.Of(mb.GetType()).Start);
 			System.Collections.IEnumerator routine = result as System.Collections.IEnumerator;
 			if (routine != null && !mb.m_Destroyed)
-				EngineCoroutines.Start(mb, routine, null);
+				EngineCoroutines.Start(mb, routine);
 		}
 
 		/// <summary>Start on every enabled, running behaviour that has not started.</summary>

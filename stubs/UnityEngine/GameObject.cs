@@ -1,6 +1,6 @@
 // Stand-in for the engine's UnityEngine.GameObject: a named object in the stand-in's scene with an
 // ordered list of components (its Transform first), active state, layer and tag; AddComponent,
-// the GetComponent family (by class and by interface), SendMessage/BroadcastMessage and Find.
+// the GetComponent family (by class and by interface), SendMessage and Find.
 using System;
 using System.Collections.Generic;
 
@@ -145,19 +145,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				GameObject g = t.m_GameObject;
-				if (!EngineScene.ActiveChain(g))
-					continue;
-				T found = g.GetComponent<T>();
-				if (found != null)
-					return found;
-			}
-			return default(T);
-		}
 
 		public T[] GetComponents<T>()
 		{
@@ -187,27 +174,17 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName)
 		{
-			EngineMessages.SendToObject(this, methodName, false, null, SendMessageOptions.RequireReceiver, false);
+			EngineMessages.SendToObject(this, methodName, false, null, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, object value)
 		{
-			EngineMessages.SendToObject(this, methodName, true, value, SendMessageOptions.RequireReceiver, false);
+			EngineMessages.SendToObject(this, methodName, true, value, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			EngineMessages.SendToObject(this, methodName, true, value, options, false);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			EngineMessages.SendToObject(this, methodName, false, null, SendMessageOptions.RequireReceiver, true);
-		}
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			EngineMessages.SendToObject(this, methodName, true, value, options, true);
+			EngineMessages.SendToObject(this, methodName, true, value, options);
 		}
 
 		public static GameObject Find(string name)

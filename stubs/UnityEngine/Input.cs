@@ -34,7 +34,7 @@ namespace UnityEngine
 		private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		/// <summary>The stand-in's own test hook (not an engine member): presses the key for one
-		/// frame. Called while Time.frameCount is n, GetKeyDown and GetKey report it while
+		/// frame. Called while Time.frameCount is n, GetKeyDown reports it while
 		/// frameCount is n+1 (the next frame the loop runs) and GetKeyUp while it is n+2.</summary>
 		public static void PressKey(KeyCode key)
 		{
@@ -56,8 +56,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return PressFrame(key) + 1 == Time.frameCount; }
-
-		public static bool GetKey(KeyCode key) { return PressFrame(key) + 1 == Time.frameCount; }
 
 		public static bool GetKeyUp(KeyCode key) { return PressFrame(key) + 2 == Time.frameCount; }
 

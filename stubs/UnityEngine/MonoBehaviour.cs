@@ -23,7 +23,7 @@ namespace UnityEngine
 				Debug.LogError("StartCoroutine: the routine is null");
 				return null;
 			}
-			return EngineCoroutines.Start(this, routine, null);
+			return EngineCoroutines.Start(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -37,35 +37,13 @@ namespace UnityEngine
 			IEnumerator routine = EngineMessages.Invoke(method, this, null) as IEnumerator;
 			if (routine == null)
 				return null;
-			return EngineCoroutines.Start(this, routine, methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in m_Coroutines.ToArray())
-				if (c.m_Routine == routine)
-					EngineCoroutines.Stop(c);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == this)
-				EngineCoroutines.Stop(routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in m_Coroutines.ToArray())
-				if (c.m_MethodName == methodName)
-					EngineCoroutines.Stop(c);
+			return EngineCoroutines.Start(this, routine);
 		}
 
 		public void StopAllCoroutines()
 		{
 			EngineCoroutines.StopAll(this);
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -73,8 +51,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
-		internal string m_MethodName;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal EngineCoroutines.Wait m_Wait;
 		internal int m_YieldFrame;

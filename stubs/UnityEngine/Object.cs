@@ -8,17 +8,9 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		private static int nextInstanceID;
-
-		internal int m_InstanceID;
 		internal string m_Name = "";
 		internal bool m_Destroyed;
 		internal bool m_Destroying;
-
-		public Object()
-		{
-			m_InstanceID = ++nextInstanceID;
-		}
 
 		public string name
 		{
@@ -61,7 +53,6 @@ namespace UnityEngine
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
 		public override bool Equals(object other) { return base.Equals(other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public int GetInstanceID() { return m_InstanceID; }
 
 		public override string ToString()
 		{
@@ -71,7 +62,6 @@ namespace UnityEngine
 		internal Object CloneMembers()
 		{
 			Object copy = (Object)MemberwiseClone();
-			copy.m_InstanceID = ++nextInstanceID;
 			copy.m_Destroyed = false;
 			copy.m_Destroying = false;
 			return copy;

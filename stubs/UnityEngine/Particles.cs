@@ -1,7 +1,7 @@
 // Stand-ins for the engine's ParticleSystem (with its EmissionModule, VelocityOverLifetimeModule and
 // MinMaxCurve) and the legacy ParticleEmitter. No particle is ever emitted or simulated: the
-// systems keep the values they are given, Play and Stop only set and clear a playing flag, and
-// there are never live particles (particleCount 0, IsAlive false).
+// systems keep the values they are given, Play and Stop do nothing, and there are never live
+// particles (particleCount 0, IsAlive false).
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
@@ -22,7 +22,6 @@ namespace UnityEngine
 		public bool enableEmission { get; set; }
 		public Color startColor { get; set; }
 		public float startSpeed { get; set; }
-		public bool isPlaying { get; private set; }
 		public int particleCount { get { return 0; } }
 
 		/// <summary>A handle on this system's emission settings (enabled is enableEmission).</summary>
@@ -30,8 +29,9 @@ namespace UnityEngine
 
 		public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		/// <summary>Nothing is emitted, so playing and stopping change nothing.</summary>
+		public void Play() { }
+		public void Stop() { }
 		/// <summary>There are no particles to remove.</summary>
 		public void Clear() { }
 		/// <summary>No particle is ever alive here.</summary>
