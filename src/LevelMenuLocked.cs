@@ -81,6 +81,7 @@ public class LevelMenuLocked : MonoBehaviour {
 		// The unlock is saved before the animation, so leaving midway still keeps the act
 		// unlocked.
 		Main.PlayerStats.UnlockAct(actIndex);
+		Main.SaveGame.Save();
 
 		Main.SoundManager.PlayClip(SoundEffectClip.GUI_ACTUNLOCK, 0.8f);
 

@@ -206,6 +206,10 @@ public class OptionsScreen : RunicRampage.Window
     }
     void MusicVolChanged(float newVal)
     {
+        // UpdateElements setting the slider reports the value back; that echo changes nothing, so
+        // a channel turned off keeps its stored level.
+        if (newVal == Main.Options.MusicVol)
+            return;
         Main.Options.MusicVol = newVal;
         // A volume of 0 turns the channel off and any positive volume turns it on, keeping the
         // check mark in line with the slider.
@@ -223,6 +227,8 @@ public class OptionsScreen : RunicRampage.Window
     }
     void SoundVolChanged(float newVal)
     {
+        if (newVal == Main.Options.SoundVol)
+            return;
         Main.Options.SoundVol = newVal;
         Main.Options.SoundEnabled = (newVal > 0);
         UpdateElements();

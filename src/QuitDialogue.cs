@@ -40,8 +40,8 @@ public class QuitDialogue : Window
         // Time scale must be reset first, because the game was paused at 0.
         Time.timeScale = 1;
 
-        // ADD TO STATISTIC BEFORE CHANGING SCREEN / LEVEL
-        Main.GlobalStatistic.Add(Game.Statistic);
+        // ADD TO STATISTIC BEFORE CHANGING SCREEN / LEVEL; a quit is neither a win nor scored.
+        Main.GlobalStatistic.Add(Game.Statistic, false);
 
         Main.ScreenManager.ChangeScreen(ScreenManager.Screens.LevelMenu);
         

@@ -29,6 +29,9 @@ public class SaveGame
 
 	public void Save()
 	{
+		// Review mode's progress is not saved.
+		if (Main.PlayerStats.cheatModeActive)
+			return;
 		Directory.CreateDirectory(Application.persistentDataPath);
 		XmlWriterSettings settings = new XmlWriterSettings();
 		settings.Indent = true;

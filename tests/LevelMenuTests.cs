@@ -154,5 +154,10 @@ public class LevelMenuTests : EngineTest
 		Input.PressKey(KeyCode.Escape);
 		Frames(1);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		// The unlock was saved: a fresh start finds the act unlocked
+		EngineLoop.EndRun();
+		Boot();
+		Assert.True(Main.PlayerStats.ActUnlocked(0));
 	}
 }

@@ -64,6 +64,11 @@ public class OptionsTests : EngineTest
 		s.musicSlider.sliderValue = 0.3f;
 		Assert.True(Main.Options.MusicEnabled);
 		Assert.Equal(0.3f, music.volume);
+		// Toggled off and on again, the music comes back at the level it had
+		Ui.Click(s.musicToggle);
+		Ui.Click(s.musicToggle);
+		Assert.Equal(0.3f, s.musicSlider.sliderValue);
+		Assert.Equal(0.3f, music.volume);
 
 		s.soundSlider.sliderValue = 0f;
 		Assert.False(Main.Options.SoundEnabled);
@@ -84,6 +89,8 @@ public class OptionsTests : EngineTest
 	{
 		OptionsScreen s = Open();
 		Assert.Equal("button_pressed", s.qualityFantasticButton.Target.spriteName);
+		// The screen's size at its dpi is a phone's
+		Assert.Equal(1f, Options.GuiElementScale);
 
 		Ui.Click(s.qualityLowButton);
 		Assert.Equal("MobileLow", QualitySettings.names[QualitySettings.GetQualityLevel()]);
@@ -153,6 +160,8 @@ public class OptionsTests : EngineTest
 		Assert.False(s.cheatButton.gameObject.activeSelf);
 		Ui.Click(s.revealUnlockAll);
 		Assert.True(s.cheatButton.gameObject.activeSelf);
+		Main.SaveGame.Save();
+		string saved = File.ReadAllText(Path.Combine(dataPath, "savegame.xml"));
 
 		Ui.Click(s.cheatButton);
 		Assert.True(Main.PlayerStats.cheatModeActive);
@@ -161,5 +170,8 @@ public class OptionsTests : EngineTest
 		Assert.All(Main.SetCollectionManager.Collections, set => Assert.True(set.Unlocked));
 		Assert.StartsWith("Review Mode ENABLED!", Ui.Text(s.cheatButton));
 		Assert.False(s.cheatButton.IsEnabled);
+		// Back saves, but not in review mode
+		Ui.Click(s.backButton);
+		Assert.Equal(saved, File.ReadAllText(Path.Combine(dataPath, "savegame.xml")));
 	}
 }

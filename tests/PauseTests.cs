@@ -89,6 +89,9 @@ public class PauseTests : EngineTest
 		Assert.Equal("LevelMenu", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(killedBefore + 7, Main.GlobalStatistic.killedEnemys);
+		// A quit is neither a win nor scored
+		Assert.Equal(0, Main.GlobalStatistic.totalWins);
+		Assert.Equal(0, Main.GlobalStatistic.totalScore);
 		Assert.Null(Game.Instance);
 	}
 

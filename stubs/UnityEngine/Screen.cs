@@ -1,6 +1,6 @@
 // Stand-ins for the engine's Screen, SleepTimeout and SystemInfo. There is no display: the screen
-// is a fixed 1280x720 that does not report its dpi (0, as a device that doesn't know it), and the
-// device is a plain PC.
+// is a fixed 1280x720 at 320 dpi, as a phone reports it (a 4.6 inch diagonal; the game takes
+// itself for a phone), and the device model names no console.
 namespace UnityEngine
 {
 	public static class Screen
@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
-		public static float dpi { get { return 0f; } }
+		public static float dpi { get { return 320f; } }
 		public static int sleepTimeout { get; set; }
 	}
 
