@@ -137,10 +137,12 @@ namespace UnityEngine
 			Vector3 along = end - start;
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 			{
-				Vector3 lo = c.bounds.min, hi = c.bounds.max;
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+					continue;
+				Bounds b = c.bounds;
+				Vector3 lo = b.min, hi = b.max;
 				float enter = 0f, leave = 1f;
-				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0
-					&& Slab(start.x, along.x, lo.x, hi.x, ref enter, ref leave) && Slab(start.y, along.y, lo.y, hi.y, ref enter, ref leave)
+				if (Slab(start.x, along.x, lo.x, hi.x, ref enter, ref leave) && Slab(start.y, along.y, lo.y, hi.y, ref enter, ref leave)
 					&& Slab(start.z, along.z, lo.z, hi.z, ref enter, ref leave) && enter < nearest)
 				{
 					nearest = enter;
