@@ -365,11 +365,6 @@ static class Play
 		return troll;
 	}
 
-	public static void Click(Component button)
-	{
-		UICamera.Notify(button.gameObject, "OnClick", null);
-	}
-
 	public static void Press(ButtonHandler button, int frames = 1)
 	{
 		UICamera.Notify(button.gameObject, "OnPress", true);

@@ -17,7 +17,7 @@ public class HelpScreenTests : EngineTest
 		GameScene.Build(0);
 		Game.IngameGui.ClickedPause();
 		Frames(1);
-		Play.Click(Game.IngameGui.pauseWin.helpButton);
+		Ui.Click(Game.IngameGui.pauseWin.helpButton);
 		Frames(1);
 		return Game.IngameGui.pauseWin.helpScreen;
 	}
@@ -48,11 +48,11 @@ public class HelpScreenTests : EngineTest
 		Frames(31);
 		Assert.Equal("tutorial_attack_controller", help.comboItems[0].buttonGraphics[0].spriteName);
 
-		Play.Click(help.skillsButton);
+		Ui.Click(help.skillsButton);
 		Frames(60);
 		Assert.Equal(400 + 250, help.draggablePanel.transform.localPosition.y, 0);
 
-		Play.Click(help.exitButton);
+		Ui.Click(help.exitButton);
 		Assert.False(help.gameObject.activeSelf);
 		Assert.True(pause.gameObject.activeSelf);
 		Assert.False(pause.brickWall.activeSelf);

@@ -97,7 +97,7 @@ public class LevelEndTests : EngineTest
 		GameScene.Build(2, 1234);
 		Frames(2);
 
-		UICamera.Notify(Game.IngameGui.cheatWin.gameObject, "OnClick", null);
+		Ui.Click(Game.IngameGui.cheatWin);
 		HitChest();
 
 		Assert.Equal(1, Main.PlayerStats.VictoriesPerLevel[2]);

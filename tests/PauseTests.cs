@@ -18,7 +18,7 @@ public class PauseTests : EngineTest
 		Frames(10);
 		Assert.True(pauseButton.enabled);
 
-		Play.Click(Game.IngameGui.pauseButton);
+		Ui.Click(Game.IngameGui.pauseButton);
 		Frames(10);
 
 		Assert.True(pause.IsPaused);
@@ -28,7 +28,7 @@ public class PauseTests : EngineTest
 		Assert.False(Game.IngameGui.tutorialController.gameObject.activeSelf);
 		Assert.Equal("Resume", pause.resumeButton.GetComponentInChildren<UILabel>().text);
 
-		Play.Click(pause.resumeButton);
+		Ui.Click(pause.resumeButton);
 		Frames(10);
 
 		Assert.False(pause.IsPaused);
@@ -74,16 +74,16 @@ public class PauseTests : EngineTest
 		Game.IngameGui.ClickedPause();
 		Frames(1);
 
-		Play.Click(pause.backToMenuButton);
+		Ui.Click(pause.backToMenuButton);
 		Frames(1);
 		Assert.False(pause.gameObject.activeSelf);
 		Assert.Equal("Leave the level and return to the menu?", pause.quitDialogue.bodyText.text);
-		Play.Click(pause.quitDialogue.noButton);
+		Ui.Click(pause.quitDialogue.noButton);
 		Assert.True(pause.gameObject.activeSelf);
 		Assert.Equal("Game", Application.loadedLevelName);
 
-		Play.Click(pause.backToMenuButton);
-		Play.Click(pause.quitDialogue.yesButton);
+		Ui.Click(pause.backToMenuButton);
+		Ui.Click(pause.quitDialogue.yesButton);
 		Frames(1);
 
 		Assert.Equal("LevelMenu", Application.loadedLevelName);
@@ -105,7 +105,7 @@ public class PauseTests : EngineTest
 		Game.IngameGui.ClickedPause();
 		Frames(1);
 
-		Play.Click(pause.optionsWinButton);
+		Ui.Click(pause.optionsWinButton);
 		Frames(1);
 		Assert.True(options.gameObject.activeSelf);
 		Assert.True(pause.brickWall.activeSelf);
@@ -114,8 +114,8 @@ public class PauseTests : EngineTest
 
 		bool vignette = Main.Options.VignetteEnabled;
 		Main.Options.qualitySetting = Options.Quality.Fantastic;
-		Play.Click(options.vignetteToggle);
-		Play.Click(options.backButton);
+		Ui.Click(options.vignetteToggle);
+		Ui.Click(options.backButton);
 		Frames(1);
 
 		Assert.NotEqual(vignette, Main.Options.VignetteEnabled);
