@@ -112,6 +112,12 @@ public class Pathfinder
         // Nodes found so far are stored by grid index, so each tile gets one node per search.
         allNodes = new Node[gridSize, gridSize];
 
+        // The grid may have been rebuilt around the player since the request was queued.
+        if (!Game.GridManager.Grid.IsInGrid(startPos))
+        {
+            return Path.CreatePath(new List<Node>(), false, caller);
+        }
+
         int dir = findStartDirection(startPos, endPos);                
         
         openList.Add(new Node(Game.GridManager.Grid.GetTileAt(startPos), endPos, dir));

@@ -38,6 +38,25 @@ public class EnemyTests : EngineTest
 	}
 
 	[Fact]
+	public void PathFromATileTheGridLeftBehindIsNotFoundAndTheLevelGoesOn()
+	{
+		Boot();
+		Player player = Play.Level();
+		MovingObject troll = Play.TrollAhead(player, 2f).GetComponent<MovingObject>();
+		PathRequest request = new PathRequest(troll.GridPos, player.GetComponent<MovingObject>().GridPos, troll);
+		// The player dashes away before the path thread takes the request: the grid is rebuilt around him.
+		player.transform.position += new Vector3(0f, 0f, -10f);
+		Frames(1);
+		Assert.False(Game.GridManager.Grid.IsInGrid(request.StartPos));
+		Game.Pathfinder.AddRequest(request);
+		for (int i = 0; i < 50 && !request.IsSolved; i++)
+			Frames(1);
+		Assert.False(request.CalculatedPath.targetFound);
+		Frames(10);
+		Assert.True(Game.IsRunning);
+	}
+
+	[Fact]
 	public void SpawnedEnemiesHitAsHardAsTheDifficultySays()
 	{
 		Boot();
