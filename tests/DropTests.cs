@@ -12,13 +12,6 @@ public class DropTests : EngineTest
 		get { return GameObject.Find("Drops").transform.childCount; }
 	}
 
-	/// <summary>The engine's trigger when the player walks into the pickup.</summary>
-	static void WalkInto(Player player, GameObject drop)
-	{
-		player.SendMessage("OnTriggerEnter", drop.GetComponentInChildren<Collider>());
-		Frames(1);
-	}
-
 	[Fact]
 	public void FallenEnemyDropsWhatDropManagerGaveItAndOthersDropNothing()
 	{
@@ -76,8 +69,8 @@ public class DropTests : EngineTest
 		GameObject mana = Game.DropManager.DropOjectAtWithOffset(Game.AssetLibrary.Get("Gameitems/HealthItems/ManaGlobe", "Models/"), player.gameObject, 1f);
 		Frames(1);
 
-		WalkInto(player, life);
-		WalkInto(player, mana);
+		Play.WalkInto(player, life);
+		Play.WalkInto(player, mana);
 
 		Assert.Equal(200f + 500f * 0.25f, player.Attackable.CurLife, 3);
 		Assert.Equal(0.7f, player.PlayerSpells.Mana.Proportion, 3);

@@ -214,6 +214,7 @@ static class GameScene
 			Add<WaterArea>(Prefab(liquid));
 		}
 		DarkMageTower();
+		Emblems();
 	}
 
 	/// <summary>
@@ -274,6 +275,66 @@ static class GameScene
 		mage.GetComponent<Enemy>().isBoss = true;
 		// Only his spawn phases end him, not the hammer's damage.
 		mage.GetComponent<Attackable>().invincible = true;
+	}
+
+	/// <summary>
+	/// The emblems' pickups and what their strikes and ultimates spawn: the fire wall laying burning
+	/// ground, the inferno's ring of flames, the frost nova's ring of frost, the death breath, and
+	/// the burst a frozen unit leaves.
+	/// </summary>
+	static void Emblems()
+	{
+		Emblem("Fire", BuffType.FireWeapon, BuffType.FireDot);
+		Emblem("Ice", BuffType.IceWeapon1, BuffType.Frost);
+		Emblem("Vampire", BuffType.VampireWeapon, BuffType.Vampire);
+		Projectile("FireWall").AddComponent<LineSpawnProjectile>().spawnedObject = Ground("FirePatch", BuffType.FireWall);
+		Projectile("FireUltimate").AddComponent<CircleSpawnProjectile>().spawnedObject = Ground("InfernoFlame", BuffType.FireWall);
+		Projectile("IceUltimate").AddComponent<CircleSpawnProjectile>().spawnedObject = Ground("FrostShard", BuffType.Frost);
+		Projectile("VampireBreath").AddComponent<MultiSpawnProjectile>().spawnedObject = Ground("DeathBreath", BuffType.Vampire);
+		Prefab("Units/Enemys/BurstingUnit/BurstingUnit").AddComponent<Bursting>();
+	}
+
+	/// <summary>
+	/// An emblem's pickup with the sound the slot stops when it is used up. Its weapon buff, given
+	/// on use, hands the player the second buff, given by his melee hits; chosen so the code runs:
+	/// 3 s (the code sets the frost's and the infection's times), 30 life taken a tick a second.
+	/// </summary>
+	static void Emblem(string name, BuffType weapon, BuffType hit)
+	{
+		GameObject pickup = Child("Emblem", Prefab("Gameitems/PowerUps/EmblemOf" + name).transform);
+		pickup.AddComponent<BoxCollider>().isTrigger = true;
+		pickup.AddComponent<AudioHandler>();
+		pickup.AddComponent<BuffableObject>().sourceBuffs.AddRange(new[]
+		{
+			new SourceBuff { triggerType = SourceBuff.BuffTriggerType.TriggerOnUse, type = weapon, isTransportBuff = true, transportBuffIndex = 1 },
+			new SourceBuff { triggerType = SourceBuff.BuffTriggerType.TriggerOnMeleeAttack, type = hit, value = 30f, tickInterval = 1f, maxLifeTime = 3f },
+		});
+		CollectableBuff buff = pickup.AddComponent<CollectableBuff>();
+		buff.xmlPopupName = "emblem" + name;
+		buff.storeInInventory = true;
+	}
+
+	/// <summary>A spell's projectile: its collider, switched with it.</summary>
+	static GameObject Projectile(string name)
+	{
+		GameObject projectile = Prefab("Gameitems/PowerUps/EmblemOf" + name + "_Projectile");
+		projectile.AddComponent<BoxCollider>().isTrigger = true;
+		return projectile;
+	}
+
+	/// <summary>
+	/// What a spell's projectile spawns: ground that, for 2 s unless the projectile sets it, gives
+	/// the units within 1.5 its buff, renewed each frame they stay. Chosen so the code runs: the
+	/// buff is continuous, so it takes its 30 life over 6 s while renewed, and the mask holds the
+	/// enemies' layer alone (the breath starts a step ahead: it would infect the player, and the
+	/// execution kill him).
+	/// </summary>
+	static GameObject Ground(string name, BuffType type)
+	{
+		GameObject ground = EngineLoop.CreatePrefab(name);
+		ground.AddComponent<BuffableObject>().sourceBuffs.Add(new SourceBuff { triggerType = SourceBuff.BuffTriggerType.TriggerOnRange, type = type, areaRange = 1.5f, value = 30f, maxLifeTime = 6f, isContinuous = true, layerMask = new LayerMask { value = 1 << LayerMask.NameToLayer("Enemys") } });
+		ground.AddComponent<GroundEffect>().maxLifeTime = 2f;
+		return ground;
 	}
 
 	/// <summary>A drop whose pickup is its child (a pickup removes its parent).</summary>
@@ -370,6 +431,13 @@ static class Play
 		UICamera.Notify(button.gameObject, "OnPress", true);
 		EngineLoop.RunFrames(frames);
 		UICamera.Notify(button.gameObject, "OnPress", false);
+		EngineLoop.RunFrames(1);
+	}
+
+	/// <summary>The engine's trigger when the player walks into the pickup.</summary>
+	public static void WalkInto(Player player, GameObject drop)
+	{
+		player.SendMessage("OnTriggerEnter", drop.GetComponentInChildren<Collider>());
 		EngineLoop.RunFrames(1);
 	}
 

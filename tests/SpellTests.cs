@@ -7,27 +7,12 @@ using Xunit;
 /// </summary>
 public class SpellTests : EngineTest
 {
-	/// <summary>The fire emblem's prefab: its pickup holds the weapon buff it gives on use.</summary>
-	static GameObject FireEmblem()
-	{
-		GameObject emblem = GameScene.Prefab("Gameitems/PowerUps/EmblemOfFire");
-		GameObject pickup = new GameObject("Emblem");
-		pickup.transform.parent = emblem.transform;
-		pickup.AddComponent<BoxCollider>().isTrigger = true;
-		pickup.AddComponent<AudioHandler>();
-		pickup.AddComponent<BuffableObject>().sourceBuffs.Add(new SourceBuff { triggerType = SourceBuff.BuffTriggerType.TriggerOnUse, type = BuffType.FireWeapon });
-		CollectableBuff buff = pickup.AddComponent<CollectableBuff>();
-		buff.xmlPopupName = "emblemFire";
-		buff.storeInInventory = true;
-		return emblem;
-	}
-
 	[Fact]
 	public void EmblemFillsTheSlotAndTheSpellButtonGivesItsBuffForItsTime()
 	{
 		Boot();
 		Player player = Play.Level();
-		GameObject prefab = FireEmblem();
+		GameObject prefab = GameScene.Prefab("Gameitems/PowerUps/EmblemOfFire");
 		Skill fire = Main.SkillManager.GetSkill("fire_effect");
 		Assert.False(fire.Discovered);
 		BuffableObject buffs = player.GetComponent<BuffableObject>();
@@ -35,8 +20,7 @@ public class SpellTests : EngineTest
 		GameObject emblem = Game.DropManager.DropOjectAtWithOffset(prefab, player.gameObject, 1f);
 		Frames(1);
 
-		player.SendMessage("OnTriggerEnter", emblem.GetComponentInChildren<Collider>());
-		Frames(1);
+		Play.WalkInto(player, emblem);
 		Assert.True(fire.Discovered);
 		Assert.True(Main.SkillManager.GetSkill("fire_ultimate").Discovered);
 		Assert.Equal(fire.Name, Game.IngameGui.notificationManager.headline.text);
