@@ -7,28 +7,34 @@ using Xunit;
 /// </summary>
 public class CombatTests : EngineTest
 {
-	[Fact]
-	public void HeldKeysWalkThePlayerAlongTheCamerasHeadingUntilReleased()
+	/// <summary>
+	/// The input, held for a second, runs the player along the camera's heading in the input's
+	/// scheme, speeding up to 5 a second; released, it stops the player.
+	/// </summary>
+	internal static void RunsAlongTheHeadingUntilReleased(Player player, InputScheme scheme, System.Action hold, System.Action release)
 	{
-		Boot();
-		Player player = Play.Level();
 		Vector3 start = player.transform.position;
-
-		Input.SetAxis("VerticalKeys", 1f);
+		hold();
 		Frames(30);
-		Assert.Equal(InputScheme.MouseAndKeyboard, Main.Options.InputScheme);
+		Assert.Equal(scheme, Main.Options.InputScheme);
 		Assert.Equal(ActionState.Run, player.CurrentState);
 		Vector2 walked = new Vector2(player.transform.position.x - start.x, player.transform.position.z - start.z);
-		// A second's run, speeding up to 5 a second
 		Assert.InRange(walked.magnitude, 3f, 5f);
 		Assert.Equal(1f, Vector2.Dot(walked.normalized, Game.ControllManager.camRotationOffset), 2);
 
-		Input.SetAxis("VerticalKeys", 0f);
+		release();
 		Frames(10);
 		Vector3 stopped = player.transform.position;
 		Frames(10);
 		Assert.Equal(stopped, player.transform.position);
 		Assert.Equal(ActionState.Idle, player.CurrentState);
+	}
+
+	[Fact]
+	public void HeldKeysWalkThePlayerAlongTheCamerasHeadingUntilReleased()
+	{
+		Boot();
+		RunsAlongTheHeadingUntilReleased(Play.Level(), InputScheme.MouseAndKeyboard, () => Input.SetAxis("VerticalKeys", 1f), () => Input.SetAxis("VerticalKeys", 0f));
 	}
 
 	[Fact]

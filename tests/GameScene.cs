@@ -214,6 +214,69 @@ static class GameScene
 			Add<WaterArea>(Prefab(liquid));
 		}
 		DarkMageTower();
+		Props();
+	}
+
+	/// <summary>
+	/// The breakable props the levels place (the desert's vase and barrel sets, each a
+	/// DestructableSet of two, and the single vases, urns, barrels, rocks and needles), the gold
+	/// burst they and the enemies drop, the secret key one of them hides, the desert castle's spike
+	/// traps and the fountain's thorns, each guarding a pole that grows a health globe.
+	/// </summary>
+	static void Props()
+	{
+		foreach (string set in new[] { "Deco/Desert/Vases/VaseSet1", "Deco/Desert/Vases/VaseSet2", "Deco/Desert/Vases/VaseSet3", "Deco/Desert/Vases/VaseSet4", "Destructibles/Barrel/BarrelSet1", "Destructibles/Barrel/BarrelSet2" })
+		{
+			GameObject prefab = Prefab("Doodads/" + set);
+			prefab.AddComponent<DestructableSet>();
+			// Named as the achievements count them: vase, barrel.
+			for (int i = 0; i < 2; i++)
+				Breakable(Child(prefab.name.Remove(prefab.name.IndexOf("Set")) + i, prefab.transform)).transform.localPosition = new Vector3(i, 0f, 0f);
+		}
+		foreach (string single in new[] { "Desert/Rocks/DestrRock", "Forest/Rocks/DestrRock", "Stronghold/Rocks/DestrRock", "Iceworld/Needles/DestrNeedle", "Iceworld/Urns/Urn", "Forest/Vases/Vase", "Stronghold/Vases/Vase", "Iceworld/Vases/Vase" })
+			for (int n = 1; n <= (single.EndsWith("Vase") ? 4 : 3); n++)
+				Breakable(Prefab("Doodads/Deco/" + single + n));
+		Breakable(Prefab("Doodads/Destructibles/Barrel/Barrel"));
+		// Five coins fly from the burst (CoinSpawner's default).
+		Prefab("Gameitems/GoldRunes/CoinSpawner").AddComponent<CoinSpawner>().coinObject = EngineLoop.CreatePrefab("Coin");
+		GameObject key = Child("Key", Prefab("Gameitems/Keys/KeySecret").transform);
+		key.AddComponent<MeshRenderer>();
+		key.AddComponent<BoxCollider>().isTrigger = true;
+		Child("Sparkle", key.transform).AddComponent<ParticleSystem>();
+		Add<CollectableSecretKey>(key);
+		// Which of the traps cycles on its own the prefabs would tell; here the single one does.
+		foreach (string trap in new[] { "SpikeTrapSet1", "SpikeTrapSet2", "SpikeTrap4" })
+		{
+			GameObject prefab = Prefab("Doodads/Deco/Desert/Ruins/" + trap);
+			prefab.AddComponent<AudioHandler>();
+			Child("Spikes", prefab.transform).AddComponent<Animation>();
+			GameObject sensor = Child("Sensor", prefab.transform);
+			sensor.AddComponent<BoxCollider>().isTrigger = true;
+			sensor.AddComponent<SensorForAttackables>();
+			// A third of the default damage, so the player lives through a few.
+			((SpikeTrap)prefab.AddComponent(trap == "SpikeTrap4" ? typeof(SpikeTrapAutomatic) : typeof(SpikeTrap))).damage = 100f;
+		}
+		GameObject fountain = Prefab("Doodads/Deco/Forest/Fountain/FountainSet");
+		FountainQuest quest = fountain.AddComponent<FountainQuest>();
+		quest.fountainThorns = new Attackable[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject pole = Child("Pole" + i, fountain.transform);
+			pole.transform.localPosition = new Vector3(i * 6f - 3f, 0f, -3f);
+			pole.AddComponent<FountainPole>().lifePrefab = Prefab(DropManager.healthDropPrefabPath);
+			Add<FountainPole>(pole);
+			GameObject thorns = Child("Thorns" + i, pole.transform);
+			thorns.transform.localPosition = new Vector3(0f, 0f, -1f);
+			Item(thorns, typeof(ThornsBehaviour), typeof(Thorns)).GetComponent<Thorns>().fountainPole = pole.GetComponent<FountainPole>();
+			quest.fountainThorns[i] = thorns.GetComponent<Attackable>();
+		}
+		Add<FountainQuest>(fountain).questCollider.AddComponent<Light>();
+	}
+
+	/// <summary>A breakable prop: a standing attackable with a body, its break clip and its three models.</summary>
+	static GameObject Breakable(GameObject prop)
+	{
+		return Item(prop, typeof(Rigidbody), typeof(Animation), typeof(Destructable));
 	}
 
 	/// <summary>
@@ -301,6 +364,8 @@ static class GameScene
 		Add<GameplayCam>(holder);
 		GameObject camera = Child("Main Camera", Child("Distance", holder.transform).transform);
 		camera.tag = "MainCamera";
+		// It looks down on the level.
+		camera.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<CameraShaker>();
 		foreach (Type t in new[] { typeof(AssetLibrary), typeof(ControlManager), typeof(AudioHandler), typeof(DebugGame), typeof(Game) })
@@ -313,6 +378,7 @@ static class GameScene
 		GameObject gui = Child("IngameGui", root.transform);
 		gui.SetActive(false);
 		IngameGui ingameGui = Add<IngameGui>(gui, 4);
+		Sticks(ingameGui);
 		foreach (Component c in new Component[] { ingameGui.pauseButton, ingameGui.playerHealthBar, ingameGui.comboDisplay, ingameGui.compassContainer, ingameGui.actionButton1, ingameGui.actionButton2, ingameGui.actionButton3, ingameGui.spellDisplay })
 		{
 			c.gameObject.AddComponent<UIAnchor>();
@@ -334,6 +400,37 @@ static class GameScene
 		GameObject lifebar = EngineLoop.CreatePrefab("Lifebar");
 		Add<LifebarItem>(lifebar);
 		Child("Lifebars", root.transform).AddComponent<LifebarManager>().lifebarPrefab = lifebar;
+	}
+
+	/// <summary>
+	/// The UI camera, through which the toolkit reads touches (a pixel a unit of the UI root's
+	/// plane, which it faces), and the overlay's two sticks in place of blank ones: each a touch
+	/// area (the UICircleButton with its collider) holding the tip, and the background; the fixed
+	/// one's area and background are tweened in and out with the HUD.
+	/// </summary>
+	static void Sticks(IngameGui gui)
+	{
+		GameObject uiCamera = Child("Camera", gui.transform.parent);
+		uiCamera.transform.localPosition = new Vector3(0f, 0f, -100f);
+		uiCamera.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+		uiCamera.AddComponent<UICamera>();
+		UnityEngine.Object.DestroyImmediate(gui.joystickFixed.gameObject);
+		UnityEngine.Object.DestroyImmediate(gui.joystickDetached.gameObject);
+		gui.joystickFixed = Stick<JoystickFixed>(gui.transform);
+		gui.joystickDetached = Stick<JoystickDetached>(gui.transform);
+		foreach (Component part in new Component[] { gui.joystickFixed.joystick, gui.joystickFixed.joystickBG })
+		{
+			part.gameObject.AddComponent<UIAnchor>();
+			part.gameObject.AddComponent<ButtonTweener>();
+		}
+	}
+
+	static T Stick<T>(Transform parent) where T : Joystick
+	{
+		T stick = Add<T>(Child(typeof(T).Name, parent), 2);
+		stick.joystick.gameObject.AddComponent<BoxCollider>();
+		stick.joystick.joystickTip.gameObject.AddComponent<UISprite>();
+		return stick;
 	}
 }
 

@@ -1,8 +1,8 @@
-// Stand-in for the engine's Camera. Nothing is rendered. The projection is a fixed, simple one: a
-// view straight down the y axis onto the x/z plane around the camera's position, orthographic,
+// Stand-in for the engine's Camera. Nothing is rendered. The projection is a simple one:
+// orthographic along the camera's forward axis, its right and up axes spanning the view,
 // orthographicSize world units from the centre to the top edge, spread over the camera's rect of
-// the screen (Screen.width x Screen.height). ScreenPointToRay is its exact inverse (a ray pointing
-// down), so a screen point taken from a world point leads back to it.
+// the screen (Screen.width x Screen.height). ScreenPointToRay is its exact inverse (a ray along the
+// forward axis), so a screen point taken from a world point leads back to it.
 namespace UnityEngine
 {
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
@@ -44,13 +44,12 @@ namespace UnityEngine
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
-			Vector3 eye = transform.position;
-			float halfHeight = orthographicSize;
-			float halfWidth = orthographicSize * Aspect();
+			Vector3 d = position - transform.position;
+			Quaternion q = transform.rotation;
 			return new Vector3(
-				0.5f + (position.x - eye.x) / (2f * halfWidth),
-				0.5f + (position.z - eye.z) / (2f * halfHeight),
-				eye.y - position.y);
+				0.5f + Vector3.Dot(d, q * Vector3.right) / (2f * orthographicSize * Aspect()),
+				0.5f + Vector3.Dot(d, q * Vector3.up) / (2f * orthographicSize),
+				Vector3.Dot(d, q * Vector3.forward));
 		}
 
 		public Vector3 ViewportToScreenPoint(Vector3 position)
@@ -67,18 +66,16 @@ namespace UnityEngine
 			return ViewportToScreenPoint(WorldToViewportPoint(position));
 		}
 
-		/// <summary>A ray from the camera's height straight down through the world point under the
+		/// <summary>A ray along the camera's forward axis through the point of its plane under the
 		/// screen point.</summary>
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Rect r = rect;
-			Vector3 eye = transform.position;
 			float vx = r.width != 0f ? (position.x / Screen.width - r.x) / r.width : 0.5f;
 			float vy = r.height != 0f ? (position.y / Screen.height - r.y) / r.height : 0.5f;
-			float halfHeight = orthographicSize;
-			float halfWidth = orthographicSize * Aspect();
-			Vector3 origin = new Vector3(eye.x + (vx - 0.5f) * 2f * halfWidth, eye.y, eye.z + (vy - 0.5f) * 2f * halfHeight);
-			return new Ray(origin, Vector3.down);
+			Quaternion q = transform.rotation;
+			Vector3 offset = new Vector3((vx - 0.5f) * 2f * orthographicSize * Aspect(), (vy - 0.5f) * 2f * orthographicSize, 0f);
+			return new Ray(transform.position + q * offset, q * Vector3.forward);
 		}
 
 		private float Aspect()

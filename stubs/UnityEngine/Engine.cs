@@ -1,6 +1,7 @@
 // Stand-ins for the engine's Time, Application, Debug, Resources and TextAsset. Time is advanced by
 // the stand-in's frame loop (EngineLoop) by a fixed step; Application.LoadLevel unloads the scene
-// synchronously (no scene files: nothing is created for the loaded scene); Resources gives text
+// synchronously (no scene files: nothing is created for the loaded scene) and reports a desktop
+// platform unless a test sets a phone's through Application.SetPlatform; Resources gives text
 // files under the output's Resources/ folder and blank placeholders for the missing art.
 using System;
 using System.Collections.Generic;
@@ -63,11 +64,12 @@ namespace UnityEngine
 		private static readonly Dictionary<string, int> levelIndices = new Dictionary<string, int>();
 		private static string dataPath;
 		private static int frameRate = -1;
+		private static RuntimePlatform runtimePlatform = RuntimePlatform.LinuxPlayer;
 
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get; set; }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return runtimePlatform; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static int targetFrameRate { get { return frameRate; } set { frameRate = value; } }
 
@@ -108,10 +110,18 @@ namespace UnityEngine
 			EngineLoop.QuitRequested = true;
 		}
 
+		/// <summary>The stand-in's own test hook (not an engine member): the platform reported for the
+		/// rest of the run; a new run (EngineLoop.EndRun) reports LinuxPlayer again.</summary>
+		public static void SetPlatform(RuntimePlatform value)
+		{
+			runtimePlatform = value;
+		}
+
 		internal static void Reset()
 		{
 			loadedLevelName = null;
 			frameRate = -1;
+			runtimePlatform = RuntimePlatform.LinuxPlayer;
 			levelIndices.Clear();
 		}
 	}
