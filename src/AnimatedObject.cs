@@ -13,6 +13,8 @@ public class AnimatedObject : MonoBehaviour
 	// short name (and full name) -> clip name on the Animation
 	private Dictionary<string, string> clipNames = new Dictionary<string, string>();
 	private List<string> attackClips = new List<string>();
+	// clip name -> game time at which Play or CrossFade last started it
+	private Dictionary<string, float> startTimes = new Dictionary<string, float>();
 	private AnimationState currentAttackingClip;
 
 	private float attackAnimationSpeed = 1f;
@@ -68,6 +70,7 @@ public class AnimatedObject : MonoBehaviour
 	public void Play(string name)
 	{
 		ani.Play(ClipName(name));
+		startTimes[ClipName(name)] = Time.time;
 	}
 
 	/// <summary>
@@ -85,6 +88,7 @@ public class AnimatedObject : MonoBehaviour
 	public void CrossFade(string name, float fadeLength)
 	{
 		ani.CrossFade(ClipName(name), fadeLength);
+		startTimes[ClipName(name)] = Time.time;
 	}
 
 	/// <summary>
@@ -93,6 +97,7 @@ public class AnimatedObject : MonoBehaviour
 	public void Stop(string name)
 	{
 		ani.Stop(ClipName(name));
+		startTimes.Remove(ClipName(name));
 	}
 
 	/// <summary>
@@ -122,12 +127,15 @@ public class AnimatedObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True once the clip is not playing, or has played up to offset seconds before its end.
+	/// True once the clip, started by Play or CrossFade, has played (at its speed) up to offset
+	/// seconds before its end; false for a clip not started or stopped since. A clip played once
+	/// is rewound by the engine at its end, so the time it was started is kept here.
 	/// </summary>
 	public bool IsAnimationComplete(string name, float offset = 0f)
 	{
 		AnimationState state = GetAni(name);
-		return !ani.IsPlaying(state.name) || state.time >= state.length - offset;
+		float startTime;
+		return startTimes.TryGetValue(state.name, out startTime) && (Time.time - startTime) * state.speed >= state.length - offset;
 	}
 
 	/// <summary>

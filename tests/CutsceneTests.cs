@@ -20,34 +20,6 @@ public class CutsceneTests : EngineTest
 	}
 
 	[Fact]
-	public void BossIntroStartsTheLevelsMusicAfterTheFadeAndItsEndHandsBackTheCamera()
-	{
-		Boot();
-		GameScene.Build(7, 1);
-		// Boss levels leave the music to the boss's intro.
-		FMODSoundFader music = Object.FindObjectOfType<FMODSoundFader>();
-		Assert.False(music.IsPlaying);
-		// The boss's own behaviour, which plays the intro when the boss wakes, as it does here.
-		Game.UnitManager.Boss.gameObject.AddComponent<BossSatyrBehaviour>();
-		Game.GameplayCam.PlayCutscene(Scene<CutsceneActII_Intro>());
-		Play.Press(Game.IngameGui.actionButton1);
-		Frames(10);
-		Assert.True(Game.GameplayCam.IsInCutScene);
-		Assert.Equal("stand", Play.Combo(Game.UnitManager.Player));
-		Assert.False(music.IsPlaying);
-
-		// The fade into the scene takes a second of real time; the hello clip is not here, so it
-		// ends at once.
-		Frames(25);
-		Assert.True(music.IsPlaying);
-		Assert.Equal(1, finished);
-		Assert.Equal(1, handedBack);
-		Assert.False(Game.GameplayCam.IsInCutScene);
-		Assert.False(Object.FindObjectOfType<CutsceneActII_Intro>().introCam.activeSelf);
-		Assert.DoesNotContain("Exception", Log);
-	}
-
-	[Fact]
 	public void SceneSkippedDuringTheFadeStillEnds()
 	{
 		Boot();

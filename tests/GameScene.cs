@@ -214,6 +214,7 @@ static class GameScene
 			Add<WaterArea>(Prefab(liquid));
 		}
 		DarkMageTower();
+		Bosses();
 	}
 
 	/// <summary>
@@ -274,6 +275,80 @@ static class GameScene
 		mage.GetComponent<Enemy>().isBoss = true;
 		// Only his spawn phases end him, not the hammer's damage.
 		mage.GetComponent<Attackable>().invincible = true;
+	}
+
+	/// <summary>
+	/// The act I–III end bosses with their own parts: the act I hall with the boss's marker and
+	/// greeting, the act III greeting in the cage set (act II's sits in the fountain set); the
+	/// shaman, the satyr and the Ogre Lord, each with its behaviour, attacker, footsteps, greeting,
+	/// summoning and death clips; the two that summon call up the act's trolls and satyrs; the
+	/// shaman throws homing shots and drops the stone letter, the Ogre Lord drops the cage key.
+	/// </summary>
+	static void Bosses()
+	{
+		GameObject hall = Prefab("Doodads/Deco/Desert/BossLevelHall");
+		Child("BossMarker", hall.transform).transform.localPosition = new Vector3(0f, 0f, 6f);
+		Add<CutsceneActI_Intro>(hall);
+		Add<CutsceneActIII_Intro>(Prefab("Doodads/Deco/Stronghold/Cage/CageSet"));
+
+		BossBehaviour shaman = Prefab("Units/Enemys/Bosses/BossShaman").AddComponent<BossBehaviour>();
+		CollectableQuestItem letter = Drop<CollectableQuestItem>("StoneLetter");
+		letter.questType = CollectableQuestItem.QuestType.STONELETTER;
+		shaman.droppingObject = letter.transform.parent.gameObject;
+		GameObject shot = Prefab("Units/Enemys/Bosses/ShamanBossProjectile");
+		shot.AddComponent<BoxCollider>().isTrigger = true;
+		BossShamanAttackingObject staff = shaman.gameObject.AddComponent<BossShamanAttackingObject>();
+		staff.projectile = shot.AddComponent<ShamanBossProjectile>();
+		// He throws his shots (of 30 damage) from 3 to 8 away, beyond his melee reach.
+		staff.minRange = 3f;
+		staff.maxRange = 8f;
+		staff.projectileDamage = 30;
+		Boss(shaman, "Trolls/Troll", typeof(BossShamanAttackingObject));
+
+		Boss(Prefab("Units/Enemys/Bosses/SatyrBoss").AddComponent<BossSatyrBehaviour>(), "Satyrs/SatyrClawfighter", typeof(BossAttackingObject), typeof(BossSatyrAttackingObject));
+
+		BossOgerLordBehaviour ogre = Prefab("Units/Enemys/Bosses/OgerLord").AddComponent<BossOgerLordBehaviour>();
+		ogre.keyPrefab = Drop<Collectable>("CageKey").transform.parent.gameObject;
+		Boss(ogre, null, typeof(BossOgerLordAttackingObject));
+	}
+
+	/// <summary>
+	/// A boss: a unit with the behaviour, its attacker and, when it summons, a mob spawner of the
+	/// act's monster. Its fight, melee and summon durations keep their defaults; its clips last
+	/// long enough to be seen through: the greeting 2 s (the intro ends a second before it), the
+	/// death 1 s. It keeps its scripts at death, as its behaviour throws the drop when the death
+	/// clip has played. The spawner calls up two minions, one a second, on free tiles within 8 of
+	/// the boss (the fountain leaves none nearer the satyr).
+	/// </summary>
+	static void Boss(EnemyBehaviour behaviour, string minion, params Type[] attacker)
+	{
+		GameObject boss = behaviour.gameObject;
+		boss.layer = LayerMask.NameToLayer("Enemys");
+		Type[] spawner = minion == null ? new Type[0] : new[] { typeof(MobSpawner) };
+		Model(boss, typeof(AnimationHandler), new[] { typeof(CharacterController), typeof(MonoHolder), typeof(InteractiveObject), typeof(BossMovingObject), typeof(AnimatedObject),
+			typeof(FollowBehaviour), behaviour.GetType(), typeof(Attackable) }.Concat(attacker).Concat(spawner).Append(typeof(BuffableObject)).Append(typeof(Enemy)).ToArray());
+		Animation clips = boss.transform.Find("Model").GetComponent<Animation>();
+		foreach (string clip in new[] { "hello", "summoning", "death" })
+			clips.AddClip(new AnimationClip { length = clip == "hello" ? 2f : 1f }, boss.name + "_" + clip);
+		Enemy enemy = boss.GetComponent<Enemy>();
+		enemy.isBoss = true;
+		enemy.removeScriptsOnDead = false;
+		if (minion == null)
+			return;
+		MobSpawner mobs = boss.GetComponent<MobSpawner>();
+		mobs.mobPrefabs = new[] { Add(Unit(Prefab("Units/Enemys/" + minion), typeof(Enemy)), typeof(Spawnable)).gameObject };
+		mobs.numOfMobsToSpawn = 2;
+		mobs.spawnInterval = 1f;
+		mobs.rangeRadius = 8f;
+	}
+
+	/// <summary>A boss's drop: a prefab whose child, thrown to the player, is the pickup.</summary>
+	static T Drop<T>(string name) where T : Collectable
+	{
+		GameObject drop = Child("Drop", EngineLoop.CreatePrefab(name).transform);
+		drop.AddComponent<BoxCollider>().isTrigger = true;
+		drop.AddComponent<DroppingObject>();
+		return Add<T>(drop);
 	}
 
 	/// <summary>A drop whose pickup is its child (a pickup removes its parent).</summary>

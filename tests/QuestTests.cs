@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -112,47 +111,6 @@ public class QuestTests : EngineTest
 		Assert.True(exit.Quest.IsFinished);
 		Assert.Equal(Text("cageQuestSucceeded"), Notified);
 		Assert.False(exit.GetComponent<Collider>().enabled);
-		Assert.DoesNotContain("Exception", Log);
-	}
-
-	[Fact]
-	public void FountainBossFallsThenItsQuestItemEndsTheLevelWithTheStory()
-	{
-		Boot();
-		GameScene.Build(7, 1);
-
-		Game.UnitManager.Boss.GetComponent<Attackable>().killInstantly();
-		Frames(150);
-		Assert.False(Game.GameplayCam.IsInCutScene);
-		CollectableQuestItem water = Object.FindObjectOfType<CollectableQuestItem>();
-		Game.UnitManager.Player.SendMessage("OnTriggerEnter", water.GetComponent<Collider>());
-
-		Assert.Equal(1, Main.PlayerStats.VictoriesPerLevel[7]);
-		Assert.Equal(8, Main.PlayerStats.UnlockedLevel);
-		Assert.Contains("bossII=\"1\"", File.ReadAllText(Path.Combine(dataPath, "savegame.xml")));
-		for (int i = 0; i < 120 && Application.loadedLevelName == "Game"; i++)
-			Frames(1);
-		Assert.Equal("Story", Application.loadedLevelName);
-		Assert.DoesNotContain("Exception", Log);
-	}
-
-	[Fact]
-	public void OgerLordsEndingFreesTheElderDwarfAndWinsTheLevel()
-	{
-		Boot();
-		GameScene.Build(10, 2);
-		OgerLordQuest quest = Object.FindObjectOfType<OgerLordQuest>();
-
-		Game.UnitManager.Boss.GetComponent<Attackable>().killInstantly();
-		Frames(150);
-		// The key the boss drops, picked up, carried into the elder dwarf's cage zone.
-		Game.UnitManager.Player.GetComponent<CollectingObject>().Inventory.Add(quest.cageKey);
-		quest.triggerZone.SendMessage("OnTriggerEnter", Game.UnitManager.Player.GetComponent<Collider>());
-		for (int i = 0; i < 200 && Application.loadedLevelName == "Game"; i++)
-			Frames(1);
-
-		Assert.Equal("Story", Application.loadedLevelName);
-		Assert.Contains("winsPerLevel=\"0,0,0,0,0,0,0,0,0,0,1,0,0,0\"", File.ReadAllText(Path.Combine(dataPath, "savegame.xml")));
 		Assert.DoesNotContain("Exception", Log);
 	}
 

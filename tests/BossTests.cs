@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The act I–III end bosses (J22, levels 4, 7 and 10) fight through their own behaviours: each
+/// wakes when the player comes near, greets him in its cutscene (which starts the level's music),
+/// fights, and its death leads to the level's end.
+/// </summary>
+public class BossTests : EngineTest
+{
+	static Player Player
+	{
+		get { return Game.UnitManager.Player; }
+	}
+
+	static void RunUntil(Func<bool> done, int frames = 1500)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+			Frames(1);
+		Assert.True(done());
+	}
+
+	/// <summary>
+	/// The player walks up to the sleeping boss (the position is set), which greets him: the
+	/// level's music starts with the greeting, the player can't strike during it, and the boss
+	/// wakes when its scene has played.
+	/// </summary>
+	static Enemy Greeted()
+	{
+		Enemy boss = Game.UnitManager.Boss;
+		FMODSoundFader music = Object.FindObjectOfType<FMODSoundFader>();
+		Frames(30);
+		Assert.False(music.IsPlaying);
+		Player.transform.position = boss.transform.position + new Vector3(0f, 0f, 5f);
+		Frames(2);
+		Assert.True(Game.GameplayCam.IsInCutScene);
+		Play.Press(Game.IngameGui.actionButton1);
+		Assert.Equal("stand", Play.Combo(Player));
+		RunUntil(() => !Game.GameplayCam.IsInCutScene);
+		Assert.True(music.IsPlaying);
+		return boss;
+	}
+
+	/// <summary>The boss's attack reaches its hit; the player loses life.</summary>
+	static void Hurts(Enemy boss)
+	{
+		float life = Player.GetComponent<Attackable>().CurLife;
+		RunUntil(() => Play.State(boss) == ActionState.Attack);
+		Play.Strike(boss);
+		Assert.True(Player.GetComponent<Attackable>().CurLife < life);
+	}
+
+	/// <summary>The player walks over a pickup (the trigger as physics would send it).</summary>
+	static void Picks(Collectable item)
+	{
+		Player.SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
+	}
+
+	void Won(int level, string boss)
+	{
+		RunUntil(() => Application.loadedLevelName == "Story");
+		Assert.Equal(1, Main.PlayerStats.VictoriesPerLevel[level]);
+		Assert.Contains(boss + "=\"1\"", File.ReadAllText(Path.Combine(dataPath, "savegame.xml")));
+		Assert.DoesNotContain("Exception", Log);
+	}
+
+	[Fact]
+	public void ShamanFightsSummonsAndDropsTheStoneLetterOnlyWhenDead()
+	{
+		Boot();
+		GameScene.Build(4, 1);
+		Enemy boss = Greeted();
+		Hurts(boss);
+
+		// After meleeDuration (10 s) the shaman throws from afar; his homing shot hurts on its trigger.
+		Frames(10 * 30);
+		Player.transform.position = boss.transform.position + new Vector3(0f, 0f, 5f);
+		RunUntil(() => Play.State(boss) == ActionState.Attack);
+		Play.Strike(boss);
+		float life = Player.GetComponent<Attackable>().CurLife;
+		Object.FindObjectOfType<ShamanBossProjectile>().SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+		Assert.True(Player.GetComponent<Attackable>().CurLife < life);
+
+		// The summon phase calls up trolls. The boss's death kills them (they fall once the boss's
+		// defeat has been shown), and only his played death clip throws the stone letter.
+		MobSpawner spawner = boss.GetComponent<MobSpawner>();
+		RunUntil(() => spawner.Count == 2);
+		Assert.Null(Object.FindObjectOfType<CollectableQuestItem>());
+		boss.GetComponent<Attackable>().killInstantly();
+		Frames(2);
+		Assert.Null(Object.FindObjectOfType<CollectableQuestItem>());
+		RunUntil(() => Object.FindObjectOfType<CollectableQuestItem>() != null && Object.FindObjectOfType<CollectableQuestItem>().GetComponent<Collider>().enabled && !Game.GameplayCam.IsInCutScene);
+		Assert.All(spawner.SpawnedMobs, mob => Assert.False(mob.GetComponent<Enemy>().IsAlive));
+		Picks(Object.FindObjectOfType<CollectableQuestItem>());
+		Won(4, "bossI");
+	}
+
+	[Fact]
+	public void SatyrFightsSummonsAndItsDefeatLeadsToTheFountainsWater()
+	{
+		Boot();
+		GameScene.Build(7, 1);
+		Enemy boss = Greeted();
+		Hurts(boss);
+		MobSpawner spawner = boss.GetComponent<MobSpawner>();
+		RunUntil(() => spawner.Count == 2);
+
+		// Killed, it takes its satyrs along; its defeat is shown, then the fountain's water ends the level.
+		int outros = 0;
+		Object.FindObjectOfType<CutsceneActII_Outro>().OnFinish += () => outros++;
+		boss.GetComponent<Attackable>().killInstantly();
+		RunUntil(() => outros == 1 && !Game.GameplayCam.IsInCutScene);
+		Assert.All(spawner.SpawnedMobs, mob => Assert.False(mob.GetComponent<Enemy>().IsAlive));
+		Picks(Object.FindObjectOfType<CollectableQuestItem>());
+		Won(7, "bossII");
+	}
+
+	[Fact]
+	public void OgerLordShutsTheGateFightsAndHisKeyThrownAtHisDeathFreesTheElderDwarf()
+	{
+		Boot();
+		GameScene.Build(10, 2);
+		// The front gate opens before the player; the boss's greeting shuts it behind him.
+		Gate gate = GameObject.Find("Front Gate").GetComponent<Gate>();
+		Player.transform.position = gate.transform.position + Vector3.right;
+		Frames(30);
+		Assert.False(gate.GetComponent<Collider>().enabled);
+		Enemy boss = Greeted();
+		Assert.True(gate.GetComponent<Collider>().enabled);
+		Hurts(boss);
+
+		// His key is thrown when his death clip has played; picked up, it opens the cage.
+		Assert.Null(GameObject.Find("CageKey(Clone)"));
+		boss.GetComponent<Attackable>().killInstantly();
+		Frames(2);
+		Assert.Null(GameObject.Find("CageKey(Clone)"));
+		RunUntil(() => GameObject.Find("CageKey(Clone)") != null && GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collider>().enabled && !Game.GameplayCam.IsInCutScene);
+		Picks(GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collectable>());
+		Object.FindObjectOfType<OgerLordQuest>().triggerZone.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+		Won(10, "bossIII");
+	}
+}
