@@ -53,13 +53,16 @@ public class TrollDruidBehaviour : EnemyBehaviour
 
         var cooldownReviveBridge = new StateBridge(cooldown, revive, false);
         cooldownReviveBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForRevive);
+        stateMachine.AddBridge(cooldownReviveBridge);
 
 
         var runReviveBridge = new StateBridge(run, revive, false);
         runReviveBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForRevive);
+        stateMachine.AddBridge(runReviveBridge);
 
         var reviveIdleBridge = new StateBridge(revive, idle, false);
         reviveIdleBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForIdleFromRevive);
+        stateMachine.AddBridge(reviveIdleBridge);
     }
 
     private bool ConditionForRevive(StateBridge bridge)

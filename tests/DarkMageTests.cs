@@ -65,6 +65,10 @@ public class DarkMageTests : EngineTest
 		Assert.Equal(Text("novaIsIncoming"), Notified);
 		RunUntil(() => Object.FindObjectOfType<CircleSpawnProjectile>() != null);
 		Assert.False(mage.isVulnerable);
+		// His claws are DarkClawBehaviour's hazards, which spawn their objects around them
+		DarkClawBehaviour[] claws = Object.FindObjectsOfType<DarkClawBehaviour>();
+		Assert.Equal(2, claws.Length);
+		Assert.All(claws, claw => Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "DarkClawSpawn(Clone)" && Vector3.Distance(t.position, claw.transform.position) <= claw.spawnRadius + 0.01f));
 		Kill("DarkClaw");
 		Assert.Equal("Vulnerable", mage.CurrentState.Name);
 		Assert.Equal(Text("mageIsVulnerable1"), Notified);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -28,15 +29,15 @@ static class GameScene
 	}
 
 	/// <summary>
-	/// Frames until the level runs. The monsters' prefabs get their parts once the builder has
-	/// picked them, before the first one spawns; a boss level's end boss is a boss.
+	/// Frames until the level runs. The monsters' prefabs get their kinds' parts once the builder
+	/// has picked them, before the first one spawns; a boss level's end boss is a boss.
 	/// </summary>
 	public static void RunUntilBuilt()
 	{
 		for (int i = 0; i < 200 && (Game.UnitManager == null || Game.UnitManager.Templates.Count == 0); i++)
 			EngineLoop.RunFrames(1);
 		foreach (MonsterTemplate template in Game.UnitManager.Templates)
-			Unit(template.prefab, typeof(Enemy)).GetComponent<Enemy>().isBoss |= Game.IsBossLevel && template.isMiniBoss;
+			Monster(template.prefab).GetComponent<Enemy>().isBoss |= Game.IsBossLevel && template.isMiniBoss;
 		for (int i = 0; i < 20 && !Game.IsRunning; i++)
 			EngineLoop.RunFrames(1);
 		Assert.True(Game.IsRunning);
@@ -138,7 +139,16 @@ static class GameScene
 		return prefab;
 	}
 
-	/// <summary>A unit: the player's parts with Player, or a monster's (on the monsters' layer) with own.</summary>
+	/// <summary>The model's clip of that short name (a model's clips are named after it).</summary>
+	static void Clip(GameObject prefab, string clip, float length)
+	{
+		prefab.transform.Find("Model").GetComponent<Animation>().AddClip(new AnimationClip { length = length }, prefab.name + "_" + clip);
+	}
+
+	/// <summary>
+	/// A unit: the player's parts with Player, or a monster's (on the monsters' layer) with own; an
+	/// own behaviour, attacker or animation handler takes the generic one's place.
+	/// </summary>
 	public static GameObject Unit(GameObject prefab, params Type[] own)
 	{
 		bool player = own.Contains(typeof(Player));
@@ -146,9 +156,126 @@ static class GameScene
 			prefab.layer = LayerMask.NameToLayer("Enemys");
 		Type[] parts = player
 			? new[] { typeof(PlayerMovingObject), typeof(DwarfAttackingObject), typeof(PlayerAttackable), typeof(PlayerAnimatedObject), typeof(CollectingObject), typeof(PlayerBehaviour), typeof(PlayerSpells), typeof(PlayerEmblemEffects), typeof(ComboCounter), typeof(PlayerBloodEffects) }
-			: new[] { typeof(MovingObject), typeof(AnimatedObject), typeof(FollowBehaviour), typeof(EnemyBehaviour), typeof(Attackable), typeof(AttackingObjectMelee) };
-		return Model(prefab, player ? typeof(PlayerAnimationHandler) : typeof(AnimationHandler),
-			new[] { typeof(CharacterController), typeof(MonoHolder), typeof(InteractiveObject) }.Concat(parts).Append(typeof(BuffableObject)).Concat(own).ToArray());
+			: new[] { typeof(MovingObject), typeof(AnimatedObject), typeof(FollowBehaviour), typeof(EnemyBehaviour), typeof(Attackable), typeof(AttackingObjectMelee), typeof(PanicalObject) };
+		Type[] slots = { typeof(EnemyBehaviour), typeof(AttackingObject) };
+		parts = parts.Where(p => !own.Any(o => o != p && slots.Any(s => s.IsAssignableFrom(p) && s.IsAssignableFrom(o)))).ToArray();
+		Type handler = own.FirstOrDefault(o => o.IsSubclassOf(typeof(AnimationHandler))) ?? (player ? typeof(PlayerAnimationHandler) : typeof(AnimationHandler));
+		return Model(prefab, handler,
+			new[] { typeof(CharacterController), typeof(MonoHolder), typeof(InteractiveObject) }.Concat(parts).Append(typeof(BuffableObject)).Concat(own.Except(new[] { handler })).ToArray());
+	}
+
+	/// <summary>
+	/// The monster kinds of the levels whose code names parts of their own, by prefab name: the
+	/// behaviour, attacker and model's animation handler in the generic ones' place, further parts,
+	/// the class of a thrower's or caster's projectile, and what the prefab holds besides. A kind
+	/// not here is a generic mob. (The troll hut and the Dark Mage's claws are built on their own.)
+	/// </summary>
+	static readonly Dictionary<string, (Type[] Parts, Action<GameObject> Holds)> Kinds = new()
+	{
+		// The troll hut's mobs (LevelAbstract.houseSpawns), which its MobSpawner spawns.
+		["Troll"] = (new[] { typeof(Spawnable) }, null),
+		["TrollShaman"] = (new[] { typeof(TrollShamanBehaviour) }, null),
+		["TrollDruid"] = (new[] { typeof(TrollDruidBehaviour) }, null),
+		// The birth clip it stands in until it hatches, a second long.
+		["OgerSlave"] = (new[] { typeof(OgreSlaveBehaviour) }, slave => Clip(slave, "birth", 1f)),
+		// The particles it plays once enraged.
+		["SatyrRager"] = (new[] { typeof(RagerBehaviour) }, rager => Child("Rage", rager.transform).AddComponent<ParticleSystem>()),
+		// Its casting emitter, which its model's clips start and stop.
+		["SatyrMage"] = (new[] { typeof(MageBehaviour), typeof(MageAnimationHandler), typeof(FleeingObject), typeof(AttackingObjectRange), typeof(MageProjectile) },
+			mage => mage.GetComponentInChildren<MageAnimationHandler>().emiter = mage.GetComponent<MageBehaviour>().emiter),
+		["TrollAxeThrower"] = (new[] { typeof(AttackingObjectRange), typeof(AxeProjectile) }, null),
+		["BanditSpear"] = (new[] { typeof(AttackingObjectRange), typeof(SpearProjectile) }, null),
+		["LichCaster"] = (new[] { typeof(FleeingObject), typeof(AttackingObjectRange), typeof(LichCasterProjectile) }, null),
+		["LichWizard"] = (new[] { typeof(FleeingObject), typeof(AttackingObjectRange), typeof(LichWizardProjectile) }, null),
+		["MadMortar"] = (new[] { typeof(AttackingObjectRange), typeof(RocketProjectile) }, null),
+		// The muzzle flash (particles and light) on its model, and an aimed shot of a second, which
+		// outlasts the turn it locks after 0.2 s.
+		["MadRifleman"] = (new[] { typeof(AttackingObjectRifle), typeof(RiflemanAnimationHandler), typeof(AudioHandler) }, rifleman =>
+		{
+			Child("Muzzle", rifleman.transform.Find("Model")).AddComponent<ParticleSystem>().gameObject.AddComponent<Light>();
+			Clip(rifleman, "attack", 1f);
+		}),
+	};
+
+	/// <summary>
+	/// A monster of the levels with its kind's parts. An ordinary mob can be revived (MiniBossConfig
+	/// keeps a mini-boss from it); a thrower, caster or rifleman stops 6 away and shoots within 8
+	/// (the attackers' defaults are a melee's reach), chosen so the code runs.
+	/// </summary>
+	static GameObject Monster(GameObject prefab)
+	{
+		if (prefab.GetComponent<MonoHolder>() != null)
+			return prefab;
+		(Type[] parts, Action<GameObject> holds) = Kinds.GetValueOrDefault(prefab.name, (Type.EmptyTypes, null));
+		Type shot = parts.FirstOrDefault(t => t.IsSubclassOf(typeof(Projectile)));
+		Unit(prefab, parts.Except(new[] { shot }).Append(typeof(Enemy)).ToArray()).GetComponent<Enemy>().isRevivable = true;
+		holds?.Invoke(prefab);
+		AttackingObject attacker = prefab.GetComponent<AttackingObject>();
+		if (attacker is not AttackingObjectMelee)
+		{
+			attacker.minRange = 6f;
+			attacker.maxRange = 8f;
+		}
+		if (shot != null)
+			((AttackingObjectRange)attacker).projectile = Shot(shot);
+		return prefab;
+	}
+
+	/// <summary>
+	/// A pooled projectile of the class: its trigger, its particles, a mage's trail, and a rocket's
+	/// explosion (a pooled Explodable with its light).
+	/// </summary>
+	static Projectile Shot(Type type)
+	{
+		GameObject shot = EngineLoop.CreatePrefab(type.Name);
+		shot.AddComponent<BoxCollider>().isTrigger = true;
+		Child("Particles", shot.transform).AddComponent<ParticleSystem>();
+		if (type == typeof(MageProjectile))
+			shot.AddComponent<WeaponTrail>();
+		if (type == typeof(RocketProjectile))
+		{
+			GameObject explosion = EngineLoop.CreatePrefab("Explosion");
+			Child("Light", explosion.transform).AddComponent<Light>();
+			shot.AddComponent<RocketProjectile>().explosion = Add<Explodable>(explosion).gameObject;
+		}
+		return (Projectile)Add(shot, type);
+	}
+
+	/// <summary>
+	/// The troll hut level 5 places: a standing house that wakes as the player comes near, with a
+	/// MobSpawner of the level's trolls; up to three at a time, one every two seconds, 2 to 4 tiles
+	/// away, chosen so the spawner runs.
+	/// </summary>
+	static void TrollHut()
+	{
+		GameObject hut = Prefab("Units/Enemys/Trolls/TrollHut");
+		MobSpawner spawner = hut.AddComponent<MobSpawner>();
+		spawner.mobPrefabs = new[] { Monster(Prefab("Units/Enemys/Trolls/Troll")) };
+		spawner.endlessSpawning = true;
+		spawner.numOfMobsToSpawn = 3;
+		spawner.spawnInterval = 2f;
+		spawner.minRadius = 2f;
+		spawner.rangeRadius = 4f;
+		Item(hut, typeof(House), typeof(HouseBehaviour), typeof(MobSpawner));
+	}
+
+	/// <summary>
+	/// The Dark Mage's claw: a spawned hazard (DarkClawBehaviour with SpawnedObject's parts) that
+	/// rises through its birth clip, a second long, then spawns its objects 1.5 away every 1 to 2
+	/// seconds until it is killed (it can die), chosen so the code runs.
+	/// </summary>
+	static GameObject DarkClaw()
+	{
+		GameObject claw = EngineLoop.CreatePrefab("DarkClaw");
+		DarkClawBehaviour behaviour = claw.AddComponent<DarkClawBehaviour>();
+		behaviour.spawnPrefab = EngineLoop.CreatePrefab("DarkClawSpawn");
+		behaviour.canDie = true;
+		behaviour.spawnRadius = 1.5f;
+		behaviour.minDuration = 1f;
+		behaviour.maxDuration = 2f;
+		Item(claw, typeof(DarkClawBehaviour), typeof(SpawnedObject));
+		Clip(claw, "birth", 1f);
+		return claw;
 	}
 
 	/// <summary>A quest item or chest standing in the level: collider, model, attackable and its own parts.</summary>
@@ -214,6 +341,7 @@ static class GameScene
 			Add<WaterArea>(Prefab(liquid));
 		}
 		DarkMageTower();
+		TrollHut();
 	}
 
 	/// <summary>
@@ -248,7 +376,7 @@ static class GameScene
 		GameObject mage = Prefab("Units/Enemys/BossDarkMage/DarkMage");
 		mage.layer = LayerMask.NameToLayer("Enemys");
 		BossDarkMageBehaviour behaviour = mage.AddComponent<BossDarkMageBehaviour>();
-		behaviour.clawPrefab = Unit(EngineLoop.CreatePrefab("DarkClaw"), typeof(Enemy));
+		behaviour.clawPrefab = DarkClaw();
 		behaviour.droppingObject = EngineLoop.CreatePrefab("RuneFragment");
 		GameObject rune = Child("QuestItem", behaviour.droppingObject.transform);
 		rune.AddComponent<BoxCollider>().isTrigger = true;

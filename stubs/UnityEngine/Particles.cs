@@ -1,7 +1,7 @@
 // Stand-ins for the engine's ParticleSystem (with its EmissionModule, VelocityOverLifetimeModule and
 // MinMaxCurve) and the legacy ParticleEmitter. No particle is ever emitted or simulated: the
-// systems keep the values they are given, Play and Stop do nothing, and there are never live
-// particles (particleCount 0, IsAlive false).
+// systems keep the values they are given, Play and Stop only switch isPlaying, and there are never
+// live particles (particleCount 0, IsAlive false).
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
@@ -29,9 +29,10 @@ namespace UnityEngine
 
 		public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
 
-		/// <summary>Nothing is emitted, so playing and stopping change nothing.</summary>
-		public void Play() { }
-		public void Stop() { }
+		/// <summary>Nothing is emitted: playing and stopping only switch isPlaying.</summary>
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 		/// <summary>There are no particles to remove.</summary>
 		public void Clear() { }
 		/// <summary>No particle is ever alive here.</summary>
