@@ -164,9 +164,12 @@ public class Grid
     {
         gridPos = AbsoluteToRelative(gridPos);
         // The first owner keeps the tile; a second blocker does not take it over.
-        if (!grid[(int)gridPos.x, (int)gridPos.y].IsBlocked)
+        lock (this)
         {
-            grid[(int)gridPos.x, (int)gridPos.y].BlockBy(caller);
+            if (!grid[(int)gridPos.x, (int)gridPos.y].IsBlocked)
+            {
+                grid[(int)gridPos.x, (int)gridPos.y].BlockBy(caller);
+            }
         }
     }
 
@@ -174,9 +177,12 @@ public class Grid
     {
         gridPos = AbsoluteToRelative(gridPos);
         // Only the owner may clear the block, so overlapping units do not free each other's tiles.
-        if (grid[(int)gridPos.x, (int)gridPos.y].Owner == caller)
+        lock (this)
         {
-            grid[(int)gridPos.x, (int)gridPos.y].Unblock();
+            if (grid[(int)gridPos.x, (int)gridPos.y].Owner == caller)
+            {
+                grid[(int)gridPos.x, (int)gridPos.y].Unblock();
+            }
         }
     }
     #endregion Utility

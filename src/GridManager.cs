@@ -49,7 +49,10 @@ public class GridManager
     /// </summary>
     public void CreateNewGrid(Vector2 centerGridPos)
     {
-        grid.CreateGrid(centerGridPos);
+        lock (grid)
+        {
+            grid.CreateGrid(centerGridPos);
+        }
         gridCenter = grid.Center;
     }
 

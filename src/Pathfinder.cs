@@ -92,7 +92,12 @@ public class Pathfinder
 
     private Path calculatePath(PathRequest request)
     {
-        return calculatePath(request.StartPos, request.EndPos, request.Caller);
+        // The main thread rebuilds and blocks the grid while units move; a search holds it, so it
+        // reads no tile half written or moved under it.
+        lock (Game.GridManager.Grid)
+        {
+            return calculatePath(request.StartPos, request.EndPos, request.Caller);
+        }
     }
 
     private Path calculatePath(Vector2 startPos, Vector2 endPos, MovingObject caller)

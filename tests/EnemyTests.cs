@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +54,25 @@ public class EnemyTests : EngineTest
 			Frames(1);
 		Assert.False(request.CalculatedPath.targetFound);
 		Frames(10);
+		Assert.True(Game.IsRunning);
+	}
+
+	[Fact]
+	public void PathThreadKeepsRunningWhileTheGridIsRebuiltAroundTheMovingPlayer()
+	{
+		Boot();
+		Player player = Play.Level();
+		MovingObject walker = player.GetComponent<MovingObject>();
+		MovingObject[] trolls = new[] { 3f, -3f, 5f }.Select(distance => Play.TrollAhead(player, distance).GetComponent<MovingObject>()).ToArray();
+		// The player steps two tiles to and fro each frame, so his handler rebuilds and blocks the
+		// grid while the path thread searches the trolls' ways to him, asked for anew each frame.
+		for (int i = 0; i < 3000; i++)
+		{
+			foreach (MovingObject troll in trolls)
+				troll.InitNewAttackTarget(walker);
+			player.transform.position += new Vector3(i % 2 == 0 ? 0.8f : -0.8f, 0f, 0f);
+			Frames(1);
+		}
 		Assert.True(Game.IsRunning);
 	}
 
