@@ -102,6 +102,12 @@ public class Pathfinder
 
     private Path calculatePath(Vector2 startPos, Vector2 endPos, MovingObject caller)
     {
+        // The grid may have been rebuilt around the player since the request was queued.
+        if (!Game.GridManager.Grid.IsInGrid(startPos))
+        {
+            return Path.CreatePath(new List<Node>(), false, caller);
+        }
+
         // Kept in a field because addNodesAt builds new nodes against this target.
         this.endPos = endPos;
 
@@ -116,12 +122,6 @@ public class Pathfinder
         int gridSize = Game.GridManager.TilesPerRow;
         // Nodes found so far are stored by grid index, so each tile gets one node per search.
         allNodes = new Node[gridSize, gridSize];
-
-        // The grid may have been rebuilt around the player since the request was queued.
-        if (!Game.GridManager.Grid.IsInGrid(startPos))
-        {
-            return Path.CreatePath(new List<Node>(), false, caller);
-        }
 
         int dir = findStartDirection(startPos, endPos);                
         

@@ -60,6 +60,20 @@ public class BossTests : EngineTest
 		Player.SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
 	}
 
+	/// <summary>
+	/// The boss killed: its drop is not thrown at once, only when its death clip has played, and
+	/// is there to pick up once its defeat has been shown.
+	/// </summary>
+	static T ThrownAtDeath<T>(Enemy boss, Func<T> drop) where T : Component
+	{
+		Assert.Null(drop());
+		boss.GetComponent<Attackable>().killInstantly();
+		Frames(2);
+		Assert.Null(drop());
+		RunUntil(() => drop() != null && drop().GetComponent<Collider>().enabled && !Game.GameplayCam.IsInCutScene);
+		return drop();
+	}
+
 	void Won(int level, string boss)
 	{
 		RunUntil(() => Application.loadedLevelName == "Story");
@@ -89,13 +103,9 @@ public class BossTests : EngineTest
 		// defeat has been shown), and only his played death clip throws the stone letter.
 		MobSpawner spawner = boss.GetComponent<MobSpawner>();
 		RunUntil(() => spawner.Count == 2);
-		Assert.Null(Object.FindObjectOfType<CollectableQuestItem>());
-		boss.GetComponent<Attackable>().killInstantly();
-		Frames(2);
-		Assert.Null(Object.FindObjectOfType<CollectableQuestItem>());
-		RunUntil(() => Object.FindObjectOfType<CollectableQuestItem>() != null && Object.FindObjectOfType<CollectableQuestItem>().GetComponent<Collider>().enabled && !Game.GameplayCam.IsInCutScene);
+		CollectableQuestItem letter = ThrownAtDeath(boss, () => Object.FindObjectOfType<CollectableQuestItem>());
 		Assert.All(spawner.SpawnedMobs, mob => Assert.False(mob.GetComponent<Enemy>().IsAlive));
-		Picks(Object.FindObjectOfType<CollectableQuestItem>());
+		Picks(letter);
 		Won(4, "bossI");
 	}
 
@@ -134,12 +144,7 @@ public class BossTests : EngineTest
 		Hurts(boss);
 
 		// His key is thrown when his death clip has played; picked up, it opens the cage.
-		Assert.Null(GameObject.Find("CageKey(Clone)"));
-		boss.GetComponent<Attackable>().killInstantly();
-		Frames(2);
-		Assert.Null(GameObject.Find("CageKey(Clone)"));
-		RunUntil(() => GameObject.Find("CageKey(Clone)") != null && GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collider>().enabled && !Game.GameplayCam.IsInCutScene);
-		Picks(GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collectable>());
+		Picks(ThrownAtDeath(boss, () => GameObject.Find("CageKey(Clone)") == null ? null : GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collectable>()));
 		Object.FindObjectOfType<OgerLordQuest>().triggerZone.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
 		Won(10, "bossIII");
 	}
