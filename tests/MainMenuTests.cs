@@ -7,7 +7,7 @@ using Xunit;
 public class MainMenuTests : EngineTest
 {
 	/// <summary>The MainMenu scene's objects: the UI camera and the menu with its buttons.</summary>
-	private static MainMenu BuildMenu()
+	internal static MainMenu BuildMenu()
 	{
 		Ui.Add<UICamera>("UICamera").gameObject.AddComponent<Camera>();
 		MainMenu menu = Ui.Add<MainMenu>("MainMenu");
