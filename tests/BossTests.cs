@@ -54,10 +54,15 @@ public class BossTests : EngineTest
 		Assert.True(Player.GetComponent<Attackable>().CurLife < life);
 	}
 
-	/// <summary>The player walks over a pickup (the trigger as physics would send it).</summary>
+	/// <summary>
+	/// The player walks over a pickup (the trigger as physics would send it: only from an active,
+	/// enabled collider).
+	/// </summary>
 	static void Picks(Collectable item)
 	{
-		Player.SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
+		Collider collider = item.GetComponent<Collider>();
+		if (collider.enabled && collider.gameObject.activeInHierarchy)
+			Player.SendMessage("OnTriggerEnter", collider);
 	}
 
 	/// <summary>
@@ -119,13 +124,30 @@ public class BossTests : EngineTest
 		MobSpawner spawner = boss.GetComponent<MobSpawner>();
 		RunUntil(() => spawner.Count == 2);
 
-		// Killed, it takes its satyrs along; its defeat is shown, then the fountain's water ends the level.
+		// The fountain must be repaired first: while the satyr lives, walking into its water wins nothing.
+		FountainQuest fountain = Object.FindObjectOfType<FountainQuest>();
+		CollectableQuestItem water = fountain.questCollider.GetComponent<CollectableQuestItem>();
+		Light lamp = fountain.questCollider.GetComponent<Light>();
+		Picks(water);
+		Frames(2);
+		Assert.Equal(0, Main.PlayerStats.VictoriesPerLevel[7]);
+		Assert.True(Player.ControlEnabled);
+
+		// Killed, it takes its satyrs along; its defeat is shown and repairs the fountain: the thorns
+		// die and the lamp brightens over 4 s (to half its light at 2 s), then the water ends the level.
 		int outros = 0;
 		Object.FindObjectOfType<CutsceneActII_Outro>().OnFinish += () => outros++;
 		boss.GetComponent<Attackable>().killInstantly();
-		RunUntil(() => outros == 1 && !Game.GameplayCam.IsInCutScene);
+		RunUntil(() => outros == 1);
+		Assert.True(lamp.intensity < 0.02f);
+		Frames(2 * 30);
+		Assert.All(fountain.fountainThorns, thorn => Assert.True(thorn.IsDead));
+		Assert.InRange(lamp.intensity, 0.23f, 0.27f);
+		Frames(2 * 30);
+		Assert.Equal(0.5f, lamp.intensity, 0.001f);
+		RunUntil(() => !Game.GameplayCam.IsInCutScene);
 		Assert.All(spawner.SpawnedMobs, mob => Assert.False(mob.GetComponent<Enemy>().IsAlive));
-		Picks(Object.FindObjectOfType<CollectableQuestItem>());
+		Picks(water);
 		Won(7, "bossII");
 	}
 

@@ -43,7 +43,8 @@ public class CutsceneTests : EngineTest
 	public void BossDefeatSlowsTimeThenPlaysItsSceneUnskippable()
 	{
 		Boot();
-		Play.Level();
+		// The act II boss's scene in its level, whose fountain it repairs.
+		GameScene.Build(7, 1);
 		CutsceneActII_Outro scene = Scene<CutsceneActII_Outro>();
 
 		Game.GameplayCam.PlayCutsceneBossDefeat(scene);

@@ -321,14 +321,8 @@ static class GameScene
 		key.AddComponent<MeshRenderer>();
 		key.AddComponent<BoxCollider>().isTrigger = true;
 		Add<CollectableKey>(key);
-		// The fountain with its quest item and the boss's intro and outro, and the cage with the Ogre
-		// Lord's quest, its two pairs of hit buttons and the elder dwarf's outro.
-		GameObject fountain = Prefab("Doodads/Deco/Forest/Fountain/FountainSet");
-		fountain.AddComponent<CutsceneActII_Outro>();
-		Add<CutsceneActII_Intro>(fountain);
-		GameObject water = Child("QuestItem", Child("Water", fountain.transform).transform);
-		water.AddComponent<BoxCollider>().isTrigger = true;
-		Add<CollectableQuestItem>(water).questType = CollectableQuestItem.QuestType.FOUNTAIN;
+		FountainSet();
+		// The cage with the Ogre Lord's quest, its two pairs of hit buttons and the elder dwarf's outro.
 		GameObject cage = Prefab("Doodads/Deco/Stronghold/Cage/CageSet");
 		cage.AddComponent<CutsceneActIII_Outro>();
 		for (int i = 0; i < 4; i++)
@@ -350,8 +344,8 @@ static class GameScene
 	/// <summary>
 	/// The breakable props the levels place (the desert's vase and barrel sets, each a
 	/// DestructableSet of two, and the single vases, urns, barrels, rocks and needles), the gold
-	/// burst they and the enemies drop, the secret key one of them hides, the desert castle's spike
-	/// traps and the fountain's thorns, each guarding a pole that grows a health globe.
+	/// burst they and the enemies drop, the secret key one of them hides and the desert castle's
+	/// spike traps.
 	/// </summary>
 	static void Props()
 	{
@@ -386,8 +380,23 @@ static class GameScene
 			// A third of the default damage, so the player lives through a few.
 			((SpikeTrap)prefab.AddComponent(trap == "SpikeTrap4" ? typeof(SpikeTrapAutomatic) : typeof(SpikeTrap))).damage = 100f;
 		}
+	}
+
+	/// <summary>
+	/// The fountain set of level 7: its quest (the fountain must be repaired) with the fountain's
+	/// model, two thorns each guarding a pole that grows a health globe, and its water, the quest's
+	/// collider: the FOUNTAIN quest item with the lamp, inactive until the repair; and the act II
+	/// boss's intro and outro. Chosen so the code runs: the poles stand 3 to each side of the
+	/// fountain and 3 before it, each thorn 1 before its pole, and the water's quest item sits
+	/// under a holder of its own, which its pickup removes.
+	/// </summary>
+	static void FountainSet()
+	{
 		GameObject fountain = Prefab("Doodads/Deco/Forest/Fountain/FountainSet");
+		fountain.AddComponent<CutsceneActII_Outro>();
+		Add<CutsceneActII_Intro>(fountain);
 		FountainQuest quest = fountain.AddComponent<FountainQuest>();
+		quest.fountainModel = Child("Model", fountain.transform).AddComponent<MeshRenderer>();
 		quest.fountainThorns = new Attackable[2];
 		for (int i = 0; i < 2; i++)
 		{
@@ -400,7 +409,11 @@ static class GameScene
 			Item(thorns, typeof(ThornsBehaviour), typeof(Thorns)).GetComponent<Thorns>().fountainPole = pole.GetComponent<FountainPole>();
 			quest.fountainThorns[i] = thorns.GetComponent<Attackable>();
 		}
-		Add<FountainQuest>(fountain).questCollider.AddComponent<Light>();
+		quest.questCollider = Child("QuestItem", Child("Water", fountain.transform).transform);
+		quest.questCollider.AddComponent<BoxCollider>().isTrigger = true;
+		quest.questCollider.AddComponent<Light>();
+		Add<CollectableQuestItem>(quest.questCollider).questType = CollectableQuestItem.QuestType.FOUNTAIN;
+		quest.questCollider.SetActive(false);
 	}
 
 	/// <summary>A breakable prop: a standing attackable with a body, its break clip and its three models.</summary>
