@@ -147,7 +147,8 @@ static class GameScene
 
 	/// <summary>
 	/// A unit: the player's parts with Player, or a monster's (on the monsters' layer) with own; an
-	/// own behaviour, attacker or animation handler takes the generic one's place.
+	/// own behaviour, attacker or animation handler takes the generic one's place, and a flight
+	/// (FleeingObject) the panic's: EnemyBehaviour is written for one of the two.
 	/// </summary>
 	public static GameObject Unit(GameObject prefab, params Type[] own)
 	{
@@ -157,7 +158,7 @@ static class GameScene
 		Type[] parts = player
 			? new[] { typeof(PlayerMovingObject), typeof(DwarfAttackingObject), typeof(PlayerAttackable), typeof(PlayerAnimatedObject), typeof(CollectingObject), typeof(PlayerBehaviour), typeof(PlayerSpells), typeof(PlayerEmblemEffects), typeof(ComboCounter), typeof(PlayerBloodEffects) }
 			: new[] { typeof(MovingObject), typeof(AnimatedObject), typeof(FollowBehaviour), typeof(EnemyBehaviour), typeof(Attackable), typeof(AttackingObjectMelee), typeof(PanicalObject) };
-		Type[] slots = { typeof(EnemyBehaviour), typeof(AttackingObject) };
+		Type[] slots = { typeof(EnemyBehaviour), typeof(AttackingObject), typeof(RunAwayBehaviour) };
 		parts = parts.Where(p => !own.Any(o => o != p && slots.Any(s => s.IsAssignableFrom(p) && s.IsAssignableFrom(o)))).ToArray();
 		Type handler = own.FirstOrDefault(o => o.IsSubclassOf(typeof(AnimationHandler))) ?? (player ? typeof(PlayerAnimationHandler) : typeof(AnimationHandler));
 		return Model(prefab, handler,

@@ -266,9 +266,13 @@ public class MonsterTests : EngineTest
 		Level(12);
 		Enemy caster = Ahead("Lichs/LichCaster", 3f);
 		RunUntil(() => Play.State(caster) == ActionState.Panic, 70);
-		float near = Vector3.Distance(caster.transform.position, player.transform.position);
-		Frames(15);
-		Assert.True(Vector3.Distance(caster.transform.position, player.transform.position) > near);
+		// It stays in its flight until it is beyond its flee distance, then returns
+		float flee = caster.GetComponent<FleeingObject>().targetDistance;
+		RunUntil(() =>
+		{
+			Assert.Equal(ActionState.Panic, Play.State(caster));
+			return Vector3.Distance(caster.transform.position, player.transform.position) > flee;
+		}, 30);
 		RunUntil(() => Play.State(caster) != ActionState.Panic, 40);
 		Assert.DoesNotContain("Exception", Log);
 	}
