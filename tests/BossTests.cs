@@ -143,9 +143,23 @@ public class BossTests : EngineTest
 		Assert.True(gate.GetComponent<Collider>().enabled);
 		Hurts(boss);
 
-		// His key is thrown when his death clip has played; picked up, it opens the cage.
-		Picks(ThrownAtDeath(boss, () => GameObject.Find("CageKey(Clone)") == null ? null : GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collectable>()));
-		Object.FindObjectOfType<OgerLordQuest>().triggerZone.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+		// His key is thrown when his death clip has played. The player hammers the cage's three
+		// pairs of buttons, each gate's pair with the pairs before it, and the three gates open.
+		Collectable key = ThrownAtDeath(boss, () => GameObject.Find("CageKey(Clone)") == null ? null : GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collectable>());
+		HitButton[] buttons = Object.FindObjectsOfType<HitButton>().Reverse().ToArray();
+		for (int pairs = 1; pairs <= 3; pairs++)
+		{
+			RunUntil(() => buttons.All(button => !button.ButtonPressed));
+			foreach (HitButton button in buttons.Take(2 * pairs))
+				Play.Hammer(Player, button, () => button.ButtonPressed);
+		}
+		OgerLordQuest quest = Object.FindObjectOfType<OgerLordQuest>();
+		Assert.Equal(1f, quest.QuestProgress);
+		Assert.Equal(Main.XPath.GetLangRoot("ingameGui/notifications/bossfightActIII/lastGateHasOpened"), Game.IngameGui.notificationManager.headline.text);
+
+		// The key picked up opens the cage.
+		Picks(key);
+		quest.triggerZone.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
 		Won(10, "bossIII");
 	}
 }

@@ -291,6 +291,16 @@ static class GameScene
 	}
 
 	/// <summary>
+	/// A hit button, pressed at its third hit. It is invincible, as a button is: with an item's
+	/// life two hammer blows would kill it before it is pressed.
+	/// </summary>
+	static GameObject Pressable(GameObject button)
+	{
+		Item(button, typeof(HitButton)).GetComponent<Attackable>().invincible = true;
+		return button;
+	}
+
+	/// <summary>
 	/// The player (Dwarf, its hammer's trail and reach), the health and mana globes with their
 	/// refills, the end chests with their quest and opening cutscene, the doors, levers, buttons
 	/// and key of the quests, the boss arenas' sets, and the liquids WaterGenerator lays into the
@@ -316,14 +326,14 @@ static class GameScene
 		foreach (string world in new[] { "Desert", "Forest", "Stronghold" })
 		{
 			Item("Gameitems/Misc/Switch" + world, typeof(HitLever));
-			Item("Gameitems/Misc/Button" + world, typeof(HitButton));
+			Pressable(Prefab("Gameitems/Misc/Button" + world));
 		}
 		GameObject key = Child("Key", Prefab("Gameitems/Keys/KeySilver").transform);
 		key.AddComponent<MeshRenderer>();
 		key.AddComponent<BoxCollider>().isTrigger = true;
 		Add<CollectableKey>(key);
 		// The fountain with its quest item and the boss's intro and outro, and the cage with the Ogre
-		// Lord's quest, its two pairs of hit buttons and the elder dwarf's outro.
+		// Lord's quest, its three pairs of hit buttons and the elder dwarf's outro.
 		GameObject fountain = Prefab("Doodads/Deco/Forest/Fountain/FountainSet");
 		fountain.AddComponent<CutsceneActII_Outro>();
 		Add<CutsceneActII_Intro>(fountain);
@@ -332,8 +342,10 @@ static class GameScene
 		Add<CollectableQuestItem>(water).questType = CollectableQuestItem.QuestType.FOUNTAIN;
 		GameObject cage = Prefab("Doodads/Deco/Stronghold/Cage/CageSet");
 		cage.AddComponent<CutsceneActIII_Outro>();
-		for (int i = 0; i < 4; i++)
-			Item(Child("Button" + i, cage.transform), typeof(HitButton));
+		// A pair for each gate behind the front gate, in a row before the cage 3 apart, so that a
+		// hammer blow reaches one at a time; chosen so the code runs.
+		for (int i = 0; i < 6; i++)
+			Pressable(Child("Button" + i, cage.transform)).transform.localPosition = new Vector3(i * 3f - 7.5f, 0f, -6f);
 		Add<OgerLordQuest>(cage);
 		foreach (string liquid in new[] { "Doodads/Deco/Forest/Water", "Doodads/Deco/Stronghold/Lava" })
 		{
@@ -747,6 +759,26 @@ static class Play
 	{
 		unit.GetComponent<InteractiveObject>().Model.gameObject.SendMessage("attackHandler");
 		EngineLoop.RunFrames(1);
+	}
+
+	/// <summary>
+	/// The player steps up to the target (no physics: the position is set), which is then straight
+	/// ahead, and hammers it (the attack button, then the clip's hit) until it is done, at most five
+	/// blows.
+	/// </summary>
+	public static void Hammer(Player player, Component target, Func<bool> done)
+	{
+		Vector3 look = player.GetComponent<MovingObject>().LookDirection;
+		look.y = 0f;
+		player.transform.position = target.transform.position - look.normalized * 1.2f;
+		EngineLoop.RunFrames(2);
+		for (int i = 0; i < 5 && !done(); i++)
+		{
+			Press(Game.IngameGui.actionButton1);
+			Strike(player);
+			EngineLoop.RunFrames(12);
+		}
+		Assert.True(done());
 	}
 
 	public static string Combo(Player player)

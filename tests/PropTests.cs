@@ -13,25 +13,10 @@ public class PropTests : EngineTest
 		get { return Game.UnitManager.Player; }
 	}
 
-	/// <summary>The player walks up to the target, which is then straight ahead (no physics: the position is set).</summary>
-	static void StandBefore(Component target)
+	/// <summary>The player walks up to the target and hammers it until it falls.</summary>
+	static void HitUntilDown(Component target)
 	{
-		Vector3 look = Player.GetComponent<MovingObject>().LookDirection;
-		look.y = 0f;
-		Player.transform.position = target.transform.position - look.normalized * 1.2f;
-		Frames(2);
-	}
-
-	/// <summary>Hammer blows at what stands before the player until it falls (at most five).</summary>
-	static void HitUntilDown(Attackable target)
-	{
-		for (int i = 0; i < 5 && target.HasHealth; i++)
-		{
-			Play.Press(Game.IngameGui.actionButton1);
-			Play.Strike(Player);
-			Frames(12);
-		}
-		Assert.False(target.HasHealth);
+		Play.Hammer(Player, target, () => !target.GetComponent<Attackable>().HasHealth);
 	}
 
 	[Fact]
@@ -44,8 +29,7 @@ public class PropTests : EngineTest
 		Assert.True(gold > 0);
 		int money = Main.PlayerStats.Money;
 
-		StandBefore(prop);
-		HitUntilDown(prop.GetComponent<Attackable>());
+		HitUntilDown(prop);
 		Frames(2);
 		Assert.False(prop.normal.activeSelf);
 		Assert.True(prop.destructed.activeSelf);
@@ -114,8 +98,7 @@ public class PropTests : EngineTest
 		FountainPole pole = thorns.fountainPole;
 		Assert.Empty(LifeAt(pole));
 
-		StandBefore(thorns);
-		HitUntilDown(thorns.GetComponent<Attackable>());
+		HitUntilDown(thorns);
 		Frames(1);
 		Assert.Equal(ActionState.Dead, thorns.GetComponent<InteractiveObject>().CurrentAction);
 		CollectableLife life = Assert.Single(LifeAt(pole));

@@ -121,14 +121,19 @@ public class QuestTests : EngineTest
 		GameScene.Build(10, 1);
 		HitButton[] buttons = Object.FindObjectsOfType<HitButton>().Reverse().ToArray();
 		Gate[] gates = Object.FindObjectsOfType<Gate>().Reverse().ToArray();
-		DwarfAttackingObject dwarf = Game.UnitManager.Player.GetComponent<DwarfAttackingObject>();
+		Player player = Game.UnitManager.Player;
 		void Press(HitButton button)
 		{
-			for (int hit = 0; hit < 3; hit++)
-				dwarf.attackTarget(button.GetComponent<MonoHolder>(), 1f);
-			Frames(1);
+			Play.Hammer(player, button, () => button.ButtonPressed);
 		}
+		// The Ogre Lord is beaten first (alive, he follows the player to the buttons and stands in
+		// the hammer's way), and his defeat shown.
+		Game.UnitManager.Boss.GetComponent<Attackable>().killInstantly();
+		Frames(2);
+		for (int i = 0; i < 300 && Game.GameplayCam.IsInCutScene; i++)
+			Frames(1);
 
+		// The first pair opens the first gate behind the front gate; the pair then rewinds.
 		Press(buttons[0]);
 		Assert.Equal(Text("bossfightActIII/oneButtonRemaining"), Notified);
 		Press(buttons[1]);
@@ -139,12 +144,18 @@ public class QuestTests : EngineTest
 		Frames(150);
 		Assert.False(buttons[0].ButtonPressed);
 
+		// Each next gate wants the pairs before it pressed again, and its own.
+		foreach (HitButton button in buttons.Take(4))
+			Press(button);
+		Assert.Equal(Text("bossfightActIII/anotherGateHasOpened"), Notified);
+		Frames(30);
+		Assert.False(gates[2].GetComponent<Collider>().enabled);
+		Assert.True(gates[3].GetComponent<Collider>().enabled);
+		Frames(150);
 		foreach (HitButton button in buttons)
 			Press(button);
 		Assert.Equal(Text("bossfightActIII/lastGateHasOpened"), Notified);
-		Frames(30);
-		Assert.False(gates[2].GetComponent<Collider>().enabled);
-		Assert.Equal(2f / 3f, Object.FindObjectOfType<OgerLordQuest>().QuestProgress);
+		Assert.Equal(1f, Object.FindObjectOfType<OgerLordQuest>().QuestProgress);
 		Assert.DoesNotContain("Exception", Log);
 	}
 }
