@@ -133,7 +133,9 @@ public class BossTests : EngineTest
 	public void OgerLordShutsTheGateFightsAndHisKeyThrownAtHisDeathFreesTheElderDwarf()
 	{
 		Boot();
-		GameScene.Build(10, 2);
+		// With this seed he stands inside the cage's potion zone (a trigger box): his line of sight
+		// starts in it.
+		GameScene.Build(10, 10);
 		// The front gate opens before the player; the boss's greeting shuts it behind him.
 		Gate gate = GameObject.Find("Front Gate").GetComponent<Gate>();
 		Player.transform.position = gate.transform.position + Vector3.right;

@@ -129,7 +129,8 @@ namespace UnityEngine
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
 
 		/// <summary>The nearest active, enabled collider under the mask whose bounds the segment
-		/// from start to end crosses.</summary>
+		/// from start to end enters; as in the engine, one whose bounds hold the start (the segment
+		/// enters it at 0) is not hit.</summary>
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
 		{
 			hitInfo = new RaycastHit();
@@ -143,7 +144,7 @@ namespace UnityEngine
 				Vector3 lo = b.min, hi = b.max;
 				float enter = 0f, leave = 1f;
 				if (Slab(start.x, along.x, lo.x, hi.x, ref enter, ref leave) && Slab(start.y, along.y, lo.y, hi.y, ref enter, ref leave)
-					&& Slab(start.z, along.z, lo.z, hi.z, ref enter, ref leave) && enter < nearest)
+					&& Slab(start.z, along.z, lo.z, hi.z, ref enter, ref leave) && enter > 0f && enter < nearest)
 				{
 					nearest = enter;
 					hitInfo.hitCollider = c;
