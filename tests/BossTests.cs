@@ -155,7 +155,9 @@ public class BossTests : EngineTest
 	public void OgerLordShutsTheGateFightsAndHisKeyThrownAtHisDeathFreesTheElderDwarf()
 	{
 		Boot();
-		GameScene.Build(10, 2);
+		// With this seed he stands inside the cage's potion zone (a trigger box): his line of sight
+		// starts in it.
+		GameScene.Build(10, 10);
 		// The front gate opens before the player; the boss's greeting shuts it behind him.
 		Gate gate = GameObject.Find("Front Gate").GetComponent<Gate>();
 		Player.transform.position = gate.transform.position + Vector3.right;
@@ -165,9 +167,23 @@ public class BossTests : EngineTest
 		Assert.True(gate.GetComponent<Collider>().enabled);
 		Hurts(boss);
 
-		// His key is thrown when his death clip has played; picked up, it opens the cage.
-		Picks(ThrownAtDeath(boss, () => GameObject.Find("CageKey(Clone)") == null ? null : GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collectable>()));
-		Object.FindObjectOfType<OgerLordQuest>().triggerZone.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+		// His key is thrown when his death clip has played. The player hammers the cage's three
+		// pairs of buttons, each gate's pair with the pairs before it, and the three gates open.
+		Collectable key = ThrownAtDeath(boss, () => GameObject.Find("CageKey(Clone)") == null ? null : GameObject.Find("CageKey(Clone)").GetComponentInChildren<Collectable>());
+		HitButton[] buttons = Object.FindObjectsOfType<HitButton>().Reverse().ToArray();
+		for (int pairs = 1; pairs <= 3; pairs++)
+		{
+			RunUntil(() => buttons.All(button => !button.ButtonPressed));
+			foreach (HitButton button in buttons.Take(2 * pairs))
+				Play.Hammer(Player, button, () => button.ButtonPressed);
+		}
+		OgerLordQuest quest = Object.FindObjectOfType<OgerLordQuest>();
+		Assert.Equal(1f, quest.QuestProgress);
+		Assert.Equal(Main.XPath.GetLangRoot("ingameGui/notifications/bossfightActIII/lastGateHasOpened"), Game.IngameGui.notificationManager.headline.text);
+
+		// The key picked up opens the cage.
+		Picks(key);
+		quest.triggerZone.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
 		Won(10, "bossIII");
 	}
 }
