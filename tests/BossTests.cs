@@ -17,13 +17,6 @@ public class BossTests : EngineTest
 		get { return Game.UnitManager.Player; }
 	}
 
-	static void RunUntil(Func<bool> done, int frames = 1500)
-	{
-		for (int i = 0; i < frames && !done(); i++)
-			Frames(1);
-		Assert.True(done());
-	}
-
 	/// <summary>
 	/// The player walks up to the sleeping boss (the position is set), which greets him: the
 	/// level's music starts with the greeting, the player can't strike during it, and the boss
@@ -40,7 +33,7 @@ public class BossTests : EngineTest
 		Assert.True(Game.GameplayCam.IsInCutScene);
 		Play.Press(Game.IngameGui.actionButton1);
 		Assert.Equal("stand", Play.Combo(Player));
-		RunUntil(() => !Game.GameplayCam.IsInCutScene);
+		Play.RunUntil(() => !Game.GameplayCam.IsInCutScene);
 		Assert.True(music.IsPlaying);
 		return boss;
 	}
@@ -49,7 +42,7 @@ public class BossTests : EngineTest
 	static void Hurts(Enemy boss)
 	{
 		float life = Player.GetComponent<Attackable>().CurLife;
-		RunUntil(() => Play.State(boss) == ActionState.Attack);
+		Play.RunUntil(() => Play.State(boss) == ActionState.Attack);
 		Play.Strike(boss);
 		Assert.True(Player.GetComponent<Attackable>().CurLife < life);
 	}
@@ -75,13 +68,13 @@ public class BossTests : EngineTest
 		boss.GetComponent<Attackable>().killInstantly();
 		Frames(2);
 		Assert.Null(drop());
-		RunUntil(() => drop() != null && drop().GetComponent<Collider>().enabled && !Game.GameplayCam.IsInCutScene);
+		Play.RunUntil(() => drop() != null && drop().GetComponent<Collider>().enabled && !Game.GameplayCam.IsInCutScene);
 		return drop();
 	}
 
 	void Won(int level, string boss)
 	{
-		RunUntil(() => Application.loadedLevelName == "Story");
+		Play.RunUntil(() => Application.loadedLevelName == "Story");
 		Assert.Equal(1, Main.PlayerStats.VictoriesPerLevel[level]);
 		Assert.Contains(boss + "=\"1\"", File.ReadAllText(Path.Combine(dataPath, "savegame.xml")));
 		Assert.DoesNotContain("Exception", Log);
@@ -98,7 +91,7 @@ public class BossTests : EngineTest
 		// After meleeDuration (10 s) the shaman throws from afar; his homing shot hurts on its trigger.
 		Frames(10 * 30);
 		Player.transform.position = boss.transform.position + new Vector3(0f, 0f, 5f);
-		RunUntil(() => Play.State(boss) == ActionState.Attack);
+		Play.RunUntil(() => Play.State(boss) == ActionState.Attack);
 		Play.Strike(boss);
 		float life = Player.GetComponent<Attackable>().CurLife;
 		Object.FindObjectOfType<ShamanBossProjectile>().SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
@@ -107,7 +100,7 @@ public class BossTests : EngineTest
 		// The summon phase calls up trolls. The boss's death kills them (they fall once the boss's
 		// defeat has been shown), and only his played death clip throws the stone letter.
 		MobSpawner spawner = boss.GetComponent<MobSpawner>();
-		RunUntil(() => spawner.Count == 2);
+		Play.RunUntil(() => spawner.Count == 2);
 		CollectableQuestItem letter = ThrownAtDeath(boss, () => Object.FindObjectOfType<CollectableQuestItem>());
 		Assert.All(spawner.SpawnedMobs, mob => Assert.False(mob.GetComponent<Enemy>().IsAlive));
 		Picks(letter);
@@ -122,7 +115,7 @@ public class BossTests : EngineTest
 		Enemy boss = Greeted();
 		Hurts(boss);
 		MobSpawner spawner = boss.GetComponent<MobSpawner>();
-		RunUntil(() => spawner.Count == 2);
+		Play.RunUntil(() => spawner.Count == 2);
 
 		// The fountain must be repaired first: while the satyr lives, walking into its water wins nothing.
 		FountainQuest fountain = Object.FindObjectOfType<FountainQuest>();
@@ -138,14 +131,14 @@ public class BossTests : EngineTest
 		int outros = 0;
 		Object.FindObjectOfType<CutsceneActII_Outro>().OnFinish += () => outros++;
 		boss.GetComponent<Attackable>().killInstantly();
-		RunUntil(() => outros == 1);
+		Play.RunUntil(() => outros == 1);
 		Assert.True(lamp.intensity < 0.02f);
 		Frames(2 * 30);
 		Assert.All(fountain.fountainThorns, thorn => Assert.True(thorn.IsDead));
 		Assert.InRange(lamp.intensity, 0.23f, 0.27f);
 		Frames(2 * 30);
 		Assert.Equal(0.5f, lamp.intensity, 0.001f);
-		RunUntil(() => !Game.GameplayCam.IsInCutScene);
+		Play.RunUntil(() => !Game.GameplayCam.IsInCutScene);
 		Assert.All(spawner.SpawnedMobs, mob => Assert.False(mob.GetComponent<Enemy>().IsAlive));
 		Picks(water);
 		Won(7, "bossII");
@@ -173,7 +166,7 @@ public class BossTests : EngineTest
 		HitButton[] buttons = Object.FindObjectsOfType<HitButton>().Reverse().ToArray();
 		for (int pairs = 1; pairs <= 3; pairs++)
 		{
-			RunUntil(() => buttons.All(button => !button.ButtonPressed));
+			Play.RunUntil(() => buttons.All(button => !button.ButtonPressed));
 			foreach (HitButton button in buttons.Take(2 * pairs))
 				Play.Hammer(Player, button, () => button.ButtonPressed);
 		}

@@ -22,13 +22,6 @@ public class DarkMageTests : EngineTest
 		return Main.XPath.GetLangRoot("ingameGui/notifications/bossfightActIV/" + key);
 	}
 
-	static void RunUntil(Func<bool> done, int frames = 1500)
-	{
-		for (int i = 0; i < frames && !done(); i++)
-			Frames(1);
-		Assert.True(done());
-	}
-
 	static void Kill(string unit)
 	{
 		List<Attackable> units = Object.FindObjectsOfType<Attackable>().Where(a => a.name.StartsWith(unit) && a.IsAlive).ToList();
@@ -56,14 +49,14 @@ public class DarkMageTests : EngineTest
 		}
 
 		// He greets the player in front of him and lasers three times, then summons his claws.
-		RunUntil(() => mage.CurrentState.Name == "Summon" && !mage.CanSpawn);
+		Play.RunUntil(() => mage.CurrentState.Name == "Summon" && !mage.CanSpawn);
 		Assert.Equal(3, lasers);
 		Hit();
 		Assert.Equal(Text("mageIsInvunerable"), Notified);
 		Assert.Equal(0f, quest.QuestProgress);
-		RunUntil(() => mage.CurrentState.Name == "Nova");
+		Play.RunUntil(() => mage.CurrentState.Name == "Nova");
 		Assert.Equal(Text("novaIsIncoming"), Notified);
-		RunUntil(() => Object.FindObjectOfType<CircleSpawnProjectile>() != null);
+		Play.RunUntil(() => Object.FindObjectOfType<CircleSpawnProjectile>() != null);
 		Assert.False(mage.isVulnerable);
 		// His claws are DarkClawBehaviour's hazards, which spawn their objects around them
 		DarkClawBehaviour[] claws = Object.FindObjectsOfType<DarkClawBehaviour>();
@@ -76,22 +69,22 @@ public class DarkMageTests : EngineTest
 		Assert.Equal(1f / 3f, quest.QuestProgress);
 
 		// The second phase's claws; his last hit turns him into the wyrm.
-		RunUntil(() => mage.CurrentState.Name == "Summon" && !mage.CanSpawn);
+		Play.RunUntil(() => mage.CurrentState.Name == "Summon" && !mage.CanSpawn);
 		Kill("DarkClaw");
 		Hit();
 		Assert.Equal(1f, quest.QuestProgress);
 		Assert.True(Game.GameplayCam.IsInCutScene);
-		RunUntil(() => !Game.GameplayCam.IsInCutScene);
+		Play.RunUntil(() => !Game.GameplayCam.IsInCutScene);
 		Assert.False(mage.gameObject.activeSelf);
 		Kill("DarkWyrm");
 
 		// He falls and drops the rune; picked up, it frees the dwarfs, and the act ends with the story.
-		RunUntil(() => Object.FindObjectOfType<CollectableQuestItem>() != null && !Game.GameplayCam.IsInCutScene);
+		Play.RunUntil(() => Object.FindObjectOfType<CollectableQuestItem>() != null && !Game.GameplayCam.IsInCutScene);
 		Collider rune = Object.FindObjectOfType<CollectableQuestItem>().GetComponent<Collider>();
 		Assert.True(rune.enabled);
 		player.SendMessage("OnTriggerEnter", rune);
 		Assert.True(Game.GameplayCam.IsInCutScene);
-		RunUntil(() => Application.loadedLevelName == "Story", 1500);
+		Play.RunUntil(() => Application.loadedLevelName == "Story", 1500);
 		Assert.Equal(1, Main.PlayerStats.VictoriesPerLevel[13]);
 		Assert.Contains("bossIV=\"1\"", File.ReadAllText(Path.Combine(dataPath, "savegame.xml")));
 		Assert.DoesNotContain("Exception", Log);

@@ -794,6 +794,14 @@ static class Play
 		Assert.True(done());
 	}
 
+	/// <summary>Frames until done, at most the given number; then done must hold.</summary>
+	public static void RunUntil(Func<bool> done, int frames = 1500)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+			EngineLoop.RunFrames(1);
+		Assert.True(done());
+	}
+
 	public static string Combo(Player player)
 	{
 		return player.GetComponent<PlayerAttackingObject>().CurComboState.Name;

@@ -38,16 +38,9 @@ public class MonsterTests : EngineTest
 		return shooter;
 	}
 
-	static void RunUntil(Func<bool> done, int frames = 300)
-	{
-		for (int i = 0; i < frames && !done(); i++)
-			Frames(1);
-		Assert.True(done());
-	}
-
 	static void Until(Enemy enemy, ActionState state)
 	{
-		RunUntil(() => Play.State(enemy) == state);
+		Play.RunUntil(() => Play.State(enemy) == state, 300);
 	}
 
 	[Theory]
@@ -60,15 +53,15 @@ public class MonsterTests : EngineTest
 		// A troll placed beside it as the level's spawner places its monsters
 		MonsterTemplate fallen = new MonsterTemplate { prefab = GameScene.Prefab("Units/Enemys/" + troll), position = player.transform.position + new Vector3(3f, 0f, 2f) };
 		Game.UnitManager.Templates.Add(fallen);
-		RunUntil(() => fallen.spawned);
+		Play.RunUntil(() => fallen.spawned, 300);
 		Frames(2);
 		fallen.spawnedEnemy.Components.attackable.killInstantly();
 		Frames(2);
 		Assert.Contains(fallen, Game.UnitManager.Revivables);
 		Assert.DoesNotContain(fallen, Game.UnitManager.Templates);
 
-		RunUntil(() => caster.CurrentState.Name == "Revive");
-		RunUntil(() => fallen.spawned && fallen.spawnedEnemy.Components.attackable.IsAlive);
+		Play.RunUntil(() => caster.CurrentState.Name == "Revive", 300);
+		Play.RunUntil(() => fallen.spawned && fallen.spawnedEnemy.Components.attackable.IsAlive, 300);
 		Assert.Contains(fallen, Game.UnitManager.Templates);
 		Assert.Empty(Game.UnitManager.Revivables);
 		Assert.DoesNotContain("Exception", Log);
@@ -91,7 +84,7 @@ public class MonsterTests : EngineTest
 		Frames(2);
 		Assert.Equal("birth", birth.CurrentState.Name);
 		Assert.False(birth.slaveBase.gameObject.activeSelf);
-		RunUntil(() => !birth.isBirthState, 40);
+		Play.RunUntil(() => !birth.isBirthState, 40);
 		Assert.True(birth.slaveBase.gameObject.activeSelf);
 		Assert.Equal("Doodads", birth.slaveBase.parent.name);
 		Until(slave, ActionState.Run);
@@ -175,7 +168,7 @@ public class MonsterTests : EngineTest
 		// The rocket hurts no one in flight
 		float life = player.Attackable.MaxLife;
 		Assert.Equal(life, player.Attackable.CurLife);
-		RunUntil(() => Object.FindObjectOfType<Explodable>() != null, 60);
+		Play.RunUntil(() => Object.FindObjectOfType<Explodable>() != null, 60);
 		Explodable explosion = Object.FindObjectOfType<Explodable>();
 
 		Assert.InRange(Vector3.Distance(explosion.transform.position, player.transform.position), 0f, explosion.range);
@@ -221,7 +214,7 @@ public class MonsterTests : EngineTest
 		// The player steps near, and outlives the trolls' hits
 		player.transform.position = hut.transform.position + new Vector3(0f, 0f, 6f);
 		player.Attackable.invincible = true;
-		RunUntil(() => spawner.Count == 2);
+		Play.RunUntil(() => spawner.Count == 2, 300);
 		Assert.All(spawner.SpawnedMobs, troll => Assert.True(troll.GetComponent<Enemy>().WasSpawnedByMobSpawner));
 		hut.GetComponent<Attackable>().killInstantly();
 		Frames(2);
@@ -255,7 +248,7 @@ public class MonsterTests : EngineTest
 		Assert.True(Vector3.Distance(other.transform.position, player.transform.position) > near);
 
 		// Then it comes back and attacks
-		RunUntil(() => Play.State(other) != ActionState.Panic, 30);
+		Play.RunUntil(() => Play.State(other) != ActionState.Panic, 30);
 		Until(other, ActionState.Attack);
 		Assert.DoesNotContain("Exception", Log);
 	}
@@ -265,15 +258,15 @@ public class MonsterTests : EngineTest
 	{
 		Level(12);
 		Enemy caster = Ahead("Lichs/LichCaster", 3f);
-		RunUntil(() => Play.State(caster) == ActionState.Panic, 70);
+		Play.RunUntil(() => Play.State(caster) == ActionState.Panic, 70);
 		// It stays in its flight until it is beyond its flee distance, then returns
 		float flee = caster.GetComponent<FleeingObject>().targetDistance;
-		RunUntil(() =>
+		Play.RunUntil(() =>
 		{
 			Assert.Equal(ActionState.Panic, Play.State(caster));
 			return Vector3.Distance(caster.transform.position, player.transform.position) > flee;
 		}, 30);
-		RunUntil(() => Play.State(caster) != ActionState.Panic, 40);
+		Play.RunUntil(() => Play.State(caster) != ActionState.Panic, 40);
 		Assert.DoesNotContain("Exception", Log);
 	}
 

@@ -130,8 +130,7 @@ public class QuestTests : EngineTest
 		// the hammer's way), and his defeat shown.
 		Game.UnitManager.Boss.GetComponent<Attackable>().killInstantly();
 		Frames(2);
-		for (int i = 0; i < 300 && Game.GameplayCam.IsInCutScene; i++)
-			Frames(1);
+		Play.RunUntil(() => !Game.GameplayCam.IsInCutScene, 300);
 
 		// The first pair opens the first gate behind the front gate; the pair then rewinds.
 		Press(buttons[0]);
