@@ -70,7 +70,7 @@ public class BossOgerLordAttackingObject : AttackingObjectMeleeRange
         DamageReport damageReport = DamageCalculator.calculateDamage(this, attackable, damageEntity);
         Game.IngameGui.showDamageReportTexts(this, attackable, damageReport);
         attackable.hit(this, damageReport, true);
-        checkBuffsByMeleeAttack(target);
+        checkBuffsByMeleeAttack(attackable.GetComponent<MonoHolder>());
     }
 
     private void pushBack(Attackable target)
