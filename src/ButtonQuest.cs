@@ -57,7 +57,7 @@ public class ButtonQuest : Quest
     {
         get
         {
-            return true;
+            return remainingButtons.Count > 0;
         }
     }
 
