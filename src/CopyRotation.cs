@@ -9,12 +9,12 @@ public class CopyRotation : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if(keepOffset){
-			offset = transform.eulerAngles;
+			offset = target.eulerAngles - transform.eulerAngles;
 		}
 	}
 	
 	void LateUpdate(){
-		// Offset is the object's own start angles, subtracted rather than added to the target's
+		// Offset is the target's start angles minus the object's own, subtracted from the target's
 		// angles.
 		transform.eulerAngles = target.eulerAngles - offset;
 	}
