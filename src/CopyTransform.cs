@@ -49,11 +49,11 @@ public class CopyTransform : MonoBehaviour {
 			transform.position = newPos + offset;
 			//offsetValues
 			pos = transform.localPosition;
-			pos.x += offsetX;
-			pos.y += offsetY;
-			pos.z += offsetZ;
-			// The fixed offsets are added in local space every frame, after the world position was
-			// reset from the target.
+			if(copyX) pos.x += offsetX;
+			if(copyY) pos.y += offsetY;
+			if(copyZ) pos.z += offsetZ;
+			// The fixed offsets are added in local space every frame on the copied axes, after the world
+			// position was reset from the target.
 			transform.localPosition = pos;
 
 			if(copyRotation){
