@@ -147,7 +147,7 @@ public class DoodadGenerator
 		}
 		else
 		{
-			validTiles = DoodadManager.Instance.MapTiles.FindAll(tile => tile.ProtectionLevel >= group.minProtectionLevel && (tile.cell.block.template.material == group.appereance || group.appereance == MapBlockMaterial.Both));
+			validTiles = DoodadManager.Instance.MapTiles.FindAll(tile => tile.ProtectionLevel >= group.minProtectionLevel && tile.cell.block != null && (tile.cell.block.template.material == group.appereance || group.appereance == MapBlockMaterial.Both));
 		}
 
 		cachedValidTiles = validTiles;
@@ -209,7 +209,7 @@ public class DoodadGenerator
 			{
 				for(int iz = minZ; iz <= maxZ; iz++)
 				{
-					if(DoodadManager.Instance.DoodadMap.GetLength(0) <= ix + 4 || DoodadManager.Instance.DoodadMap.GetLength(1) <= iz + 4 || DoodadManager.Instance.DoodadMap[ix + 4, iz + 4] == null)
+					if(ix + 4 < 0 || iz + 4 < 0 || DoodadManager.Instance.DoodadMap.GetLength(0) <= ix + 4 || DoodadManager.Instance.DoodadMap.GetLength(1) <= iz + 4 || DoodadManager.Instance.DoodadMap[ix + 4, iz + 4] == null)
 					{
 						Debug.LogWarning("excludeDoodadCollider failed with: " + go.name);
 					}
