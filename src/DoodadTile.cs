@@ -66,14 +66,14 @@ public class DoodadTile {
     /// value), Low floors and High ceils. 2.5 gives 2, 2 and 3.
     /// </summary>
     public void actProtectionLevelNormal() {
-	    protectionLevel = Mathf.RoundToInt(protection);
+	    protectionLevel = protection >= int.MaxValue ? int.MaxValue : Mathf.RoundToInt(protection);
     }
 
     public void actProtectionLevelLow() {
-	    protectionLevel = Mathf.FloorToInt(protection);
+	    protectionLevel = protection >= int.MaxValue ? int.MaxValue : Mathf.FloorToInt(protection);
     }
 
     public void actProtectionLevelHigh() {
-	    protectionLevel = Mathf.CeilToInt(protection);
+	    protectionLevel = protection >= int.MaxValue ? int.MaxValue : Mathf.CeilToInt(protection);
     }
 }
