@@ -476,9 +476,9 @@ public class EnemyBehaviour : UnitBehaviour
 	}
 
 	protected virtual void leaveSleep () {
-		// Only MonoBehaviours are re-enabled, so other Behaviour types disabled in sleep stay off.
-		MonoBehaviour[] mons = GetComponents<MonoBehaviour>();
-		foreach (MonoBehaviour mon in mons) {
+		// Every Behaviour disabled in sleep is re-enabled.
+		Behaviour[] mons = GetComponents<Behaviour>();
+		foreach (Behaviour mon in mons) {
 			mon.enabled = true;
 		}
 		
