@@ -17,6 +17,7 @@ public class Explodable : ParticlesPooledObject
 	{
 		audioHandler = GetComponent<AudioHandler>();
 		lightRef = GetComponentInChildren<Light>();
+		lightStartIntensity = lightRef.intensity;
         base.Awake();
 	}
 
@@ -42,9 +43,9 @@ public class Explodable : ParticlesPooledObject
 	void Explode()
 	{
 		curExplosionTime = 0;
-		// The starting intensity is read on each explosion, so a pooled instance relies on it
-		// being restored before the next one.
-		lightStartIntensity = lightRef.intensity;
+		// The starting intensity is read once and restored on each explosion, so a pooled
+		// instance starts every explosion at full light.
+		lightRef.intensity = lightStartIntensity;
 
 		var attackables = Game.UnitManager.getAllAttackablesInArea(gameObject, range);
 		foreach (Attackable attackable in attackables)
