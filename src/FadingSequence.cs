@@ -10,6 +10,8 @@ public class FadingSequence : MonoBehaviour
 	private float alphaValue;
 	private float targetValue;
 	
+	private bool finished = true;
+	
 	private bool waitForNextLevel;
 	
 	private float tweenDuration = .9f;
@@ -31,8 +33,8 @@ public class FadingSequence : MonoBehaviour
 	
 	void Update()
 	{
-		// This keeps updating while any overlay is visible, even when it is already at its target.
-		if(alphaValue != targetValue || alphaValue != 0)
+		// This keeps updating until the current fade has reached its target and reported it.
+		if(!finished)
 			UpdateValue();
 	}
 	
@@ -56,11 +58,11 @@ public class FadingSequence : MonoBehaviour
 		if(Mathf.Abs(targetValue-alphaValue) < Time.deltaTime/tweenDuration)
 		{
 			alphaValue = targetValue ;
+			finished = true;
 			
 			if(OnFinished!=null)
 			{
-				// OnFinished runs on every frame the value sits at a nonzero target, not just
-				// once.
+				// OnFinished runs once when the value arrives at its target.
 				OnFinished();
 			}
 		}
@@ -92,6 +94,7 @@ public class FadingSequence : MonoBehaviour
 		tweenDuration = dur;
 		alphaValue = 0;
 		targetValue = 1;
+		finished = false;
 	}
 	
 	public void FadeIn(float dur)
@@ -105,6 +108,7 @@ public class FadingSequence : MonoBehaviour
 		tweenDuration = dur;
 		alphaValue = 1;
 		targetValue = 0;
+		finished = false;
 	}
 	
 	/// <summary>
@@ -115,6 +119,7 @@ public class FadingSequence : MonoBehaviour
 		ApplyColor(col);
 		alphaValue = 1;
 		targetValue = 1;
+		finished = false;
 	}
 	
 	public void WaitForNextLevel()
