@@ -68,7 +68,8 @@ public class FountainPole : MonoBehaviour
         // unsubscribing
         collectable.OnPickUp -= CollectLife;
 
-        // stop the glowing effect
+        // stop the glowing effect, start the fade timer from pickup
+        spawnedTime = CustomTime.RealtimeSinceStartup;
         isWaiting = true;
         lifeEffect.Stop();        
 
