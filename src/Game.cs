@@ -84,7 +84,7 @@ public class Game : MonoBehaviour {
 
 	public static float Difficulty {
 		get {
-			return instance.levelParameters.difficulty;
+			return instance.overwriteDifficulty.HasValue ? instance.overwriteDifficulty.Value : instance.levelParameters.difficulty;
 		}
 		// The value is stored for later use, but it is only applied to units immediately when the
 		// level is already running.
@@ -279,6 +279,7 @@ public class Game : MonoBehaviour {
 	private void SetupDifficulty()
 	{
 		levelParameters = LevelParameters.GetParametersForLevel(level.id);
+		if (overwriteDifficulty.HasValue) levelParameters.difficulty = overwriteDifficulty.Value;
 		Debug.Log("Difficulty Scale: " + levelParameters.difficulty);
 	}
 
