@@ -338,10 +338,9 @@ public class GameplayCam : MonoBehaviour {
         } else {
             // cutscene cutted short
             CustomTime.Instance.SetTimeScale(1.0f, 1.0f);
+            // The flag stays set while a scene plays; ExitCutscene clears it.
+            isInCutscene = false;
         }
-        // The flag is cleared even when EnterCutscene has just been started for the scene, so for
-        // its first second IsInCutScene is false.
-        isInCutscene = false;
     }
 
     /// <summary>
