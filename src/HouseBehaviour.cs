@@ -168,7 +168,7 @@ public class HouseBehaviour : UnitBehaviour
         foreach (Behaviour behaviour in behaviours)
         {
             // Keeps the House component running while everything else sleeps; leaveSleep turns all
-            // MonoBehaviours back on.
+            // Behaviours back on.
             if (behaviour != gameObject.GetComponent<House>())
             {
                 behaviour.enabled = false;
@@ -182,8 +182,8 @@ public class HouseBehaviour : UnitBehaviour
 
     protected virtual void leaveSleep()
     {
-        MonoBehaviour[] behaviours = GetComponents<MonoBehaviour>();
-        foreach (MonoBehaviour behaviour in behaviours)
+        Behaviour[] behaviours = GetComponents<Behaviour>();
+        foreach (Behaviour behaviour in behaviours)
         {
             behaviour.enabled = true;
         }
