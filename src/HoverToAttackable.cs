@@ -42,8 +42,14 @@ public class HoverToAttackable : MonoBehaviour
 
     private void Update()
     {
-        if (!isActive || target == null)
+        if (!isActive || ReferenceEquals(target, null))
         {
+            return;
+        }
+
+        if (target == null)
+        {
+            EndLife();
             return;
         }
 
