@@ -141,7 +141,7 @@ public class Laser : MonoBehaviour
     {
 
 		// turn the Unit into the player direction
-		float rotation = Mathf.LerpAngle(currentRotation, targetRotation, laserRotationSpeed * Time.deltaTime);
+		float rotation = Mathf.MoveTowardsAngle(currentRotation, targetRotation, laserRotationSpeed * Time.deltaTime);
         Vector3 rot = new Vector3(0, rotation, 0);
         monoHolder.interactiveObject.Model.rotation = Quaternion.Euler(rot);
 
