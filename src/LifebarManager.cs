@@ -17,7 +17,7 @@ public class LifebarManager : MonoBehaviour
             return;
         }
 
-        // The id field is compared here, but this code never assigns it.
+        // The id field is compared here and assigned when a bar is created.
         LifebarItem lbi = lifebars.Find(delegate(LifebarItem x)
         {
             return x.id == target.Id;
@@ -29,6 +29,7 @@ public class LifebarManager : MonoBehaviour
             lbi.transform.parent = transform;
             lbi.transform.localScale = Vector3.one;
             lbi.Init(target);
+            lbi.id = target.Id;
 
             lifebars.Add(lbi);
         }
