@@ -91,7 +91,7 @@
           // Sections are attached strictly in array order, because each one looks up its parent's
           // already placed blocks.
           int currentSection = 1;
-          do
+          while(currentSection < this.sections.Length)
           {
               if (AttachSection(this.sections[currentSection]))
               {
@@ -102,7 +102,6 @@
                   return false;
               }
           }
-          while(currentSection < this.sections.Length);
 
 
           // Order matters: categorizing needs the parent links, connect, expand and outline write
