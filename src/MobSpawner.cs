@@ -270,9 +270,9 @@ public class MobSpawner : MonoBehaviour
 		if (enemyScript != null) {
 			enemyScript.SetDifficultyScale (Game.Difficulty);
 
-			// An ItemContainer is added for mobs flagged to drop objects, independent of
-			// disableMobsDroppingObjects.
-			if(enemyScript.isDroppingObjects) {
+			// An ItemContainer is added for mobs flagged to drop objects, unless
+			// disableMobsDroppingObjects is set.
+			if(enemyScript.isDroppingObjects && !this.disableMobsDroppingObjects) {
 				enemyScript.gameObject.AddComponent<ItemContainer>();
 			}
 		}
