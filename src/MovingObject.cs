@@ -37,6 +37,8 @@ public class MovingObject : StandingObject
 
     private MovingObject lastCollidedObj;
     private bool hasCollidedObj;
+    private Vector3 resumeWalkTarget;
+    private bool resumeWalk;
 
     private WalkType currentWalkType;
 
@@ -116,6 +118,8 @@ public class MovingObject : StandingObject
                     InitNewAttackTarget(target);
                 else if(currentPath.smoothedWaypoints.Count > 1)
                     InitNewWalkTarget(LastPathTarget);
+                else if(resumeWalk)
+                    InitNewWalkTarget(resumeWalkTarget);
 
                 lastCollidedObj = null;
                 hasCollidedObj = false;
@@ -276,6 +280,7 @@ public class MovingObject : StandingObject
             return;
         target = null;
         hasTarget = false;
+        resumeWalk = false;
 
         // Only one request per unit is kept in the pathfinder at a time.
         if (currentRequest != null)
@@ -423,6 +428,8 @@ public class MovingObject : StandingObject
                 lastCollidedObj = lastObj;
                 hasCollidedObj = true;
                 waitingTime = maxWaitingTime;
+                resumeWalkTarget = LastPathTarget;
+                resumeWalk = true;
                 stopWalking();
             }
         }
@@ -457,6 +464,8 @@ public class MovingObject : StandingObject
                 lastCollidedObj = lastObj;
                 hasCollidedObj = true;
                 waitingTime = maxWaitingTime;
+                resumeWalkTarget = LastPathTarget;
+                resumeWalk = true;
                 stopWalking();
             }
         }
@@ -496,9 +505,8 @@ public class MovingObject : StandingObject
                 return false;
         }
 
-        // Target is dereferenced whenever the tile is blocked, so this needs a target to be set by
-        // the time a blocked tile is checked.
-        bool isTargetOrNotBlocked = !tile.IsBlocked || (tile.IsBlocked && Target.ID == tile.Owner.ID);
+        // A blocked tile passes here only when a target is set and the target owns the tile.
+        bool isTargetOrNotBlocked = !tile.IsBlocked || (tile.IsBlocked && Target != null && Target.ID == tile.Owner.ID);
 
         // A blocked tile counts as free only for a unit that has a target and when the blocker is
         // that target, or when the blocker is itself running and will likely move on.
