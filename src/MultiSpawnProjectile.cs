@@ -44,6 +44,10 @@ public class MultiSpawnProjectile : Projectile
 
         // Rebuilt each launch so the array length matches objectsToSpawn even if setupObjects
         // changed it.
+        if (!setup)
+        {
+            objectsToSpawn = spawnObjectsNum;
+        }
         spawnedTrans = new Transform[objectsToSpawn];
         objectsSpawned = false;
     }
