@@ -260,6 +260,9 @@ public class Options : Writable
             if (SystemInfo.deviceModel.ToUpper().Contains("OUYA"))
                 return true;
 
+            if (Application.platform != RuntimePlatform.Android)
+                return false;
+
             AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
@@ -422,6 +425,8 @@ public class Options : Writable
         {
             if (IsMobilePlatform && !IsAndroidConsole)
             {
+                if (Screen.dpi == 0)
+                    return 1;
                 float width = Screen.width / Screen.dpi; // width in inches
                 float height = Screen.height / Screen.dpi; // height in inches
 
