@@ -105,7 +105,7 @@ public class OptionsScreen : RunicRampage.Window
             cheatButton.OnClickEvent = new ButtonHandler.ButtonEvent(ClickedCheat);
             NGUITools.SetActive(cheatButton.gameObject, false);
         }
-        else if(Main.PlayerStats.cheatModeActive){
+        else if(cheatButton != null && Main.PlayerStats.cheatModeActive){
 			UpdateCheatButton();
 		}
 		
