@@ -259,10 +259,10 @@ public class PathGenerator
             }
 
             lastDir = direction;
-			// lastRowDir is turned from a direction into a position here, and the next iteration
-			// overwrites it only when the direction is non-zero.
-			lastRowDir += nodes[i].GridPos;
-            tryAddNode(lastRowDir, newNodes);
+			// lastRowDir stays a direction; the row position is computed separately, so a zero
+			// direction reuses the previous row direction.
+			Vector2 rowPos = lastRowDir + nodes[i].GridPos;
+            tryAddNode(rowPos, newNodes);
         }
 
         completePath.AddRange(newNodes);
