@@ -8,7 +8,7 @@ public class PathRequest
     private Vector2 startPos;
     private Vector2 endPos;
     private MovingObject caller;
-    private bool isSolved;
+    private volatile bool isSolved;
     private RunicRampage.Path calculatedPath;
 
     public PathRequest(Vector2 startPos, Vector2 endPos, MovingObject caller)
@@ -20,10 +20,10 @@ public class PathRequest
 
     public void SolveRequest(RunicRampage.Path path)
     {
-        // Flagged before the path is stored, so a reader on another thread may see IsSolved while
-        // CalculatedPath is still null.
-        isSolved = true;
+        // Path is stored before the flag is raised, so a reader on another thread that sees IsSolved
+        // also sees CalculatedPath.
         calculatedPath = path;
+        isSolved = true;
     }
 
     public RunicRampage.Path CalculatedPath { get { return calculatedPath; } }
