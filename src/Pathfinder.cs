@@ -52,29 +52,43 @@ public class Pathfinder
 
     public void AddRequest(PathRequest request)
     {
-        requests.Add(request);
+        lock (requests)
+        {
+            requests.Add(request);
+        }
 
     }
 
     public void RemoveRequest(PathRequest request)
     {
-        requests.Remove(request);
+        lock (requests)
+        {
+            requests.Remove(request);
+        }
     }
 
     public bool ContainsRequest(PathRequest request)
     {
-        return requests.Contains(request);
+        lock (requests)
+        {
+            return requests.Contains(request);
+        }
     }
 
     public void workOnPaths()
     {
         do
         {
-            // Indexed loop over the shared list; requests may be added or removed from another
-            // thread while it runs.
-            for (int i = 0; i < requests.Count; i++)
+            // Indexed loop over a copy of the shared list; requests may be added or removed from
+            // another thread while it runs.
+            PathRequest[] pending;
+            lock (requests)
             {
-                PathRequest request = requests[i];
+                pending = requests.ToArray();
+            }
+            for (int i = 0; i < pending.Length; i++)
+            {
+                PathRequest request = pending[i];
                 if (request != null)
                 {
                     if (!request.IsSolved)
