@@ -114,7 +114,10 @@ public class PerforationManager {
             int x = (int)newPos.x;
             int y = (int)newPos.y;
 
-            // There is no bounds check, so a hole next to the grid edge can index out of range.
+            // Positions outside the grid are skipped.
+            if (y < 0 || x < 0 || y >= nodes.GetLength(0) || x >= nodes.GetLength(1))
+                continue;
+
             curNode = nodes[y,x];
 
             if (isValidNode(curNode))
