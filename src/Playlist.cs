@@ -69,7 +69,7 @@ public class Playlist
 
     public void Stop()
     {
-        playlistStarted = true;
+        playlistStarted = false;
         playlistEnded = true;
     }
 
