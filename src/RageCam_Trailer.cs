@@ -49,6 +49,8 @@ public class RageCam_Trailer : MonoBehaviour
 		Debug.Log("RECORD BATTLECRY");
 
 		recIsRunning = true;
+		battleCam.enabled = true;
+		battleCam.GetComponent<Animation>().Play();
 
 		// Setup player animation
 		Game.UnitManager.Player.GetComponentInChildren<Animation>().Play("Dwarf_rageMode");
