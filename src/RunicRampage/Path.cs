@@ -90,7 +90,7 @@ namespace RunicRampage
                     Vector2 start = waypoints[i].tile.GridPos;
                     Vector2 target = waypoints[j].tile.GridPos;
 
-                    if (isFreeSpace(start, target, owner))
+                    if (j == i + 1 || isFreeSpace(start, target, owner))
                     {
                         result.Add(waypoints[j]);
                         i = j - 1;
