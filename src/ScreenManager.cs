@@ -254,7 +254,17 @@ public class ScreenManager
                                   | flags.GetStatic<int>("SYSTEM_UI_FLAG_FULLSCREEN")
                                   | flags.GetStatic<int>("SYSTEM_UI_FLAG_IMMERSIVE_STICKY");
                 // Any failure in the Java calls is logged and does not stop the game.
-                view.Call("setSystemUiVisibility", statusBarFlag);
+                activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+                {
+                    try
+                    {
+                        view.Call("setSystemUiVisibility", statusBarFlag);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }));
             }
         }
         catch (Exception e)

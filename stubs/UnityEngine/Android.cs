@@ -6,6 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	// A Java Runnable made from a C# delegate.
+	public delegate void AndroidJavaRunnable();
+
 	public class AndroidJavaObject
 	{
 		// Android's UI mode types: a phone reports the normal one.
