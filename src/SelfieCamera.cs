@@ -70,15 +70,15 @@ public class SelfieCamera : MonoBehaviour {
         // find distance to radius
         float furtherPoint = minDistance;
         foreach(Attackable att in enemyAttackables) {
-            // The result is taken for each enemy against the fixed floor, so only the last enemy's
-            // distance (at least 2) remains.
-            minDistance = Mathf.Max(furtherPoint, Vector3.Distance(att.transform.position, lookTarget));
+            // The farthest enemy's distance (at least 2) is kept.
+            furtherPoint = Mathf.Max(furtherPoint, Vector3.Distance(att.transform.position, lookTarget));
         }
+        minDistance = furtherPoint;
         // Half that distance, directed away from the look target.
-        selfiePos = (lookTarget - playerPos).normalized * -1 * minDistance * .5f;
+        selfiePos = playerPos + (lookTarget - playerPos).normalized * -1 * minDistance * .5f;
 
         // move camera
-        transform.position = playerPos;
+        transform.position = selfiePos;
 
         debugLookAt = lookTarget;
         debugFocus = focusPoint;
