@@ -159,7 +159,7 @@ public class ShamanBossProjectile : Projectile
         MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
         foreach (MeshRenderer meshRenderer in renderers)
         {
-            meshRenderer.enabled = false;
+            meshRenderer.enabled = true;
         }
     }
 
