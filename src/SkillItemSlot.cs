@@ -95,6 +95,8 @@ public class SkillItemSlot: ItemSlot {
 		// Locked but discovered skills use the same button to buy; fully upgraded or undiscovered
 		// ones hide the button and price.
 		if (skill.UpgradeLevel < skill.MaxUpgradeLevel && skill.Discovered) {
+			NGUITools.SetActive(upgradeButton.transform.parent.gameObject, true);
+			NGUITools.SetActive(priceLabel.transform.parent.gameObject, true);
 
 			upgradeSprite.spriteName = skill.Unlocked ? "buttonicon_study" : "buttonicon_buy";
 			upgradeSprite.MakePixelPerfect();
