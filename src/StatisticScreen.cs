@@ -76,8 +76,13 @@ public class StatisticScreen : MonoBehaviour
 		this.continueButton.OnPressEvent -= ClickedSkip;
 		this.skipButton.OnPressEvent -= ClickedSkip;
 		if (this.currentShowingResult < this.results.Length - 1) {
+			bool waitPending = this.currentShowingResult == 0;
 			this.currentShowingResult = this.results.Length;
 			StopAllCoroutines();
+			if (waitPending) {
+				this.victoryThumb.Show(false);
+				ShowLevelUnlockedNotification();
+			}
 			ShowElements(false);
 		}
 	}
