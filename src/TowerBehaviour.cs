@@ -61,8 +61,8 @@ public class TowerBehaviour : UnitBehaviour
 
     protected virtual void leaveSleep()
     {
-        MonoBehaviour[] behaviours = GetComponents<MonoBehaviour>();
-        foreach (MonoBehaviour behaviour in behaviours)
+        Behaviour[] behaviours = GetComponents<Behaviour>();
+        foreach (Behaviour behaviour in behaviours)
         {
             behaviour.enabled = true;
         }
@@ -127,7 +127,8 @@ public class TowerBehaviour : UnitBehaviour
 
     /// <summary>
     /// Idle and cooldown enter attack when ConditionForAttack holds. Idle and attack enter cooldown
-    /// once the attack is over and cooling. Attack returns to idle when no cooldown is running.
+    /// once the attack is over and cooling. Attack and cooldown return to idle when no cooldown is
+    /// running.
     /// </summary>
     private void initStateMachine()
     {
@@ -151,6 +152,10 @@ public class TowerBehaviour : UnitBehaviour
         var attackCooldownBridge = new StateBridge(cooldown, attack, false);
         attackCooldownBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForAttack);
         this.stateMachine.AddBridge(attackCooldownBridge);
+
+        var cooldownIdleBridge = new StateBridge(cooldown, idle, false);
+        cooldownIdleBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForIdle);
+        this.stateMachine.AddBridge(cooldownIdleBridge);
 
         var idleCooldownBridge = new StateBridge(idle, cooldown, false);
         idleCooldownBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForCooldown);
