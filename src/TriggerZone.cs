@@ -11,6 +11,8 @@ public class TriggerZone : MonoBehaviour
     public TriggerHandler trigger;
 
     List<Player> players = new List<Player>();
+    // Number of each player's colliders currently inside the zone.
+    Dictionary<Player, int> colliderCounts = new Dictionary<Player, int>();
 
     // Check triggers not every frame, but every Nth frame.
     const int framesUntilCheck = 5;
@@ -83,6 +85,9 @@ public class TriggerZone : MonoBehaviour
         {
             // A player with several colliders raises this once per collider; the check keeps a
             // single entry.
+            int count;
+            colliderCounts.TryGetValue(player, out count);
+            colliderCounts[player] = count + 1;
             if (!players.Contains(player)) {
                 players.Add(player);
             }
@@ -95,6 +100,13 @@ public class TriggerZone : MonoBehaviour
         Player player = collider.GetComponent<Player>();
         if (player != null)
         {
+            int count;
+            if (colliderCounts.TryGetValue(player, out count) && count > 1)
+            {
+                colliderCounts[player] = count - 1;
+                return;
+            }
+            colliderCounts.Remove(player);
             if (players.Contains(player))
             {
                 players.Remove(player);
