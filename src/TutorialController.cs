@@ -590,6 +590,9 @@ public class TutorialController : NotificationTweener
 
 	private void TutorialEmblemStrikeEnd()
 	{
+		if (currentTutorial == TutorialType.Emblem)
+			currentTutorial = TutorialType.NONE;
+
 		if(tutorialSkill != null)
 		{
 			tutorialSkill.Execute();
