@@ -85,6 +85,8 @@ public class WaterGenerator
 	{
 		// Also accepts cells next to a BorderHidden cell, so pools reach one cell past the hidden
 		// border. Recursion depth grows with the area size.
+		if (x < 0 || y < 0 || x >= map.GetLength(0) || y >= map.GetLength(1))
+			return;
 		if (map[x, y].type == MapCellType.BorderHidden || hasBorderNeighbour(x, y))
 		if (!visited[x, y])
 		{
