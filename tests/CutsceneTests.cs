@@ -55,8 +55,11 @@ public class CutsceneTests : EngineTest
 		Assert.False(scene.isSkippable);
 		Assert.Equal(0, finished);
 
-		// Three real seconds slowed, then the second of the fade into the scene
-		Frames(95);
+		// Three real seconds slowed, then the second of the fade into the scene, which is still a
+		// cutscene for the camera
+		Frames(80);
+		Assert.True(Game.GameplayCam.IsInCutScene);
+		Frames(15);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1, finished);
 		Assert.Equal(1, handedBack);

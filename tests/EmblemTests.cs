@@ -15,6 +15,13 @@ public class EmblemTests : EngineTest
 	/// </summary>
 	static Player PickUp(string emblem)
 	{
+		Player player = WalkIntoEmblem(emblem);
+		Play.Press(Game.IngameGui.actionButton3);
+		return player;
+	}
+
+	static Player WalkIntoEmblem(string emblem)
+	{
 		Boot();
 		Main.PlayerStats.comboHeavyAttackLearned = true;
 		Main.SkillManager.GetSkill(emblem.ToLower() + "_strike").Buy();
@@ -23,8 +30,13 @@ public class EmblemTests : EngineTest
 		GameObject drop = Game.DropManager.DropOjectAtWithOffset(GameScene.Prefab("Gameitems/PowerUps/EmblemOf" + emblem), player.gameObject, 1f);
 		Frames(1);
 		Play.WalkInto(player, drop);
-		Play.Press(Game.IngameGui.actionButton3);
 		return player;
+	}
+
+	static void WaitForLesson(string skill)
+	{
+		TutorialController tutorial = Game.IngameGui.tutorialController;
+		Play.RunUntil(() => tutorial.gameObject.activeSelf && tutorial.headline.text == Main.SkillManager.GetSkill(skill).Name, 300);
 	}
 
 	static Enemy TrollAt(Player player, Vector3 offset)
@@ -64,6 +76,18 @@ public class EmblemTests : EngineTest
 	static bool Has(Enemy troll, BuffType buff)
 	{
 		return troll.GetComponent<BuffableObject>().HasBuffType(buff);
+	}
+
+	[Fact]
+	public void EachEmblemLessonFollowsTheLastUpToTheUltimate()
+	{
+		Player player = WalkIntoEmblem("Fire");
+		WaitForLesson("fire_effect");
+		Play.Press(Game.IngameGui.actionButton3);
+		WaitForLesson("fire_strike");
+		Smash(player);
+		WaitForLesson("fire_ultimate");
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]

@@ -87,5 +87,7 @@ public class EnemyTests : EngineTest
 		// A new difficulty replaces the old one
 		Game.Difficulty = 2f;
 		Assert.Equal(80f, troll.Components.attackingObject.attackDamage, 3);
+		// and holds for those spawned after
+		Assert.Equal(80f, Play.TrollAhead(player).Components.attackingObject.attackDamage, 3);
 	}
 }

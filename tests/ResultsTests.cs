@@ -85,7 +85,8 @@ public class ResultsTests : EngineTest
 		Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Statistic);
 		StatisticScreen screen = BuildResults();
 
-		Frames(15);
+		// Skipped before the results begin, the notice still shows.
+		UICamera.Notify(screen.skipButton.gameObject, "OnPress", true);
 		Assert.Equal(4, Main.PlayerStats.UnlockedLevel);
 		Assert.Contains(Ui.Text("menu/levelmenu/RuneLocked", Props.LEVELRUNES_NEEDED[4]), NotificationManager.Instance.headline.text);
 		Assert.Equal(new[] { true, true, true }, screen.victoryThumbs.Take(3).Select(thumb => thumb.gameObject.activeSelf));
