@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Achievements (J6): the game's calls meet their conditions, the report path runs against the
+/// Achievements: the game's calls meet their conditions, the report path runs against the
 /// sign-in stand-in (no service: never signed in), and the progress survives a save and a fresh start.
 /// </summary>
 public class AchievementTests : EngineTest

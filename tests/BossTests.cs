@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The act I–III end bosses (J22, levels 4, 7 and 10) fight through their own behaviours: each
+/// The act I–III end bosses (levels 4, 7 and 10) fight through their own behaviours: each
 /// wakes when the player comes near, greets him in its cutscene (which starts the level's music),
 /// fights, and its death leads to the level's end.
 /// </summary>

@@ -4,7 +4,7 @@ using Xunit;
 using PickType = ChestPickItem.PickType;
 
 /// <summary>
-/// The chest pick after a won level (J28), reached as the game walks its screens.
+/// The chest pick after a won level, reached as the game walks its screens.
 /// </summary>
 public class ChestPickTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J17: the player's walk, attack, dash and combos through ControlManager and the on-screen buttons,
+/// The player's walk, attack, dash and combos through ControlManager and the on-screen buttons,
 /// and the hits through DamageCalculator and ComboCounter.
 /// </summary>
 public class CombatTests : EngineTest

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The credits (J35), reached from the main menu.
+/// The credits, reached from the main menu.
 /// </summary>
 public class CreditsTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J22, the cutscenes: GameplayCam fades into a scene, plays it, and hands the camera back when the
+/// The cutscenes: GameplayCam fades into a scene, plays it, and hands the camera back when the
 /// scene raises OnFinish.
 /// </summary>
 public class CutsceneTests : EngineTest

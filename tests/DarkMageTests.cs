@@ -7,8 +7,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The act IV end boss (J22, level 13): the Dark Mage's fight as DarkMageQuest and his state
-/// machine run it, through the wyrm and the salvation to the story (J27's boss finale).
+/// The act IV end boss (level 13): the Dark Mage's fight as DarkMageQuest and his state
+/// machine run it, through the wyrm and the salvation to the story (the boss finale).
 /// </summary>
 public class DarkMageTests : EngineTest
 {

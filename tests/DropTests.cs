@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J19: what DropManager hands the level's enemies, what a fallen enemy drops, and the pickups.
+/// What DropManager hands the level's enemies, what a fallen enemy drops, and the pickups.
 /// </summary>
 public class DropTests : EngineTest
 {

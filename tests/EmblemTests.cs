@@ -4,7 +4,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// J20: an emblem picked up with its strike and ultimate learned: the buffed hammer's ground smash
+/// An emblem picked up with its strike and ultimate learned: the buffed hammer's ground smash
 /// runs the strike, the spell button pressed again the ultimate (PlayerEmblemEffects).
 /// </summary>
 public class EmblemTests : EngineTest

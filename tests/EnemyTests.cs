@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J18: an enemy's behaviour through its bridges, and its strength scaled by the level's difficulty.
+/// An enemy's behaviour through its bridges, and its strength scaled by the level's difficulty.
 /// </summary>
 public class EnemyTests : EngineTest
 {

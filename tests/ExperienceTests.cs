@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J23: a kill's experience and the level-up it can bring.
+/// A kill's experience and the level-up it can bring.
 /// </summary>
 public class ExperienceTests : EngineTest
 {

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The Forge (J30-J33): attributes, weapons, skills and armour sets bought and equipped through
-/// their slots, and what the screens change coming back from the save after a fresh start (J36).
+/// The Forge: attributes, weapons, skills and armour sets bought and equipped through
+/// their slots, and what the screens change coming back from the save after a fresh start.
 /// </summary>
 public class ForgeTests : EngineTest
 {

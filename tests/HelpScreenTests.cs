@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The help screen opened from the pause window (J26): HelpScreen and HelpScreenItem.
+/// The help screen opened from the pause window: HelpScreen and HelpScreenItem.
 /// </summary>
 public class HelpScreenTests : EngineTest
 {

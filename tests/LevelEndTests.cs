@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A level won at its chest or lost with the player's death (J27), and the cheat-win button (J37).
+/// A level won at its chest or lost with the player's death, and the cheat-win button.
 /// </summary>
 public class LevelEndTests : EngineTest
 {

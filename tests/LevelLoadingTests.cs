@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The level built behind the loading screen from Game's frames (J16), and its restart (J16, J37).
+/// The level built behind the loading screen from Game's frames, and its restart.
 /// </summary>
 public class LevelLoadingTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The level menu (J12) and the act unlock on it (J13), reached from the main menu.
+/// The level menu and the act unlock on it, reached from the main menu.
 /// </summary>
 public class LevelMenuTests : EngineTest
 {

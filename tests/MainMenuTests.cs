@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The main menu (J4), and the screen flow from it (J2).
+/// The main menu, and the screen flow from it.
 /// </summary>
 public class MainMenuTests : EngineTest
 {

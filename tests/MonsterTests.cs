@@ -4,7 +4,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// J18's monster kinds, each through its own classes in a level of its own: revivers, the ogre
+/// The monster kinds, each through its own classes in a level of its own: revivers, the ogre
 /// slave, the rager, throwers and casters with their projectiles, the rifleman, the troll hut,
 /// panic and flight, and the mage's emitter.
 /// </summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The options screen (J7 to J11), reached from the main menu.
+/// The options screen, reached from the main menu.
 /// </summary>
 public class OptionsTests : EngineTest
 {

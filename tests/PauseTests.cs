@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Pausing a level, resuming, the settings inside the level and quitting to the level menu (J25),
+/// Pausing a level, resuming, the settings inside the level and quitting to the level menu,
 /// through IngameGui, PauseWin, QuitDialogue and OptionsScreen.
 /// </summary>
 public class PauseTests : EngineTest

@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// The level's quests completing as their conditions are met, run by QuestManager from Game's
-/// frames (J21), and the bosses' quests (J22).
+/// frames, and the bosses' quests.
 /// </summary>
 public class QuestTests : EngineTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The results after a level (J29): the rows with their medals, the unlock notice, Continue and
+/// The results after a level: the rows with their medals, the unlock notice, Continue and
 /// Shop, on the Statistic screen built as its scene holds it.
 /// </summary>
 public class ResultsTests : EngineTest

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The save game (J36): what play and the screens change is written by Main's SaveGame and read back
+/// The save game: what play and the screens change is written by Main's SaveGame and read back
 /// by a fresh Main.
 /// </summary>
 public class SaveGameTests : EngineTest

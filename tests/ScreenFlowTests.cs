@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Moving between screens through ScreenManager's bridge table (J2).
+/// Moving between screens through ScreenManager's bridge table.
 /// </summary>
 public class ScreenFlowTests : EngineTest
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The settings and text file (Resources/gamesettings) read at start through Main (J1, J9).
+/// The settings and text file (Resources/gamesettings) read at start through Main.
 /// </summary>
 public class SettingsTests : EngineTest
 {

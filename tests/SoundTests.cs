@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Sound through SoundManager (J3): clips on pooled PlaySounds, music as clip or FMOD event, at the
+/// Sound through SoundManager: clips on pooled PlaySounds, music as clip or FMOD event, at the
 /// volumes the options give.
 /// </summary>
 public class SoundTests : EngineTest

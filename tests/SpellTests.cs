@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J20: an emblem picked up fills the spell slot, discovers its skills, and the spell button gives
+/// An emblem picked up fills the spell slot, discovers its skills, and the spell button gives
 /// its weapon buff for the skill's time.
 /// </summary>
 public class SpellTests : EngineTest

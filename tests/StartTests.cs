@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The start (J1): the startup scene's object with FadingSequence and Main builds the services.
+/// The start: the startup scene's object with FadingSequence and Main builds the services.
 /// </summary>
 public class StartTests : EngineTest
 {

@@ -3,7 +3,7 @@ using Xunit;
 using Screens = ScreenManager.Screens;
 
 /// <summary>
-/// The Story screen (J14): each way in tells its part of the story with its music and goes on.
+/// The Story screen: each way in tells its part of the story with its music and goes on.
 /// </summary>
 public class StoryTests : EngineTest
 {

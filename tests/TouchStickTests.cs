@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J10, J17: on a phone (the Touch scheme, with the on-screen controls), the HUD's stick moves the
+/// On a phone (the Touch scheme, with the on-screen controls), the HUD's stick moves the
 /// player; touches reach its touch area as the UI toolkit sends them.
 /// </summary>
 public class TouchStickTests : EngineTest

@@ -3,14 +3,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The lessons in a level (J24): TutorialController's queue on Game, started by IngameGui.StartUnit
+/// The lessons in a level: TutorialController's queue on Game, started by IngameGui.StartUnit
 /// and advanced by the player's attack events.
 /// </summary>
 public class TutorialTests : EngineTest
 {
 	static TutorialController Tutorial { get { return Game.IngameGui.tutorialController; } }
 
-	/// <summary>Raises the player's move events as the attacking object does when a move lands (J17).</summary>
+	/// <summary>Raises the player's move events as the attacking object does when a move lands.</summary>
 	static PlayerAttackingObject Attacks { get { return Game.UnitManager.Player.GetComponent<PlayerAttackingObject>(); } }
 
 	static string Name(string lesson)
