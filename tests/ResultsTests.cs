@@ -52,6 +52,20 @@ public class ResultsTests : EngineTest
 	}
 
 	[Fact]
+	public void SkipBeforeTheResultsBeginStillTellsTheUnlockedLevel()
+	{
+		Boot();
+		ChestPickTests.WinLevel(1);
+		Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Statistic);
+		StatisticScreen screen = BuildResults();
+
+		UICamera.Notify(screen.skipButton.gameObject, "OnPress", true);
+		Assert.All(screen.results, row => Assert.True(row.gameObject.activeSelf));
+		Assert.StartsWith(Ui.Text("notifications/levelUnlocked"), NotificationManager.Instance.headline.text);
+		Assert.DoesNotContain("Exception", Log);
+	}
+
+	[Fact]
 	public void DefeatWithholdsTimeMedalsSkipsOnPressAndContinueRetriesTheLevel()
 	{
 		Boot();
@@ -85,8 +99,7 @@ public class ResultsTests : EngineTest
 		Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Statistic);
 		StatisticScreen screen = BuildResults();
 
-		// Skipped before the results begin, the notice still shows.
-		UICamera.Notify(screen.skipButton.gameObject, "OnPress", true);
+		Frames(15);
 		Assert.Equal(4, Main.PlayerStats.UnlockedLevel);
 		Assert.Contains(Ui.Text("menu/levelmenu/RuneLocked", Props.LEVELRUNES_NEEDED[4]), NotificationManager.Instance.headline.text);
 		Assert.Equal(new[] { true, true, true }, screen.victoryThumbs.Take(3).Select(thumb => thumb.gameObject.activeSelf));
