@@ -166,7 +166,7 @@ public class LevelBuilder
                 if (!level.isEndBossLevel && level.chestSection != null) {
                     SpawnChest(level);
                 }
-                if (levelId == 0) {
+                if (levelId == Props.LEVEL_TUTORIAL) {
                     SpawnTutorialJoystickZone();
                 }
                 break;
