@@ -240,7 +240,7 @@ public class DoodadGenerator
 			for(int i = 0; i < section.blocks.Length; i++)
 			{
 				MapBlock current = section.blocks[i];
-				if(current.baseRect.width * 4 >= sizeInGrid && current.baseRect.height * 4 >= sizeInGrid)
+				if(current.baseRect.width * DoodadManager.resolution >= sizeInGrid && current.baseRect.height * DoodadManager.resolution >= sizeInGrid)
 				{
 					possibleBlocks.Add(current);
 				}
@@ -384,7 +384,7 @@ public class DoodadGenerator
 
 		// Nodes are indexed [row, column] with 4 grid cells per node, so grid (9, 5) maps to node
 		// [1, 2].
-		TerrainTexture current = level.nodes[(int)(tile.gridPos.y / 4f), (int)(tile.gridPos.x / 4f)].texture;
+		TerrainTexture current = level.nodes[(int)(tile.gridPos.y / DoodadManager.resolution), (int)(tile.gridPos.x / DoodadManager.resolution)].texture;
 		bool isOnReachableSpot = !(group.placeOnReachable && !tile.reachable); //if the reachable attribute of the wanted group is false the doodad will not be checked for the reachable attribute
 		bool isOnRightApperance = tile.cell.block.template.material == group.appereance || tile.cell.block.template.material == MapBlockMaterial.Both || group.appereance == MapBlockMaterial.Both;
 		bool isOnAllowedTerrainTexture = !group.TexturesToAvoid.Contains(current);
@@ -423,7 +423,7 @@ public class DoodadGenerator
 				}
 				if(group.groundTexture != null)
 				{
-					level.nodes[(int)(position.y / 4f), (int)(position.x / 4f)].texture = group.groundTexture;
+					level.nodes[(int)(position.y / DoodadManager.resolution), (int)(position.x / DoodadManager.resolution)].texture = group.groundTexture;
 				}
 			}
 		}
