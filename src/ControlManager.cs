@@ -347,8 +347,8 @@ public class ControlManager : MonoBehaviour
         {
             return InputScheme.Gamepad;
         }
-        if ((float)Input.GetAxis("HorizontalKeys") != 0f
-            || (float)Input.GetAxis("VerticalKeys") != 0f)
+        if (Input.GetAxis("HorizontalKeys") != 0f
+            || Input.GetAxis("VerticalKeys") != 0f)
         {
             return InputScheme.MouseAndKeyboard;
         }

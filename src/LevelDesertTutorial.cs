@@ -63,15 +63,15 @@ public class LevelDesertTutorial : LevelDesertBase
 		{
 			GameTag.Enemy,
 			GameTag.Destructible
-		}, Game.AssetLibrary.Get("Gameitems/GoldRunes/CoinSpawner", "Models/") as GameObject));
+		}, Game.AssetLibrary.Get("Gameitems/GoldRunes/CoinSpawner", "Models/")));
 		Game.DropManager.Add(new DropTemplate(DropType.Health, 0.3f, 0.05f, new GameTag[]
 		{
 			GameTag.Enemy
-		}, Game.AssetLibrary.Get("Gameitems/HealthItems/HealthGlobe", "Models/") as GameObject));
+		}, Game.AssetLibrary.Get("Gameitems/HealthItems/HealthGlobe", "Models/")));
 		Game.DropManager.Add(new DropTemplate(DropType.Mana, 0.2f, 0.05f, new GameTag[]
 		{
 			GameTag.Enemy
-		}, Game.AssetLibrary.Get("Gameitems/HealthItems/ManaGlobe", "Models/") as GameObject));
+		}, Game.AssetLibrary.Get("Gameitems/HealthItems/ManaGlobe", "Models/")));
 		// Gold amount per drop is drawn from 5 to 15, lower than the forest's 10 to 30.
 		this.goldDrop = new Range(5f, 15f);
 	}
