@@ -687,12 +687,12 @@ public class BossDarkMageBehaviour : EnemyBehaviour {
 	public void DropRuneFragment()
 	{
 		GameObject go = Instantiate(droppingObject, transform.position, Quaternion.identity) as GameObject;
-		ThrowTowardsPlayer throwawayPlayer = go.AddComponent<ThrowTowardsPlayer>();
+		ThrowTowardsPlayer thrower = go.AddComponent<ThrowTowardsPlayer>();
 		DroppingObject dropAnimation = go.GetComponentInChildren<DroppingObject>();
 		
-		throwawayPlayer.minDist = 4;
+		thrower.minDist = 4;
 		// The throw time and drop animation share the same 0.4 seconds so both end together.
-		throwawayPlayer.throwTime = dropAnimation.throwDuration = 0.4f;
+		thrower.throwTime = dropAnimation.throwDuration = 0.4f;
 	}
 
 	public override string ToString ()

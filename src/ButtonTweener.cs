@@ -76,12 +76,12 @@ public class ButtonTweener : MonoBehaviour {
 		float percent = Mathf.Clamp01(curTime/tweenTime);
 		
 		if (tweenIn) {
-			float posX = easeOutCubic(percent, 0, 1, 1);
+			float eased = easeOutCubic(percent, 0, 1, 1);
 			// Show animates from the current position back to startPos; Hide animates toward
 			// targetPos.
-			anchor.relativeOffset = startValue+(startPos-startValue)*posX;
+			anchor.relativeOffset = startValue+(startPos-startValue)*eased;
 			if(tweenX || tweenY)
-				transform.localPosition = startValue+(startPos-startValue)*posX;
+				transform.localPosition = startValue+(startPos-startValue)*eased;
 			
 			if (percent == 1) {
 				//Button is now visible
@@ -94,10 +94,10 @@ public class ButtonTweener : MonoBehaviour {
 				}
 			}
 		}else if (tweenOut) {
-			float posX = easeInCubic(percent, 0, 1, 1);
-			anchor.relativeOffset = startValue+(targetPos-startValue)*posX;
+			float eased = easeInCubic(percent, 0, 1, 1);
+			anchor.relativeOffset = startValue+(targetPos-startValue)*eased;
 			if(tweenX || tweenY)
-				transform.localPosition = startValue+(targetPos-startValue)*posX;
+				transform.localPosition = startValue+(targetPos-startValue)*eased;
 			
 			if (percent == 1) {
 				//Tween done

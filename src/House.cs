@@ -34,13 +34,13 @@ public class House : SpawnerItem {
 
 	void initMobTarget(GameObject spawnedObject)
 	{
-		Vector3 bla = spawnedObject.transform.position;
+		Vector3 targetPos = spawnedObject.transform.position;
 		// The target height is sampled at localPosition, which matches the world position only
 		// when the object has no parent.
 		float height = TerrainManager.Instance.HeightAt(spawnedObject.transform.localPosition);
-		bla.y = height;
+		targetPos.y = height;
 
-		spawnedObject.GetComponent<FollowBehaviour>().ForceTargetPosition = bla;
+		spawnedObject.GetComponent<FollowBehaviour>().ForceTargetPosition = targetPos;
 		// The mob is moved to the house and then walks to its original, ground-snapped spot.
 		spawnedObject.transform.position = transform.position;
 	}

@@ -37,23 +37,23 @@ public class LevelMenuLocked : MonoBehaviour {
 			NGUITools.SetActive(gameObject, false);
 			gameObject.SetActive(false);
 		} else {
-			string preview1 = "levelpreview_";
+			string previewSprite = "levelpreview_";
 			switch(actIndex){
 			case 0:
-				preview1 += "desert";
+				previewSprite += "desert";
 				break;
 			case 1:
-				preview1 += "forest";
+				previewSprite += "forest";
 				break;
 			case 2:
-				preview1 += "stronghold";
+				previewSprite += "stronghold";
 				break;
 			case 3:
-				preview1 += "Ice";
+				previewSprite += "Ice";
 				break;
 			}
-			previewLeft.spriteName = preview1;
-			previewRight.spriteName = preview1;
+			previewLeft.spriteName = previewSprite;
+			previewRight.spriteName = previewSprite;
 			unlockAnimation = GetComponent<Animation>();
 			if(Main.PlayerStats.ActEnabled(actIndex)) {
 				StartCoroutine(Unlock());

@@ -286,9 +286,9 @@ public class MovingObject : StandingObject
         if (currentRequest != null)
             Game.Pathfinder.RemoveRequest(currentRequest);
 
-        Vector2 targetState = Game.GridManager.WorldToGridInt(targetPos);
+        Vector2 targetGridPos = Game.GridManager.WorldToGridInt(targetPos);
 
-        currentRequest = new PathRequest(GridPos, targetState, this);
+        currentRequest = new PathRequest(GridPos, targetGridPos, this);
         Game.Pathfinder.AddRequest(currentRequest);
     }
 

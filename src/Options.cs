@@ -315,8 +315,8 @@ public class Options : Writable
                 return true;
             if (IsWinMacLinux)
                 return true;
-            string[] test = Input.GetJoystickNames();
-            if (test.Length > 0)
+            string[] joystickNames = Input.GetJoystickNames();
+            if (joystickNames.Length > 0)
                 return true;
             // Desktop platforms, consoles and any connected joystick all choose a controller over
             // touch.

@@ -268,9 +268,9 @@ public class Pathfinder
         //rotate by offset (inbetween two directions of the current angle
         angle = (angle +22.5f+360) %360;
         //find quadrant
-        int tmp = (int) (angle / 45.0f);
+        int direction = (int) (angle / 45.0f);
         //shift quadrant by offset
-        tmp = (tmp+1+8) % 8;
-        return tmp;
+        direction = (direction+1+8) % 8;
+        return direction;
     }
 }

@@ -481,11 +481,11 @@ public abstract class PlayerAttackingObject : AttackingObject
 	/// </summary>
 	bool checkAttackKeyHold (StateBridge bridge)
 	{
-		bool actionState = monoHolder.interactiveObject.CurrentAction == ActionState.Hit;
-		bool pressId = Game.IngameGui.actionButton1.PressId == action1PressId;
-		bool holdTime = Game.IngameGui.actionButton1.PressTime >= minHoldForHeavy;
+		bool isHit = monoHolder.interactiveObject.CurrentAction == ActionState.Hit;
+		bool isSamePress = Game.IngameGui.actionButton1.PressId == action1PressId;
+		bool heldLongEnough = Game.IngameGui.actionButton1.PressTime >= minHoldForHeavy;
 
-		return !actionState && pressId && holdTime;
+		return !isHit && isSamePress && heldLongEnough;
 	}
 
 	bool checkAttackKeyRelease (StateBridge bridge)
@@ -500,10 +500,10 @@ public abstract class PlayerAttackingObject : AttackingObject
 
 	bool checkDashKeyHold (StateBridge bridge)
 	{
-		bool pressId = Game.IngameGui.actionButton2.PressId == action2PressId;
-		bool holdTime = Game.IngameGui.actionButton2.PressTime >= minHoldForDash;
+		bool isSamePress = Game.IngameGui.actionButton2.PressId == action2PressId;
+		bool heldLongEnough = Game.IngameGui.actionButton2.PressTime >= minHoldForDash;
 
-		return pressId && holdTime;
+		return isSamePress && heldLongEnough;
 	}
 
 	bool checkDashKeyRelease (StateBridge bridge)

@@ -29,8 +29,8 @@ public class XpathHelper
 	{
 		try
 		{
-			TextAsset myXmlBinary= (TextAsset)Resources.Load( path );
-			XmlTextReader reader = new XmlTextReader(new StringReader(myXmlBinary.text));
+			TextAsset xmlAsset= (TextAsset)Resources.Load( path );
+			XmlTextReader reader = new XmlTextReader(new StringReader(xmlAsset.text));
 			// With no resolver, external DTDs and entities are not fetched.
 			reader.XmlResolver = null;
 			XPathDocument doc = new XPathDocument(reader);
