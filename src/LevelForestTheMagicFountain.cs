@@ -110,53 +110,53 @@ public class LevelForestTheMagicFountain : LevelForestBase
       new MonsterUnit("Units/Enemys/Bosses/SatyrBoss", 1, 1, true)
     };
     MonsterMob finalBossMonster = new MonsterMob(monsterUnitArray);
-    MapBlockTemplate mapBlockTemplate1 = new MapBlockTemplate(2, 3, 4, 0);
+    MapBlockTemplate startBlock = new MapBlockTemplate(2, 3, 4, 0);
     // Only the third side can hold a connector, so the level always leaves the start block through
     // that side.
-    mapBlockTemplate1.connectorChances = new float[4]
+    startBlock.connectorChances = new float[4]
     {
       0.0f,
       0.0f,
       1f,
       0.0f
     };
-    mapBlockTemplate1.maxChilds = 1;
+    startBlock.maxChilds = 1;
     MapBlockTemplate ghost2 = new MapBlockTemplate(2, 2, 0, 16);
     ghost2.material = MapBlockMaterial.Manmade;
     ghost2.connectSize = 3;
     ghost2.connectOnOppositeFace = true;
-    MapBlockTemplate mapBlockTemplate2 = new MapBlockTemplate(8, 2, 0, 16);
-    mapBlockTemplate2.material = MapBlockMaterial.Manmade;
-    mapBlockTemplate2.connectOnOppositeFace = true;
-    MapBlockTemplate mapBlockTemplate3 = new MapBlockTemplate(8, 4, 0, 16);
+    MapBlockTemplate arenaBlock8x2 = new MapBlockTemplate(8, 2, 0, 16);
+    arenaBlock8x2.material = MapBlockMaterial.Manmade;
+    arenaBlock8x2.connectOnOppositeFace = true;
+    MapBlockTemplate arenaBlock8x4 = new MapBlockTemplate(8, 4, 0, 16);
     // Only the third side shows a border. The other sides stay hidden so the arena blocks read as
     // one space.
-    mapBlockTemplate3.borderTypes = new MapCellType[4]
+    arenaBlock8x4.borderTypes = new MapCellType[4]
     {
       MapCellType.BorderHidden,
       MapCellType.BorderHidden,
       MapCellType.BorderVisible,
       MapCellType.BorderHidden
     };
-    mapBlockTemplate3.material = MapBlockMaterial.Manmade;
-    mapBlockTemplate3.connectOnOppositeFace = true;
-    MapBlockTemplate mapBlockTemplate4 = new MapBlockTemplate(6, 1, 0, 0);
+    arenaBlock8x4.material = MapBlockMaterial.Manmade;
+    arenaBlock8x4.connectOnOppositeFace = true;
+    MapBlockTemplate naturalBlock6x1 = new MapBlockTemplate(6, 1, 0, 0);
     // Reserves one cell on the third side only, matching the start block's connector side.
-    mapBlockTemplate4.expandingReserved = new int[4]
+    naturalBlock6x1.expandingReserved = new int[4]
     {
       0,
       0,
       1,
       0
     };
-    mapBlockTemplate4.material = MapBlockMaterial.Natural;
-    mapBlockTemplate4.connectOnOppositeFace = true;
-    LevelSectionBuilder levelSectionBuilder = new LevelSectionBuilder(mapBlockTemplate1);
+    naturalBlock6x1.material = MapBlockMaterial.Natural;
+    naturalBlock6x1.connectOnOppositeFace = true;
+    LevelSectionBuilder levelSectionBuilder = new LevelSectionBuilder(startBlock);
     levelSectionBuilder.Add(ghost2);
     // The gate is attached to the narrow ghost2 section, which lies between the start and the
     // arena.
     questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));
-    levelSectionBuilder.Add(mapBlockTemplate2, mapBlockTemplate3, mapBlockTemplate4);
+    levelSectionBuilder.Add(arenaBlock8x2, arenaBlock8x4, naturalBlock6x1);
     // The arena templates are placed in the order given: the 8x2 block, then the 8x4, then the 6x1
     // natural block.
     levelSectionBuilder.Last.shuffleTemplates = false;

@@ -63,102 +63,102 @@ public class LevelStrongholdTheCaves : LevelStrongholdBase {
 
 	protected override void setupDoodads () {
 		doodadGroups = new List<DoodadGroup> ();
-		GameObject [] rocks;
+		GameObject [] models;
 		DoodadGroup group;
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string [] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string [] {
 			"StonePillarSet1",
 			"StonePillarSet2"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Stronghold_StonePillarSet, false, 14, 0, 2, 1, 20, 20, false, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Stronghold_StonePillarSet, false, 14, 0, 2, 1, 20, 20, false, true);
 		group.markedAsReachable = true;
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Pipes/", new string[] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Pipes/", new string[] {
 			"SmokePipe1",
 			"SmokePipe2",
 			"SmokePipe3"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Stronghold_SmokePipes, false, 3, 1, 1, 3, 3, 8, true, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Stronghold_SmokePipes, false, 3, 1, 1, 3, 3, 8, true, true);
 		// Smoke pipes paint cave rock under themselves, while most rock groups below paint the
 		// natural path texture.
 		group.groundTexture = textureCaveRock;
 		group.rotationRange = new Range3 (new Vector3 (-20, 0, 0), new Vector3 (20, 0, 0));
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string [] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string [] {
 			"Rock1",
 			"Rock2",
 			"Rock3",
 			"Rock4",
 			"Rock5"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Stronghold_Rock, false, 10, 0, 12, 8, 1, 2.5f, true, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Stronghold_Rock, false, 10, 0, 12, 8, 1, 2.5f, true, true);
 		group.groundTexture = pathTextureNatural;
 		group.markedAsReachable = true;
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string [] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string [] {
 			"DestrRock1",
 			"DestrRock2",
 			"DestrRock3"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Stronghold_Rock, false, 4, 0, 4, 3, 1, 1.5f, true, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Stronghold_Rock, false, 4, 0, 4, 3, 1, 1.5f, true, true);
 		group.groundTexture = pathTextureNatural;
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string[] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string[] {
 			"StonePillar1",
 			"StonePillar3",
 			"StonePillar4"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Stronghold_StonePillar, false, 4, 1, 50, 5, 0.8f, 2, true, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Stronghold_StonePillar, false, 4, 1, 50, 5, 0.8f, 2, true, true);
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string[] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Rocks/", new string[] {
 			"Rock1",
 			"Rock2",
 			"Rock3",
 			"Rock4",
 			"Rock5"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Stronghold_StonePillar, false, 2, 1, 24, 4, 0.8f, 2, true, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Stronghold_StonePillar, false, 2, 1, 24, 4, 0.8f, 2, true, true);
 		group.groundTexture = pathTextureNatural;
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Gameitems/Misc/", new string [] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Gameitems/Misc/", new string [] {
 			"RockTrapSpawner"});
 		// Rock traps are the only trap group and are marked with the true flag, which the vases
 		// also have.
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Trap, true, 2, 0, 5, 2, 5, 20, false, false);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Trap, true, 2, 0, 5, 2, 5, 20, false, false);
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Desert/Foliage/", new string [] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Desert/Foliage/", new string [] {
 			"SpikeLarge",
 			"SpikeMedium",
 			"SpikeSmall"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Stronghold_Spikes, false, 4, 0, 2, 2, 1, 2, true, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Stronghold_Spikes, false, 4, 0, 2, 2, 1, 2, true, true);
 		group.rotationRange = new Range3 (new Vector3 (-15, 0, 0), new Vector3 (15, 0, 0));
 		// Spikes stay off the natural path texture, so they don't end up on the walking path.
 		group.setTexturesToAvoid (new TerrainTexture [] { pathTextureNatural });
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Shared/", new string [] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Shared/", new string [] {
 			"Bones1",
 			"Bones2",
 			"Bones3"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Rubbish, false, 4, 0, 2, 8, 0.8f, 3.5f, true, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Rubbish, false, 4, 0, 2, 8, 0.8f, 3.5f, true, true);
 		group.markedAsReachable = true;
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Shared/", new string[] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Shared/", new string[] {
 			"Campfire1",
 			"Campfire2"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Shared_Campfire, false, 6, 0, 2, 1, 30, 30, false, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Shared_Campfire, false, 6, 0, 2, 1, 30, 30, false, true);
 		group.groundTexture = pathTextureNatural;
 		group.markedAsReachable = true;
 		doodadGroups.Add (group);
 
-		rocks = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Vases/", new string [] {
+		models = Game.AssetLibrary.GetAllFromFolder ("Doodads/Deco/Stronghold/Vases/", new string [] {
 			"Vase1",
 			"Vase2",
 			"Vase3",
 			"Vase4"});
-		group = new DoodadGroup (rocks, MapBlockMaterial.Natural, DoodadCategory.Vase, true, 1, 1, 10, 3, 0.8f, 1.8f, true, true);
+		group = new DoodadGroup (models, MapBlockMaterial.Natural, DoodadCategory.Vase, true, 1, 1, 10, 3, 0.8f, 1.8f, true, true);
 		group.setTexturesToAvoid (new TerrainTexture [] { pathTextureNatural });
 		doodadGroups.Add (group);
 	}

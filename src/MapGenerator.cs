@@ -544,12 +544,12 @@
       {
           Debug.LogError ("GenerateTerrain exceeds maxLoops count!");
           
-          LevelSection maxLevel = sections [0];
+          LevelSection worstSection = sections [0];
           for (int i = 0; i < sections.Length; i++)
           {
-              if (sections [i].reports.Count > maxLevel.reports.Count)
+              if (sections [i].reports.Count > worstSection.reports.Count)
               {
-                  maxLevel = sections [i];
+                  worstSection = sections [i];
               }
           }
 
@@ -558,9 +558,9 @@
           List<MapBlockTemplate> leftBlocks = new List<MapBlockTemplate>();
           List<int> amounts = new List<int> ();
 
-          for (int i = 0; i < maxLevel.reports.Count; i++)
+          for (int i = 0; i < worstSection.reports.Count; i++)
           {
-              var report = maxLevel.reports [i];
+              var report = worstSection.reports [i];
               blocksLeft += report.blocksLeft.Count;
 
               for (int j = 0; j < report.blocksLeft.Count; j++)
@@ -575,31 +575,31 @@
               }
           }
 
-          int maxAmount = 0;
+          int maxIndex = 0;
           int maxValue = 0;
           for (int i = 0; i < amounts.Count; i++)
           {
               if (amounts [i] > maxValue)
               {
                   maxValue = amounts [i];
-                  maxAmount = i; 
+                  maxIndex = i; 
               }
           }
 
-          MapBlockTemplate maxTemplate = leftBlocks [maxAmount];
-          float average = (float) blocksLeft / (float)maxLevel.reports.Count;
+          MapBlockTemplate maxTemplate = leftBlocks [maxIndex];
+          float average = (float) blocksLeft / (float)worstSection.reports.Count;
 
-          for (int i = 0; i < maxLevel.blockTemplates.Length; i++)
+          for (int i = 0; i < worstSection.blockTemplates.Length; i++)
           {
-              if (maxLevel.blockTemplates [i] == maxTemplate)
+              if (worstSection.blockTemplates [i] == maxTemplate)
               {
-                  maxAmount = i;
+                  maxIndex = i;
               }
           }
 
-          Debug.Log ("Responsible for the crash was the section with the id: " + maxLevel.id);
+          Debug.Log ("Responsible for the crash was the section with the id: " + worstSection.id);
           Debug.Log ("On a average could " + average + " block(s) not be build");
-          Debug.Log ("The most difficult block to build was the one with index: " + maxAmount);    
+          Debug.Log ("The most difficult block to build was the one with index: " + maxIndex);    
           Debug.Log ("w: " + (maxTemplate.width - 1) + " l: " + (maxTemplate.length - 1) + " maxChilds: " + maxTemplate.maxChilds);
           Debug.Log ("Try to change the size of this block or the size of his parent");
       }

@@ -48,10 +48,10 @@ public static class PerlinNoise
                 int k1 = (k0 + period) % height;
                 float fk = (j - k0) * freq;
 
-                float bry_up = InterpolateCosine(baseNoise[l0, k0], baseNoise[l1, k0], fl, ignoreMinusOne);
-                float bry_do = InterpolateCosine(baseNoise[l0, k1], baseNoise[l1, k1], fl, ignoreMinusOne);
+                float top = InterpolateCosine(baseNoise[l0, k0], baseNoise[l1, k0], fl, ignoreMinusOne);
+                float bottom = InterpolateCosine(baseNoise[l0, k1], baseNoise[l1, k1], fl, ignoreMinusOne);
 
-                smoothNoise[i, j] = InterpolateCosine(bry_up, bry_do, fk, ignoreMinusOne);
+                smoothNoise[i, j] = InterpolateCosine(top, bottom, fk, ignoreMinusOne);
             }
         }
 
