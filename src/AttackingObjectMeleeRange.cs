@@ -109,8 +109,7 @@ public class AttackingObjectMeleeRange : AttackingObject
             // Projectile damage is the flat projectileDamage with no life steal or crits.
             DamageEntity damage = new DamageEntity(projectileDamage, 0, 0, 0);
             
-            var targetTrans = target.trans;
-            var targetPos = targetTrans.position;
+            var targetPos = target.trans.position;
             // Aims 1 unit above the target's pivot.
             targetPos.y += 1;
 

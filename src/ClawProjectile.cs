@@ -28,8 +28,7 @@ public class ClawProjectile : Projectile
 		
 		Vector3 vecToTarget = (targetPos - trans.position).normalized;
 		
-		Quaternion rota = Quaternion.LookRotation(vecToTarget);
-		trans.rotation = rota;
+		trans.rotation = Quaternion.LookRotation(vecToTarget);
 		
 		Vector3 tmpAngle = trans.localEulerAngles;
 		// The model's forward is its negative up axis, so this -90 on X is undone by +90 before

@@ -429,9 +429,7 @@ public class DoodadGenerator
 		}
 
 		DoodadTile center = DoodadManager.Instance.DoodadMap[(int)tilePos.x, (int)tilePos.y];
-		var template = group.generateDoodadTemplate(center);
-
-		return template;
+		return group.generateDoodadTemplate(center);
 	}
 
 	#endregion

@@ -97,8 +97,7 @@ public class Inventory : IEnumerable<InventoryItem>
 
     public void AddInventory(Inventory otherInventory)
     {
-        List<InventoryItem> tmpItems = otherInventory.CollectAll();
-        Add(tmpItems);
+        Add(otherInventory.CollectAll());
     }
 
     public void Add(IEnumerable<InventoryItem> newItems)

@@ -56,8 +56,7 @@ public class LanguageSelector : MonoBehaviour {
         Main.XPath.GoToNext("menu", "options");
         // The apply label is always read in English, while the can't-apply notice uses the
         // selected language.
-        string lng = "en";
-        languageApplyLabel.text = Main.XPath.GetLang("LanguageApply", lng);
+        languageApplyLabel.text = Main.XPath.GetLang("LanguageApply", "en");
         languageCurrentLabel.text = Props.LANGUAGES_DESCR[currentLangIndex];
         languageCantApply.text = Main.XPath.GetLang("LanguageCantApply", Props.LANGUAGES[currentLangIndex]);
     }

@@ -205,9 +205,7 @@ public class LevelBuilder
 
             //combine steps + sub processes
             //+waitFrames for making the loading bar look better
-            float process = (levelProcessingStep + doodadProcess * doodadProcessScale + waitFrames) / (maxProcessingSteps+doodadProcessScale+waitFramesUntilStart);
-
-            return process;
+            return (levelProcessingStep + doodadProcess * doodadProcessScale + waitFrames) / (maxProcessingSteps+doodadProcessScale+waitFramesUntilStart);
         }
     }
 

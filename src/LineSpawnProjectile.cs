@@ -103,8 +103,7 @@ public class LineSpawnProjectile : Projectile
 		// Center of the path: the distance covered in half of maxLifeTime, assuming constant
 		// speed.
 		Vector3 moveMent = direction * speed * (maxLifeTime * 0.5f);
-		Vector3 newPosition = curPostion + moveMent;
-		return newPosition;
+		return curPostion + moveMent;
 	}
 	
 	private void PlayEffectLoopSound() {

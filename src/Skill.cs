@@ -171,8 +171,7 @@ public class Skill : Writable, IViewable
     {
         get
         {
-            bool result = Main.SkillManager.MatchRequiredSkills(Props.SKILL_PROPS[index].reqSkills, Props.SKILL_PROPS[index].matchAll);
-            return result;
+            return Main.SkillManager.MatchRequiredSkills(Props.SKILL_PROPS[index].reqSkills, Props.SKILL_PROPS[index].matchAll);
         }
     }
 

@@ -98,8 +98,7 @@ public class UnitManager
         gObject.transform.parent = EnemyLayer;
 
         // This is null when the prefab lacks T. The instance is still created in the scene.
-        T elem = gObject.GetComponent<T>();
-        return elem;
+        return gObject.GetComponent<T>();
     }
 
     public Enemy SpawnEnemy(GameObject prefab, Vector3 position)
@@ -355,8 +354,7 @@ public class UnitManager
     public Attackable getNearestAttackableInArea(GameObject origin, float range)
     {
         List<Attackable> attackableInRange = getAllAttackablesInArea(origin, range);
-        Attackable attackable = GetNearestAttackable(origin, attackableInRange);
-        return attackable;
+        return GetNearestAttackable(origin, attackableInRange);
     }
 
     public Attackable GetAttackableInDirection(GameObject origin, float originRot, float maxRange)
@@ -376,8 +374,7 @@ public class UnitManager
     {
         List<Attackable> attackableInRange = getAllAttackablesInArea(origin, maxRange);
         List<Attackable> attackableInSection = FilterToSection(attackableInRange, origin, originRot, rangeInDegrees);
-        Attackable attackable = GetNearestAttackable(origin, attackableInSection);
-        return attackable;
+        return GetNearestAttackable(origin, attackableInSection);
     }
 
     public bool IsInRangeAndDirection(GameObject origin, GameObject toProof, float originRot, float maxRange, float rangeInDegrees)

@@ -101,8 +101,7 @@ public class WeaponManager : Writable,IViewable {
 
   public Weapon GetWeapon(string id){
     // Returns null when no weapon has this id.
-    Weapon weapon = weapons.Find(x=>x.Id == id);
-    return weapon;
+    return weapons.Find(x=>x.Id == id);
   }
 
   public void View(){
