@@ -166,7 +166,7 @@ public class LevelBuilder
                 if (!level.isEndBossLevel && level.chestSection != null) {
                     SpawnChest(level);
                 }
-                if (levelId == 0) {
+                if (levelId == Props.LEVEL_TUTORIAL) {
                     SpawnTutorialJoystickZone();
                 }
                 break;
@@ -205,9 +205,7 @@ public class LevelBuilder
 
             //combine steps + sub processes
             //+waitFrames for making the loading bar look better
-            float process = (levelProcessingStep + doodadProcess * doodadProcessScale + waitFrames) / (float)(maxProcessingSteps+doodadProcessScale+waitFramesUntilStart);
-
-            return process;
+            return (levelProcessingStep + doodadProcess * doodadProcessScale + waitFrames) / (maxProcessingSteps+doodadProcessScale+waitFramesUntilStart);
         }
     }
 
