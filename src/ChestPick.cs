@@ -51,7 +51,7 @@ public class ChestPick : MonoBehaviour
 	private void Start()
 	{
 		// The tutorial runs only after level 0 and only until it has once been completed.
-		tutorialMode = (Main.PlayerStats.LastPlayedLevel == 0 && !Main.PlayerStats.chestTutorialCompleted);
+		tutorialMode = (Main.PlayerStats.LastPlayedLevel == Props.LEVEL_TUTORIAL && !Main.PlayerStats.chestTutorialCompleted);
 
 		//init chestpick items
 		InitSetItems();

@@ -59,7 +59,7 @@ public class GameplayCam : MonoBehaviour {
         }
         // Snow and a nearer fog start apply only to level 11. The fog change comes after
         // ApplyCameraPreset has set the fog start.
-        if (Game.LevelId != 11) {
+        if (Game.LevelId != Props.LEVEL_ACT4_ICYABYSS) {
             DestroyImmediate(EffectSnow);
         }
         else {
@@ -224,7 +224,7 @@ public class GameplayCam : MonoBehaviour {
     /// Used at the beginning of a level.
     /// </summary>
     public void CutsceneIntro() {
-        if (Game.LevelId != 13) {   // Bomber fight (custom Intro)
+        if (Game.LevelId != Props.LEVEL_ACT4_BOSS) {   // Bomber fight (custom Intro)
             CutsceneGameControl();
         } else {
             isInCutscene = true;

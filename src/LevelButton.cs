@@ -62,7 +62,7 @@ public class LevelButton : MonoBehaviour {
 		bool levelUnlocked = (levelId>0? Main.PlayerStats.VictoriesPerLevel[levelId-1] >= Props.LEVELWINS[levelId-1] : true);
 		// Only these act-opening levels can also be gated by rune fragments; levelId indexes
 		// LEVELRUNES_NEEDED directly.
-		bool missingRunes = (levelId == 1 || levelId == 4 || levelId == 7 || levelId == 10 || levelId == 13) && Main.PlayerStats.RuneFragments < Props.LEVELRUNES_NEEDED[levelId];
+		bool missingRunes = (levelId == Props.LEVEL_LEGEND || levelId == Props.LEVEL_ACT1_BOSS || levelId == Props.LEVEL_ACT2_BOSS || levelId == Props.LEVEL_ACT3_BOSS || levelId == Props.LEVEL_ACT4_BOSS) && Main.PlayerStats.RuneFragments < Props.LEVELRUNES_NEEDED[levelId];
 
 
 		NGUITools.SetActive(description, !isProgress || !levelUnlocked);

@@ -32,7 +32,7 @@ public class LevelManager
         // Saved before the death cutscene so the loss is stored even if the game quits during it.
         Main.SaveGame.Save();
 
-        if (Game.LevelId == 0)
+        if (Game.LevelId == Props.LEVEL_TUTORIAL)
         {
             CheckpointLogger.OnDeathTutorial();
         }
@@ -65,10 +65,10 @@ public class LevelManager
     {
         switch (Game.LevelId)
         {
-            case 4:
-            case 7:
-            case 10:
-            case 13:
+            case Props.LEVEL_ACT1_BOSS:
+            case Props.LEVEL_ACT2_BOSS:
+            case Props.LEVEL_ACT3_BOSS:
+            case Props.LEVEL_ACT4_BOSS:
                 var minibosses = GameObject.FindObjectsOfType<Enemy>();
                 foreach (Enemy miniboss in minibosses)
                 {
@@ -128,20 +128,20 @@ public class LevelManager
 
         switch (Game.LevelId)
         {
-            case 4:
+            case Props.LEVEL_ACT1_BOSS:
                 Game.GameplayCam.PlayCutsceneBossDefeat(null);
                 Main.AchievementManager.AddValue("bossI", 1);
                 break;
-            case 7:
+            case Props.LEVEL_ACT2_BOSS:
                 Game.GameplayCam.PlayCutsceneBossDefeat(GameObject.FindObjectOfType<CutsceneActII_Outro>());
                 Main.AchievementManager.AddValue("bossII", 1);
                 break;
-            case 10:
+            case Props.LEVEL_ACT3_BOSS:
                 Game.GameplayCam.PlayCutsceneBossDefeat(null);
                 Main.AchievementManager.AddValue("bossIII", 1);
                 break;
             // This boss plays no cutscene here; its end runs through QuestComplete.
-            case 13:
+            case Props.LEVEL_ACT4_BOSS:
                 Main.AchievementManager.AddValue("bossIV", 1);
                 break;
         }
@@ -170,7 +170,7 @@ public class LevelManager
         Main.GlobalStatistic.Add(Game.Statistic, true);
 
         //**CHECKPOINTS****************************************
-        if (Game.LevelId == 0)
+        if (Game.LevelId == Props.LEVEL_TUTORIAL)
         {
             CheckpointLogger.OnFinishTutorial();
         }

@@ -235,7 +235,7 @@ public class TerrainBuilder {
     }
 
 	void Build() {
-		if(Main.ScreenManager.SelectedLevel == 13) { //tower of terror
+		if(Main.ScreenManager.SelectedLevel == Props.LEVEL_ACT4_BOSS) { //tower of terror
 			Debug.Log( "HACKED FOR TOWER OF TERROR" );
 		}
 
@@ -303,7 +303,7 @@ public class TerrainBuilder {
 				if ( isGroundMesh || isDeepMesh ) {
 					// Level 13 gets no flat or deep quads. Its models are still instantiated but
 					// hidden, so only their colliders remain.
-					if(Main.ScreenManager.SelectedLevel != 13) {
+					if(Main.ScreenManager.SelectedLevel != Props.LEVEL_ACT4_BOSS) {
 						Vector2[] sourceUvs;
 						sourceUvs = new Vector2[4];
 						sourceUvs[0] = new Vector2( 0.0f, 0.0f );
@@ -326,7 +326,7 @@ public class TerrainBuilder {
 						if ( isGroundMesh ) {
 							meshList[meshListY, meshListX].AddQuad( tileNodes, uvLayers.layers );
 						} else if ( isDeepMesh ) {
-							if (Main.ScreenManager.SelectedLevel != 13) {
+							if (Main.ScreenManager.SelectedLevel != Props.LEVEL_ACT4_BOSS) {
 								// Deep quads sit 10 units below the node heights.
 								meshList[meshListY, meshListX].AddQuad( tileNodes, uvLayers.layers, new Vector3( 0.0f, -10.0f, 0.0f ) );
 							}
@@ -342,7 +342,7 @@ public class TerrainBuilder {
 						GameObject terrainTileGo = MonoBehaviour.Instantiate( terrainObject.gameObject, terrainBase + new Vector3( x * tileSize, 0.0f, y * tileSize ),
 																						Quaternion.Euler( 270.0f, terrainObject.rotation * 90.0f, 0.0f ) ) as GameObject;
 
-						if(Main.ScreenManager.SelectedLevel == 13) {
+						if(Main.ScreenManager.SelectedLevel == Props.LEVEL_ACT4_BOSS) {
 							terrainTileGo.GetComponent<MeshRenderer>().enabled = false;
 						}
 					
@@ -462,7 +462,7 @@ public class TerrainBuilder {
 
 								break;
 						}
-					} else if ( Main.ScreenManager.SelectedLevel != 13 ) {
+					} else if ( Main.ScreenManager.SelectedLevel != Props.LEVEL_ACT4_BOSS ) {
 						// no model for this tile, fill it with a flat quad
 						Vector2[] sourceUvs = new Vector2[4];
 						sourceUvs[0] = new Vector2( 0.0f, 0.0f );
