@@ -219,7 +219,7 @@ public class DropManager : MonoBehaviour
 
 	public GameObject DropOjectAtWithOffset(GameObject drop, GameObject target, float offset)
 	{
-		GameObject newObject = Object.Instantiate(drop) as GameObject;
+		GameObject newObject = Object.Instantiate(drop);
 		newObject.transform.position = GeneralHelper.GetRandomPosAroundCenter(target.transform.position, offset);
 		newObject.transform.parent = dropParent.transform;
 		return newObject;
@@ -414,7 +414,7 @@ public class DropManager : MonoBehaviour
 
 	private GameObject DropOjectAt(GameObject drop, GameObject target)
 	{
-		GameObject newObject = Object.Instantiate(drop) as GameObject;
+		GameObject newObject = Object.Instantiate(drop);
 		newObject.transform.position = target.transform.position;
 		newObject.transform.parent = dropParent.transform;
 		return newObject;

@@ -68,7 +68,7 @@ public abstract class LevelForestBase : LevelAbstract
 
 	protected override void setupLiquid()
 	{
-		this.liquidPrefab = (Game.AssetLibrary.Get("Doodads/Deco/Forest/Water", "Models/") as GameObject);
+		this.liquidPrefab = Game.AssetLibrary.Get("Doodads/Deco/Forest/Water", "Models/");
 		// A chance of 1 means water is spawned wherever the level allows it.
 		this.liquidSpawnChance = 1f;
 	}

@@ -74,7 +74,7 @@ public abstract class Projectile : PooledObject
     private void OnTriggerEnter(Collider other)
     {
         if (!isActivated) return;
-        Attackable a = ((GameObject)other.gameObject).GetComponent("Attackable") as Attackable;
+        Attackable a = other.gameObject.GetComponent("Attackable") as Attackable;
         // Hits need target set by initTarget; otherwise triggers are ignored.
         if (target != null && a != null && isValidTarget(a))
         {
