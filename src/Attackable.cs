@@ -288,8 +288,7 @@ public class Attackable : MonoBehaviour
 
     protected virtual bool shouldGoToHit()
     {
-        bool should = UnityEngine.Random.Range(0f, 1f) < this.chanceForHitAni;
-        return should;
+        return UnityEngine.Random.Range(0f, 1f) < this.chanceForHitAni;
     }
 
     private bool isFrozen

@@ -191,8 +191,7 @@ public class BossBehaviour : EnemyBehaviour
 
 	private bool ConditionForHello(StateBridge bridge)
 	{
-		bool result = Vector3.Distance(base.transform.position, playerTransform.position) < startDistance;
-		return result;
+		return Vector3.Distance(base.transform.position, playerTransform.position) < startDistance;
 	}
 
 	private bool ConditionForIdleFromHello(StateBridge bridge)
@@ -204,9 +203,7 @@ public class BossBehaviour : EnemyBehaviour
 	{
 		base.enterDeath();
 		killAllMinions();
-		ShamanBossProjectile[] array = FindObjectsOfType<ShamanBossProjectile>();
-		ShamanBossProjectile[] array2 = array;
-		foreach (ShamanBossProjectile shamanBossProjectile in array2)
+		foreach (ShamanBossProjectile shamanBossProjectile in FindObjectsOfType<ShamanBossProjectile>())
 		{
 			shamanBossProjectile.Deactivate();
 		}

@@ -182,9 +182,7 @@ public class BossSatyrBehaviour : EnemyBehaviour {
 
 	private bool ConditionForHello (StateBridge bridge)
 	{
-		bool cond = Vector3.Distance( transform.position, playerTransform.position ) < startDistance;
-
-		return cond;
+		return Vector3.Distance( transform.position, playerTransform.position ) < startDistance;
 	}
 
 	

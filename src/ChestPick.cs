@@ -274,10 +274,9 @@ public class ChestPick : MonoBehaviour
 	{
 		int minimumNumberOfPicks = 3;
 		int maximumNumberOfPicks = 5;
-		float temp = Random.value;
 		// 1 minus the root of a uniform value favours small results, so picks lean toward the
 		// lower bound; the count is clamped to 3 to 5.
-		float rnd = 1f - Mathf.Sqrt (temp);
+		float rnd = 1f - Mathf.Sqrt (Random.value);
 		
 		int numberOfPicks = Mathf.RoundToInt(Mathf.Clamp(Mathf.Lerp(2 + Main.CharacterStatsManager.ItemChance, maximumNumberOfPicks, rnd), minimumNumberOfPicks, maximumNumberOfPicks));
 		

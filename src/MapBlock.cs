@@ -214,8 +214,7 @@ public class MapBlock {
                     break;
             }
         }
-        MapBlock b = new MapBlock(newRect, template, new int[] { 0, 1, 2, 3 }, this, connector);
-        return b;
+        return new MapBlock(newRect, template, new int[] { 0, 1, 2, 3 }, this, connector);
     }
 
     public void AddChild(MapBlock child) {
@@ -636,8 +635,7 @@ public class MapBlock {
     }
 
     private int GetCounterConnector(int c) {
-        int cnt = (c + 2) % 4;
-        return cnt;
+        return (c + 2) % 4;
     }
 
     public Vector2 GridCenter {

@@ -314,8 +314,7 @@ public class PlayerSpells : MonoBehaviour
 		buff = collectableBuff;
 		// Part of the duration is fixed and the rest scales with upgrades. With duration 10, share
 		// 0.4 and level 1 of 2: 10*0.6 + 10*0.4*1/2 = 8.
-		float num = Props.SPELL_BUFF_DURATION * (1f - Props.SPELL_BUFF_DURATION_THROUGH_UPGRADES) + Props.SPELL_BUFF_DURATION * Props.SPELL_BUFF_DURATION_THROUGH_UPGRADES * (float)Skill.UpgradeLevel / (float)Skill.MaxUpgradeLevel;
-		buff.maxLifeTime = num;
+		buff.maxLifeTime = Props.SPELL_BUFF_DURATION * (1f - Props.SPELL_BUFF_DURATION_THROUGH_UPGRADES) + Props.SPELL_BUFF_DURATION * Props.SPELL_BUFF_DURATION_THROUGH_UPGRADES * (float)Skill.UpgradeLevel / (float)Skill.MaxUpgradeLevel;
 	}
 
 	private void TriggerFireWall()
