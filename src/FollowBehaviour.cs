@@ -118,37 +118,37 @@ public class FollowBehaviour : UnitBehaviour {
 		bridgeToPath2.Conditions += ConditionForPath;
 		stateMachine.AddBridge(bridgeToPath2);
 		
-		StateBridge bridgeToWait2 = new StateBridge(direct, back, false);
-		bridgeToWait2.Conditions += ConditionForBack;
-		stateMachine.AddBridge(bridgeToWait2);
+		StateBridge bridgeDirectToBack = new StateBridge(direct, back, false);
+		bridgeDirectToBack.Conditions += ConditionForBack;
+		stateMachine.AddBridge(bridgeDirectToBack);
 		
-		StateBridge bridgeToWait3 = new StateBridge(path, none, false);
-		bridgeToWait3.Conditions += ConditionForNone;
-		stateMachine.AddBridge(bridgeToWait3);
+		StateBridge bridgePathToNone = new StateBridge(path, none, false);
+		bridgePathToNone.Conditions += ConditionForNone;
+		stateMachine.AddBridge(bridgePathToNone);
 		
 		StateBridge bridgeToDirect2 = new StateBridge(lastPos, direct, false);
 		bridgeToDirect2.Conditions += ConditionForDirect;
 		stateMachine.AddBridge(bridgeToDirect2);
 		
-		StateBridge bridgeToWait4 = new StateBridge(lastPos, none, false);
-		bridgeToWait4.Conditions += ConditionForNoneFromLastPos;
-		stateMachine.AddBridge(bridgeToWait4);
+		StateBridge bridgeLastPosToNone = new StateBridge(lastPos, none, false);
+		bridgeLastPosToNone.Conditions += ConditionForNoneFromLastPos;
+		stateMachine.AddBridge(bridgeLastPosToNone);
 		
 		StateBridge bridgeToPath3 = new StateBridge(lastPos, path, false);
 		bridgeToPath3.Conditions += ConditionForPath;
 		stateMachine.AddBridge(bridgeToPath3);
 		
-		StateBridge bridgeToWait5 = new StateBridge(lastPos, back, false);
-		bridgeToWait5.Conditions += ConditionForBack;
-		stateMachine.AddBridge(bridgeToWait5);
+		StateBridge bridgeLastPosToBack = new StateBridge(lastPos, back, false);
+		bridgeLastPosToBack.Conditions += ConditionForBack;
+		stateMachine.AddBridge(bridgeLastPosToBack);
 		
 		StateBridge bridgeToDirect3 = new StateBridge(path, direct, false);
 		bridgeToDirect3.Conditions += ConditionForDirect;
 		stateMachine.AddBridge(bridgeToDirect3);
 		
-		StateBridge bridgeToWait6 = new StateBridge(path, back, false);
-		bridgeToWait6.Conditions += ConditionForBack;
-		stateMachine.AddBridge(bridgeToWait6);
+		StateBridge bridgePathToBack = new StateBridge(path, back, false);
+		bridgePathToBack.Conditions += ConditionForBack;
+		stateMachine.AddBridge(bridgePathToBack);
 		
 		StateBridge bridgeToNone4 = new StateBridge(path, none, false);
 		bridgeToNone4.Conditions += ConditionForNone;
@@ -158,9 +158,9 @@ public class FollowBehaviour : UnitBehaviour {
 		bridgeToNone5.Conditions += ConditionForNoneFromBack;
 		stateMachine.AddBridge(bridgeToNone5);
 		
-		StateBridge bridgeToForceTarget3 = new StateBridge(forceTarget, none, false);
-		bridgeToForceTarget3.Conditions += ConditionForNoneFromForceTarget;
-		stateMachine.AddBridge(bridgeToForceTarget3);
+		StateBridge bridgeForceTargetToNone = new StateBridge(forceTarget, none, false);
+		bridgeForceTargetToNone.Conditions += ConditionForNoneFromForceTarget;
+		stateMachine.AddBridge(bridgeForceTargetToNone);
 		
 		
 		StateBridge bridgeToPanic = new StateBridge(direct, panic, false);

@@ -149,9 +149,9 @@ public class TowerBehaviour : UnitBehaviour
         idleAttackBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForAttack);
         this.stateMachine.AddBridge(idleAttackBridge);
 
-        var attackCooldownBridge = new StateBridge(cooldown, attack, false);
-        attackCooldownBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForAttack);
-        this.stateMachine.AddBridge(attackCooldownBridge);
+        var cooldownAttackBridge = new StateBridge(cooldown, attack, false);
+        cooldownAttackBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForAttack);
+        this.stateMachine.AddBridge(cooldownAttackBridge);
 
         var cooldownIdleBridge = new StateBridge(cooldown, idle, false);
         cooldownIdleBridge.Conditions += new StateBridge.ConditionDelegate(ConditionForIdle);
