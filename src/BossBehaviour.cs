@@ -270,9 +270,9 @@ public class BossBehaviour : EnemyBehaviour
 		if (!deathSequenceComplete && monoHolder.animatedObject.IsAnimationComplete("death"))
 		{
 			deathSequenceComplete = true;
-			GameObject gameObject = (GameObject)Instantiate(droppingObject, base.transform.position, Quaternion.identity);
-			ThrowTowardsPlayer throwTowardsPlayer = gameObject.AddComponent<ThrowTowardsPlayer>();
-			DroppingObject componentInChildren = gameObject.GetComponentInChildren<DroppingObject>();
+			GameObject drop = (GameObject)Instantiate(droppingObject, base.transform.position, Quaternion.identity);
+			ThrowTowardsPlayer throwTowardsPlayer = drop.AddComponent<ThrowTowardsPlayer>();
+			DroppingObject componentInChildren = drop.GetComponentInChildren<DroppingObject>();
 			throwTowardsPlayer.minDist = 3f;
 			throwTowardsPlayer.throwTime = (componentInChildren.throwDuration = 0.4f);
 		}

@@ -115,12 +115,12 @@ public class CageQuest : Quest
 			}
 		}
 
-        foreach (MobSpawner spawnedMob1 in this.spawners)
+        foreach (MobSpawner spawner in this.spawners)
 		{
-			bool attackableDead = spawnedMob1.GetComponent<Attackable>() != null && spawnedMob1.GetComponent<Attackable>().IsDead;
-			bool spawningFinished = spawnedMob1.SpawningFinished;
+			bool attackableDead = spawner.GetComponent<Attackable>() != null && spawner.GetComponent<Attackable>().IsDead;
+			bool spawningFinished = spawner.SpawningFinished;
 			
-			bool hasNoSpawnedMob = (spawnedMob1.SpawnedMobs.Exists( delegate(GameObject mob) {
+			bool hasNoSpawnedMob = (spawner.SpawnedMobs.Exists( delegate(GameObject mob) {
 				return mob.GetComponent<Attackable>() != null && !mob.GetComponent<Attackable>().IsDead;
 			})==false);
 			

@@ -11,14 +11,14 @@ public class CastedRocks : MonoBehaviour {
 
 
     MonoHolder monoHolder;
-    CastedRocksAnimationHandler aniHaniHandler;
+    CastedRocksAnimationHandler animationHandler;
     AudioHandler audioHandler;
     
     private void Start() {
         monoHolder = GetComponent<MonoHolder>();
-        aniHaniHandler = GetComponentInChildren<CastedRocksAnimationHandler>();
+        animationHandler = GetComponentInChildren<CastedRocksAnimationHandler>();
         // Subscribes once; HitGround runs every time the animation raises the event.
-        aniHaniHandler.OnHitGround += HitGround;
+        animationHandler.OnHitGround += HitGround;
         audioHandler = GetComponent<AudioHandler>();
         audioHandler.Play(SoundType.Enabled, true);
         

@@ -355,24 +355,24 @@ public class ChestPick : MonoBehaviour
 		GeneralHelper.Shuffle(pickTypes);
 		
 		//determine item, that should be locked
-		List<int> lockedIndexes = new List<int>();
+		List<int> lockCandidates = new List<int>();
 		for(int i = 0; i < 6; ++i)
 		{
 			if(pickTypes[i] == ChestPickItem.PickType.RuneFragment)
 			{
-				lockedIndexes.Add (i);
+				lockCandidates.Add (i);
 			}
 			if(pickTypes[i] == ChestPickItem.PickType.PreciousItem)
 			{
-				lockedIndexes.Add (i);
+				lockCandidates.Add (i);
 			}
 			if(pickTypes[i] == ChestPickItem.PickType.SetItem)
 			{
-				lockedIndexes.Add (i);
+				lockCandidates.Add (i);
 			}
 			if(pickTypes[i] == ChestPickItem.PickType.Skillpoints)
 			{
-				lockedIndexes.Add (i);
+				lockCandidates.Add (i);
 			}
 		}
 		
@@ -380,11 +380,11 @@ public class ChestPick : MonoBehaviour
 		int freeAccessCount = Main.PlayerStats.Keys > 1 ? 2 : 1;
 		int lockedCount = Random.Range(0, freeAccessCount+1); //on free accesses, we need at least one "free" item to avoid hassle
 		
-		lockedIndexes.Shuffle ();
+		lockCandidates.Shuffle ();
 		
-		for(int i = 0; i < lockedCount && i < lockedIndexes.Count; ++i)
+		for(int i = 0; i < lockedCount && i < lockCandidates.Count; ++i)
 		{
-			this.lockedIndexes.Add (lockedIndexes[i]);
+			this.lockedIndexes.Add (lockCandidates[i]);
 		}
 	}
 
@@ -502,7 +502,7 @@ public class ChestPick : MonoBehaviour
 	{
 		//apply calculated pickTypes to single ChestpickItems
 		string skillpointIcon;
-		int n_skillpointdescr = 0;
+		int skillpointCount = 0;
 		for(int i = 0; i < items.Length; ++i)
 		{
 			ChestPickItem item = items[i];
@@ -532,9 +532,9 @@ public class ChestPick : MonoBehaviour
 				break;
 				
 			case ChestPickItem.PickType.Skillpoints:
-				n_skillpointdescr = Random.value < 0.3f ? 3 : 1;
-				skillpointIcon = n_skillpointdescr > 2 ? "skillpoints_tome" : "skillpoints_scroll";
-				item.InitSkillPoints (n_skillpointdescr, skillpointIcon, IsLocked(i));
+				skillpointCount = Random.value < 0.3f ? 3 : 1;
+				skillpointIcon = skillpointCount > 2 ? "skillpoints_tome" : "skillpoints_scroll";
+				item.InitSkillPoints (skillpointCount, skillpointIcon, IsLocked(i));
 				break;
 				
 			case ChestPickItem.PickType.Gold:

@@ -312,12 +312,12 @@ public class DropManager : MonoBehaviour
 		for (int i = 0; i < containerCount; i++)
 		{
 			// Each bag is the average ±30%, so the sum only approximates totalAmount.
-			float percentOff = Random.Range(0.7f, 1.3f);
+			float spreadFactor = Random.Range(0.7f, 1.3f);
 
-			float amountTilNow = average * percentOff;
-			int roundAmountTilNow = Mathf.RoundToInt(amountTilNow);
+			float bagAmount = average * spreadFactor;
+			int roundedBagAmount = Mathf.RoundToInt(bagAmount);
 
-			Gold gold = new Gold(roundAmountTilNow, goldDropPrefabPath);
+			Gold gold = new Gold(roundedBagAmount, goldDropPrefabPath);
 			items.Add(gold);
 		}
 
@@ -358,8 +358,8 @@ public class DropManager : MonoBehaviour
 			{
 				// Items are spread evenly, e.g. 10 units and 3 items gives spacing 3 and indices
 				// 1, 4, 7.
-				int linear = Mathf.FloorToInt(containerList.Count / items.Count); //The spacing in the list
-				int initialIndex = Mathf.FloorToInt(linear / 2); //Inital start offset for the items
+				int spacing = Mathf.FloorToInt(containerList.Count / items.Count); //The spacing in the list
+				int initialIndex = Mathf.FloorToInt(spacing / 2); //Inital start offset for the items
 				List<IInventoryOwner> lastPlaced = new List<IInventoryOwner>(); //List of used. Need for removal
 
 				while (items.Count > 0)
@@ -369,7 +369,7 @@ public class DropManager : MonoBehaviour
 					owner.Inventory.Add(item);
 					lastPlaced.Add(owner);
 
-					initialIndex += linear;
+					initialIndex += spacing;
 				}
 
 				// Removal waits until after the loop so the indices stay valid while items are

@@ -175,9 +175,9 @@ public class GameplayCam : MonoBehaviour {
     }
     public void ZoomOut(float fromZ, float toZ){
        zoomType = ZoomType.ZoomOut;
-        Vector3 newCamHolderPos = camDistanceTransform.localPosition;
-        newCamHolderPos.z = fromZ;
-        camDistanceTransform.localPosition = newCamHolderPos;
+        Vector3 newCamDistancePos = camDistanceTransform.localPosition;
+        newCamDistancePos.z = fromZ;
+        camDistanceTransform.localPosition = newCamDistancePos;
         zoomTo = new Vector3(presetPosition.x, presetPosition.y, toZ);
         zoom = true;
     }

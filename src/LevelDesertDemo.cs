@@ -296,7 +296,7 @@ prefabs = Game.AssetLibrary.GetAllFromFolder("Doodads/Deco/Desert/Rocks/",
 
         LevelSectionBuilder builder = new LevelSectionBuilder(startBlock);
 
-        // The shuffled areas list and the quest setup q are computed here, but the section order
+        // The shuffled areas list and questSetup are computed here, but the section order
         // below is fixed and uses neither of them.
         List<int> areas = new List<int>();
         areas.AddRange(new int[] { Area.WalledDeeps, Area.Platforms });
@@ -309,7 +309,7 @@ prefabs = Game.AssetLibrary.GetAllFromFolder("Doodads/Deco/Desert/Rocks/",
 
         LevelSection shrineSection = null;
 
-        LevelAbstract.QuestType[] q = GetQuestSetup(sectionCount);
+        LevelAbstract.QuestType[] questSetup = GetQuestSetup(sectionCount);
         
         // Templates are given in order deepsB, bossBlock, deepsA. shuffleTemplates is set to false
         // so the boss block stays in the middle.

@@ -318,15 +318,15 @@ public class MapBlock {
                 end -= Mathf.CeilToInt(resize);
             }
 
-            int height = (parentConnector == 0 ? (int)bounds.y : (int)bounds.yMax - 1); ;
+            int doorRow = (parentConnector == 0 ? (int)bounds.y : (int)bounds.yMax - 1); ;
 
             for (int x = start; x < end; x++) {
-                map[height, x].type = MapCellType.Reserved;
-                map[height, x].isProtected = true;
+                map[doorRow, x].type = MapCellType.Reserved;
+                map[doorRow, x].isProtected = true;
             }
             // (end - start) / 2 is integer division, so the door centre leans toward start on even
             // widths.
-            connectPos = new Vector2(Mathf.Floor(start + (end - start) / 2), height);
+            connectPos = new Vector2(Mathf.Floor(start + (end - start) / 2), doorRow);
         } else {
             int start = bounds.yMin < parent.bounds.yMin ? (int)parent.bounds.yMin : (int)bounds.yMin;
             int end = bounds.yMax > parent.bounds.yMax ? (int)parent.bounds.yMax : (int)bounds.yMax;
@@ -342,13 +342,13 @@ public class MapBlock {
             }
 
             // The door row is the block's own outermost column on the side facing the parent.
-            int width = (parentConnector == 1 ? (int)bounds.xMax - 1 : (int)bounds.x);
+            int doorColumn = (parentConnector == 1 ? (int)bounds.xMax - 1 : (int)bounds.x);
 
             for (int y = start; y < end; y++) {
-                map[y, width].type = MapCellType.Reserved;
-                map[y, width].isProtected = true;
+                map[y, doorColumn].type = MapCellType.Reserved;
+                map[y, doorColumn].isProtected = true;
             }
-            connectPos = new Vector2(width, Mathf.Floor(start + (end - start) / 2));
+            connectPos = new Vector2(doorColumn, Mathf.Floor(start + (end - start) / 2));
         }
     }
 
@@ -544,9 +544,9 @@ public class MapBlock {
         for (int i = 0; i < dirs.Length; i++) {
             Vector2 np = p + dirs[i];
             bool empty = map[(int)np.y, (int)np.x].type == MapCellType.Empty;
-            bool noMap = map[(int)np.y, (int)np.x].block == null;
+            bool noBlock = map[(int)np.y, (int)np.x].block == null;
             bool isMine = map[(int)np.y, (int)np.x].block == this;
-            bool isRelevant = (empty || noMap || isMine);
+            bool isRelevant = (empty || noBlock || isMine);
             if (!isRelevant) {
                 return false;
             }

@@ -99,24 +99,24 @@ public class MultiSpawnProjectile : Projectile
                     // objects and 15 degrees the yaw offsets are -30, -15, 0, 15 and 30.
                     target.eulerAngles = target.eulerAngles + new Vector3(0, i * offsetDeg - (objectsToSpawn - 1) * 0.5f * offsetDeg, 0);
 
-                    GameObject a = (GameObject)UnityEngine.Object.Instantiate(spawnedObject, trans.position, target);
+                    GameObject spawned = (GameObject)UnityEngine.Object.Instantiate(spawnedObject, trans.position, target);
 
-                    if (a.GetComponent<GroundEffect>() != null)
+                    if (spawned.GetComponent<GroundEffect>() != null)
                     {
-                        a.GetComponent<GroundEffect>().maxLifeTime = maxLifeTime;
+                        spawned.GetComponent<GroundEffect>().maxLifeTime = maxLifeTime;
                     }
 
                     // Buff values are only applied after setupObjects; objectBuff and objectValue
                     // keep their defaults here.
                     if (setup)
                     {
-                        SourceBuff sb = a.GetComponent<BuffableObject>().GetSourceBuff(objectBuff);
+                        SourceBuff sb = spawned.GetComponent<BuffableObject>().GetSourceBuff(objectBuff);
                         if (sb != null)
                         {
                             sb.value = objectValue;
                         }
                     }
-                    spawnedTrans[i] = a.transform;
+                    spawnedTrans[i] = spawned.transform;
 
                     // Pushes the new object out to the distance already covered, so it starts
                     // level with where the projectile would be.

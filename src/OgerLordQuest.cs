@@ -104,9 +104,9 @@ public class OgerLordQuest : MonoBehaviour {
 	}
 
 	void ThrowObjectTowardsPlayer(GameObject prefab) {
-		GameObject lifePotion = (GameObject)GameObject.Instantiate(prefab, triggerZone.transform.position, Quaternion.identity);
-		ThrowTowardsPlayer putTowardsPlayer = lifePotion.AddComponent<ThrowTowardsPlayer>();
-		DroppingObject droppingPotion = lifePotion.GetComponentInChildren<DroppingObject>();
+		GameObject potion = (GameObject)GameObject.Instantiate(prefab, triggerZone.transform.position, Quaternion.identity);
+		ThrowTowardsPlayer putTowardsPlayer = potion.AddComponent<ThrowTowardsPlayer>();
+		DroppingObject droppingPotion = potion.GetComponentInChildren<DroppingObject>();
 		
 		putTowardsPlayer.minDist = 2f;
 		

@@ -107,9 +107,8 @@ public class PathGenerator
     /// </summary>
     private void generatePathBetween(Vector2 p1, Vector2 p2)
     {
-        // The names are swapped: "height" is the x distance and "width" the y distance.
-        int height = (int)Mathf.Abs(p2.x - p1.x);
-        int width = (int)Mathf.Abs(p2.y - p1.y);
+        int stepsX = (int)Mathf.Abs(p2.x - p1.x);
+        int stepsY = (int)Mathf.Abs(p2.y - p1.y);
 
         int directionX = (int)Mathf.Sign(p2.x - p1.x);
         int directionY = (int)Mathf.Sign(p2.y - p1.y);
@@ -120,7 +119,7 @@ public class PathGenerator
 
         // width then height
 
-        for (int x = 0; x < height; x++)
+        for (int x = 0; x < stepsX; x++)
         {
             int currentPosX = (int)p1.x + (x * directionX);    //position step
             int currentPosY = (int)p1.y;
@@ -134,9 +133,9 @@ public class PathGenerator
 
         // This leg uses <= so that it includes p2 itself; the first leg stops one short to avoid
         // adding the corner twice.
-        for (int y = 0; y <= width; y++)
+        for (int y = 0; y <= stepsY; y++)
         {
-            int currentPosX = (int)p1.x + (height * directionX);    //last position of step
+            int currentPosX = (int)p1.x + (stepsX * directionX);    //last position of step
             int currentPosY = (int)p1.y + (y * directionY);
             currentNode = level.nodes[currentPosY, currentPosX];
 
@@ -148,7 +147,7 @@ public class PathGenerator
         }
         // height then width
 
-        for (int y = 0; y < width; y++)
+        for (int y = 0; y < stepsY; y++)
         {
             int currentPosX = (int)p1.x;
             int currentPosY = (int)p1.y + (y * directionY);    //last position of step
@@ -161,10 +160,10 @@ public class PathGenerator
 
         }
 
-        for (int x = 0; x <= height; x++)
+        for (int x = 0; x <= stepsX; x++)
         {
             int currentPosX = (int)p1.x + (x * directionX);    //last position of step
-            int currentPosY = (int)p1.y + (width * directionY);
+            int currentPosY = (int)p1.y + (stepsY * directionY);
             currentNode = level.nodes[currentPosY, currentPosX];
 
             if (isValidNodeType(currentNode))

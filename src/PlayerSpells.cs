@@ -325,7 +325,7 @@ public class PlayerSpells : MonoBehaviour
         float dmg = Props.SKILL_FIRE_WALL_DAMAGE + Props.SKILL_FIRE_WALL_DAMAGE / (float)this.Skill.MaxUpgradeLevel * (float)this.Skill.UpgradeLevel;
 
         //fire 3+2x = {3,5,7}
-        int n = 3 + (this.Skill.RankInt * 2);
+        int wallCount = 3 + (this.Skill.RankInt * 2);
 
 		Vector3 direction = monoHolder.movingObject.LookDirection;
 		Vector3 targetPosition = base.transform.position + direction * distFromPlayer;
@@ -333,7 +333,7 @@ public class PlayerSpells : MonoBehaviour
 		// The projectile itself carries zero damage; the real damage goes to the spawned wall
 		// objects.
 		DamageEntity damage = new DamageEntity(0f, 0f, 0f, 0f);
-		(projectile as WallSpawnProjectile).setupObjects(n, BuffType.FireWall, dmg);
+		(projectile as WallSpawnProjectile).setupObjects(wallCount, BuffType.FireWall, dmg);
 		projectile.initTarget(monoHolder.attackingObject, null, targetPosition, damage, 0f, 10f);
 		SoundManager.Instance.PlayClip(SoundEffectClip.EMBLEM_FIRE_FIREWALL, 0.8f);
 	}

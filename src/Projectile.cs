@@ -74,11 +74,11 @@ public abstract class Projectile : PooledObject
     private void OnTriggerEnter(Collider other)
     {
         if (!isActivated) return;
-        Attackable a = other.gameObject.GetComponent("Attackable") as Attackable;
+        Attackable attackable = other.gameObject.GetComponent("Attackable") as Attackable;
         // Hits need target set by initTarget; otherwise triggers are ignored.
-        if (target != null && a != null && isValidTarget(a))
+        if (target != null && attackable != null && isValidTarget(attackable))
         {
-            hitTarget(a);
+            hitTarget(attackable);
             HandleHitUnit();
         }
     }
@@ -93,11 +93,11 @@ public abstract class Projectile : PooledObject
         if ((target.gameObject == Game.UnitManager.Player.gameObject && Game.UnitManager.Player.CurrentState != ActionState.Attack) || target.gameObject != Game.UnitManager.Player.gameObject)
             target.hit(origin, report, false);
 
-        BuffableObject buffable1 = origin.GetComponent<BuffableObject>();
-        BuffableObject buffable2 = target.GetComponent<BuffableObject>();
-        if (buffable1 && buffable2)
+        BuffableObject originBuffable = origin.GetComponent<BuffableObject>();
+        BuffableObject targetBuffable = target.GetComponent<BuffableObject>();
+        if (originBuffable && targetBuffable)
         {
-            buffable1.CheckSourceBuffsByRangeAttack(buffable2);
+            originBuffable.CheckSourceBuffsByRangeAttack(targetBuffable);
         }
     }
 

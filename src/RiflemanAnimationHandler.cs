@@ -6,7 +6,7 @@ public class RiflemanAnimationHandler : AnimationHandler {
     private Light myLight;
 
     private const float lightDuration = 0.2f;
-    private float effectStartTime;
+    private float timeSinceShot;
     private bool shotEffectStarted;
 
     private void Start() {
@@ -26,12 +26,10 @@ public class RiflemanAnimationHandler : AnimationHandler {
 
     private void Update() {
         if (shotEffectStarted) {
-            // Despite its name, this field counts seconds since the shot and returns to zero when
-            // the flash ends.
-            effectStartTime += Time.deltaTime;
+            timeSinceShot += Time.deltaTime;
 
-            if (effectStartTime > lightDuration) {
-                effectStartTime = 0;
+            if (timeSinceShot > lightDuration) {
+                timeSinceShot = 0;
                 myLight.enabled = false;
                 shotEffectStarted = false;
                 system.enableEmission = false;

@@ -126,13 +126,13 @@ public class ShamanBossProjectile : Projectile
         AssignOpacity();
     }
 
-    private void UpdateDirection(float d)
+    private void UpdateDirection(float maxRadiansDelta)
     {
         Vector3 target = Game.UnitManager.Player.transform.position;
         target.y += 1; //to head level
 
         Vector3 newDir = (target - transform.position).normalized;
-        direction = Vector3.RotateTowards(direction, newDir, d, 0);
+        direction = Vector3.RotateTowards(direction, newDir, maxRadiansDelta, 0);
 
         Debug.DrawRay(transform.position, direction, Color.red);
     }

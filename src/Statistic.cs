@@ -242,13 +242,13 @@ public class Statistic : Writable {
     {
         get
         {
-            int totalScore = ScoreTotal;
+            int score = ScoreTotal;
             // One entry per remaining rune. runesLeft must be between 0 and
             // Props.SCORE_RUNES.Length, or this throws.
             ScoreResult[] retArray = new ScoreResult[runesLeft];
             for (int i = 0; i < runesLeft; i++)
             {
-                retArray[i] = new ScoreResult(totalScore >= Props.SCORE_RUNES[i], Props.SCORE_RUNES[i].ToString());
+                retArray[i] = new ScoreResult(score >= Props.SCORE_RUNES[i], Props.SCORE_RUNES[i].ToString());
             }
             return retArray;
         }

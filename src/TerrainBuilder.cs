@@ -18,8 +18,8 @@ public class TerrainBuilder {
 	public TerrainBuilder( LevelAbstract level ) {
 		this.level = level;
 
-		Material bossMap = Resources.Load( "Terrain/" + level.materialName ) as Material;
-		if ( bossMap == null ) {
+		Material terrainMaterial = Resources.Load( "Terrain/" + level.materialName ) as Material;
+		if ( terrainMaterial == null ) {
 			Debug.LogError( "Terrain-Material not found: " + level.materialName );
 			Debug.DebugBreak();
 		}
@@ -33,13 +33,13 @@ public class TerrainBuilder {
             AOBaker.Instance.InitAOMap( aoMap as Texture2D );
         }
 
-		this.material2Layer = new Material( bossMap );
+		this.material2Layer = new Material( terrainMaterial );
         if (Main.Options.qualitySetting != Options.Quality.Low)
         {
             material2Layer.shader = Resources.Load("Terrain/GroundShaderAO") as Shader;
             material2Layer.SetTexture("_AOBake", aoMap);
         }
-		this.material3Layer = new Material( bossMap );
+		this.material3Layer = new Material( terrainMaterial );
         if (Main.Options.qualitySetting != Options.Quality.Low)
         {
             material3Layer.shader = Resources.Load("Terrain/GroundShaderAO3Pass") as Shader;
@@ -920,9 +920,9 @@ public class TerrainBuilder {
 			}
 
 			if ( match ) {
-				int x = i / 4;
-				int y = i - x * 4;
-				return new Vector2( y, x );
+				int row = i / 4;
+				int column = i - row * 4;
+				return new Vector2( column, row );
 			}
 		}
 
