@@ -51,7 +51,7 @@ public class ChestPick : MonoBehaviour
 	private void Start()
 	{
 		// The tutorial runs only after level 0 and only until it has once been completed.
-		tutorialMode = (Main.PlayerStats.LastPlayedLevel == 0 && !Main.PlayerStats.chestTutorialCompleted);
+		tutorialMode = (Main.PlayerStats.LastPlayedLevel == Props.LEVEL_TUTORIAL && !Main.PlayerStats.chestTutorialCompleted);
 
 		//init chestpick items
 		InitSetItems();
@@ -274,10 +274,9 @@ public class ChestPick : MonoBehaviour
 	{
 		int minimumNumberOfPicks = 3;
 		int maximumNumberOfPicks = 5;
-		float temp = Random.value;
 		// 1 minus the root of a uniform value favours small results, so picks lean toward the
 		// lower bound; the count is clamped to 3 to 5.
-		float rnd = 1f - Mathf.Sqrt (temp);
+		float rnd = 1f - Mathf.Sqrt (Random.value);
 		
 		int numberOfPicks = Mathf.RoundToInt(Mathf.Clamp(Mathf.Lerp(2 + Main.CharacterStatsManager.ItemChance, maximumNumberOfPicks, rnd), minimumNumberOfPicks, maximumNumberOfPicks));
 		
@@ -356,24 +355,24 @@ public class ChestPick : MonoBehaviour
 		GeneralHelper.Shuffle(pickTypes);
 		
 		//determine item, that should be locked
-		List<int> lockedIndexes = new List<int>();
+		List<int> lockCandidates = new List<int>();
 		for(int i = 0; i < 6; ++i)
 		{
 			if(pickTypes[i] == ChestPickItem.PickType.RuneFragment)
 			{
-				lockedIndexes.Add (i);
+				lockCandidates.Add (i);
 			}
 			if(pickTypes[i] == ChestPickItem.PickType.PreciousItem)
 			{
-				lockedIndexes.Add (i);
+				lockCandidates.Add (i);
 			}
 			if(pickTypes[i] == ChestPickItem.PickType.SetItem)
 			{
-				lockedIndexes.Add (i);
+				lockCandidates.Add (i);
 			}
 			if(pickTypes[i] == ChestPickItem.PickType.Skillpoints)
 			{
-				lockedIndexes.Add (i);
+				lockCandidates.Add (i);
 			}
 		}
 		
@@ -381,11 +380,11 @@ public class ChestPick : MonoBehaviour
 		int freeAccessCount = Main.PlayerStats.Keys > 1 ? 2 : 1;
 		int lockedCount = Random.Range(0, freeAccessCount+1); //on free accesses, we need at least one "free" item to avoid hassle
 		
-		lockedIndexes.Shuffle ();
+		lockCandidates.Shuffle ();
 		
-		for(int i = 0; i < lockedCount && i < lockedIndexes.Count; ++i)
+		for(int i = 0; i < lockedCount && i < lockCandidates.Count; ++i)
 		{
-			this.lockedIndexes.Add (lockedIndexes[i]);
+			this.lockedIndexes.Add (lockCandidates[i]);
 		}
 	}
 
@@ -503,7 +502,7 @@ public class ChestPick : MonoBehaviour
 	{
 		//apply calculated pickTypes to single ChestpickItems
 		string skillpointIcon;
-		int n_skillpointdescr = 0;
+		int skillpointCount = 0;
 		for(int i = 0; i < items.Length; ++i)
 		{
 			ChestPickItem item = items[i];
@@ -533,9 +532,9 @@ public class ChestPick : MonoBehaviour
 				break;
 				
 			case ChestPickItem.PickType.Skillpoints:
-				n_skillpointdescr = Random.value < 0.3f ? 3 : 1;
-				skillpointIcon = n_skillpointdescr > 2 ? "skillpoints_tome" : "skillpoints_scroll";
-				item.InitSkillPoints (n_skillpointdescr, skillpointIcon, IsLocked(i));
+				skillpointCount = Random.value < 0.3f ? 3 : 1;
+				skillpointIcon = skillpointCount > 2 ? "skillpoints_tome" : "skillpoints_scroll";
+				item.InitSkillPoints (skillpointCount, skillpointIcon, IsLocked(i));
 				break;
 				
 			case ChestPickItem.PickType.Gold:
