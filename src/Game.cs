@@ -320,7 +320,7 @@ public class Game : MonoBehaviour {
 		}
 
 		// Checkpoints
-		if (levelId == 0)
+		if (levelId == Props.LEVEL_TUTORIAL)
 		{
 			CheckpointLogger.OnStartTutorial();
 		}

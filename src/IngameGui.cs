@@ -136,7 +136,7 @@ public class IngameGui : MonoBehaviour
         }
 
         // categorize what notification should be shown for not tutorial levels
-        isTutorialMode = Game.LevelId == 0;
+        isTutorialMode = Game.LevelId == Props.LEVEL_TUTORIAL;
         if (isTutorialMode)
         {
             tutorialController.StartTutorialLevel();

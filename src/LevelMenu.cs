@@ -340,7 +340,7 @@ public class LevelMenu : MonoBehaviour {
 		SoundManager.Instance.StopAll(1.0f);
 		Main.ScreenManager.SelectedLevel = levelId;
 		// Level 0 and Desert_Outskirts go through the story screen before play.
-		if((int)levelId == (int)Props.LV.Desert_Outskirts || (int)levelId == 0) {
+		if(levelId == (int)Props.LV.Desert_Outskirts || levelId == Props.LEVEL_TUTORIAL) {
 			Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Story);
 		} else {
 			Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Game);

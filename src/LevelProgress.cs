@@ -268,11 +268,11 @@ public class LevelProgress
         if (boss != null)
         {
             // These two boss levels report progress from their quest instead of the boss's life.
-            if (Game.LevelId == 10) // act IIIb boss
+            if (Game.LevelId == Props.LEVEL_ACT3_BOSS) // act IIIb boss
             {
                 Progress = GetProgressActIIIBoss();
             }
-            else if (Game.LevelId == 13) // act IV boss
+            else if (Game.LevelId == Props.LEVEL_ACT4_BOSS) // act IV boss
             {
                 Progress = GetProgressActIVBoss();
             }

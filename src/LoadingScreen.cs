@@ -21,13 +21,13 @@ public class LoadingScreen : MonoBehaviour {
 		string backgroundName="desert"; //desert
 		// Stages 0-4 desert, 5-7 forest, 8-10 stronghold, 11-13 ice; anything above 13 keeps the
 		// desert default.
-		if(Main.ScreenManager.SelectedLevel <= 4)
+		if(Main.ScreenManager.SelectedLevel <= Props.LEVEL_ACT1_BOSS)
 			backgroundName = "desert";
-		else if(Main.ScreenManager.SelectedLevel <= 7)
+		else if(Main.ScreenManager.SelectedLevel <= Props.LEVEL_ACT2_BOSS)
 			backgroundName = "forest";
-		else if(Main.ScreenManager.SelectedLevel <= 10)
+		else if(Main.ScreenManager.SelectedLevel <= Props.LEVEL_ACT3_BOSS)
 			backgroundName = "stronghold";
-		else if(Main.ScreenManager.SelectedLevel <= 13)
+		else if(Main.ScreenManager.SelectedLevel <= Props.LEVEL_ACT4_BOSS)
 			backgroundName = "ice";
 		
 		background.spriteName = "loading_"+backgroundName;	//display according background
@@ -57,9 +57,9 @@ public class LoadingScreen : MonoBehaviour {
 			
 			// Reset before GetLang so the path is not left at another screen's node.
 			Main.XPath.Reset();
-			if(selectedStage == 0)
+			if(selectedStage == Props.LEVEL_TUTORIAL)
 				labelLevelNum.text = Main.XPath.GetLang("menu/loadingscreen/Tutorial");
-			else if(selectedStage == 4 || selectedStage == 7 || selectedStage == 10 || selectedStage == 13 ) //BOSSLEVEL!
+			else if(selectedStage == Props.LEVEL_ACT1_BOSS || selectedStage == Props.LEVEL_ACT2_BOSS || selectedStage == Props.LEVEL_ACT3_BOSS || selectedStage == Props.LEVEL_ACT4_BOSS ) //BOSSLEVEL!
 				labelLevelNum.text = Main.XPath.GetLang("menu/loadingscreen/Bosslevel");
 		}
 	}

@@ -178,11 +178,11 @@ public class PlayerStats : Writable
 
 		// Special case for the tutorial:
 		bool unlockedNewLevel = false;
-		if (levelNum == 0) // Tutorial was won -> Skip Tutorial 2 and unlock 3
+		if (levelNum == Props.LEVEL_TUTORIAL) // Tutorial was won -> Skip Tutorial 2 and unlock 3
 		{
 			// Winning level 0 tries to unlock level 2 directly, so level 1 is never unlocked
 			// through this path.
-			unlockedNewLevel = UnlockNextLevel(2);
+			unlockedNewLevel = UnlockNextLevel(Props.LEVEL_ACT1_LEVEL1);
 		}
 		else // Normal win -> unlock next level
 		{
