@@ -134,33 +134,33 @@ public abstract class LevelAbstract
     {
         switch (levelNum)
         {
-            case 0:
+            case (int)Level.DesertTutorial:
                 return new LevelDesertTutorial();
-            case 2:
+            case (int)Level.DustyPaths:
                 return new LevelDesertDustyPaths();
-            case 3:
+            case (int)Level.DesertCastle:
                 return new LevelDesertCastle();
-            case 4:
+            case (int)Level.LibraryOfStones:
                 return new LevelDesertLibraryOfStones();
-            case 5:
+            case (int)Level.ForestOfThorns:
                 return new LevelForestOfThorns();
-            case 6:
+            case (int)Level.TempleInTheWoods:
                 return new LevelForestTempleInTheWoods();
-            case 7:
+            case (int)Level.TheMagicFountain:
                 return new LevelForestTheMagicFountain();
-            case 8:
+            case (int)Level.TheCaves:
                 return new LevelStrongholdTheCaves();
-            case 9:
+            case (int)Level.ForgottenStronghold:
                 return new LevelStrongholdForgottenStronghold();
-            case 10:
+            case (int)Level.SecretInTheDeep:
                 return new LevelStrongholdSecretInTheDeep();
-            case 11:
+            case (int)Level.IcyAbyss:
                 return new LevelIceworldIcyAbyss();
-            case 12:
+            case (int)Level.FrozenFortress:
                 return new LevelIceworldFrozenFortress();
-            case 13:
+            case (int)Level.TheLich:
                 return new LevelIceworldTheLich();
-            case 100:
+            case (int)Level.Arena:
                 return new LevelArena();
             default:
                 Debug.LogWarning("Unknown LevelID: " + levelNum);
