@@ -307,12 +307,12 @@ public class LevelForestOfThorns : LevelForestBase
 		int areaCount = 2;
 		List<int> randomAreas = this.GetRandomAreas(areaCount, new int[]
 		{
-			0,
-			0,
-			1,
-			1
+			Area.Wood,
+			Area.Wood,
+			Area.TreeIsle,
+			Area.TreeIsle
 		});
-		randomAreas.Add(3);
+		randomAreas.Add(Area.Boss);
 		// Range over ints excludes the upper bound, so the shrine goes into area 0 or 1 of this
 		// run, never the boss.
 		int shrineIndex = UnityEngine.Random.Range(0, areaCount);
@@ -327,7 +327,7 @@ public class LevelForestOfThorns : LevelForestBase
 			int area = randomAreas[i];
 			// Area id 0 is Wood and 1 is TreeIsle; the two branches share mob lists and differ
 			// only in block layout.
-			if (area == 0)
+			if (area == Area.Wood)
 			{
 				levelSectionBuilder.Add(new MapBlockTemplate[]
 				{
@@ -353,7 +353,7 @@ public class LevelForestOfThorns : LevelForestBase
 					})
 				});
 			}
-			else if (area == 1)
+			else if (area == Area.TreeIsle)
 			{
 				levelSectionBuilder.Add(new MapBlockTemplate[]
 				{

@@ -200,10 +200,10 @@ public class LevelStrongholdForgottenStronghold : LevelStrongholdBase
         // Two areas are picked from a pool of {Halls, Halls, Platforms, Platforms}; the boss value
         // 2 is appended so the loop never reaches it.
         var areaCount= 2;
-        var setups= GetRandomAreas(areaCount, new int[]{ 0, 0, 1, 1 });
+        var setups= GetRandomAreas(areaCount, new int[]{ (int)Area.Halls, (int)Area.Halls, (int)Area.Platforms, (int)Area.Platforms });
 
         // boss
-        setups.Add(2);
+        setups.Add((int)Area.Boss);
 
         // All three quest types register with a weight of 1; GetQuestSetup then picks one for each
         // area.
