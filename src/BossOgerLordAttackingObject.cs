@@ -55,7 +55,7 @@ public class BossOgerLordAttackingObject : AttackingObjectMeleeRange
                 pushBack(target);
             }
             // Shakes once per swing, even when nothing was hit.
-            Game.CameraShaker.Shake(0.065f, 0.007f);
+            Game.CameraShaker.Shake(CameraShaker.HIGH_INTENSITY, 0.007f);
         }
 
         // Rotation stays blocked until attackFinished clears it, so the boss cannot turn

@@ -90,7 +90,7 @@ public class HoverToAttackable : MonoBehaviour
         if (target != null)
         {
             buffableObj.CheckSourceBuffsByCollider(target);
-            Game.CameraShaker.Shake(0.04f, 0.007f);
+            Game.CameraShaker.Shake(CameraShaker.NORMAL_INTENSITY, 0.007f);
         }
 
         EndLife();

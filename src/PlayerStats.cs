@@ -34,8 +34,8 @@ public class PlayerStats : Writable
 	private const string KEY_DIFFICULTY_MODIFIER = "difficultyMod";
 	private const string KEY_DEBUG_LASTLEVELSEED = "DEBUG_LastLevelSeed";
 
-	private float damage = 50f;
-	private float health = 500f;
+	private float damage = Props.PLAYER_DAMAGE;
+	private float health = Props.PLAYER_HEALTH;
 
 	private int[] winsPerLevel = new int[14];
 
