@@ -36,7 +36,7 @@ public class FireBallProjectile : Projectile
 		if (this.process == 1f)
 		{
 			//spawn explosion
-			GameObject o = (GameObject) Instantiate(explosion);
+			GameObject o = Instantiate(explosion);
 			o.transform.position = trans.position;
 			//deactivate particle that should now be gone
 			IsActivated = false;

@@ -203,7 +203,7 @@ public class IngameGui : MonoBehaviour
 
     public void showPopup(TextPopup popup, Transform target, string text)
     {
-        TextPopup p = (TextPopup) Instantiate(popup);
+        TextPopup p = Instantiate(popup);
         p.transform.parent = transform;
 
         // mainCamera is set in StartUnit, so popups cannot be shown before it runs.

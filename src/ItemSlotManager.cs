@@ -34,7 +34,7 @@ public class ItemSlotManager : MonoBehaviour {
 	protected void CreateSlots(int num) {
 		ClearSlots();
 		for (int i = 0; i < num; i++) {
-			GameObject itemSlotObj = Instantiate(itemSlotTemplate) as GameObject;
+			GameObject itemSlotObj = Instantiate(itemSlotTemplate);
 			itemSlotObj.transform.parent = container;
 			itemSlotObj.transform.localScale = Vector3.one;
 			itemSlotObj.transform.localPosition = new Vector3(0, -1 * itemOffset * i);

@@ -130,7 +130,7 @@ public class LevelForestOfThorns : LevelForestBase
 		// used here.
 		allFromFolder = new GameObject[]
 		{
-			Game.AssetLibrary.Get(pathHouse, "Models/") as GameObject
+			Game.AssetLibrary.Get(pathHouse, "Models/")
 		};
 		doodadGroup = new DoodadGroup(allFromFolder, MapBlockMaterial.Natural, DoodadCategory.Forest_TrollHut, true, 4, 0, 2, 1, 5f, 30f, false, true);
 		this.doodadGroups.Add(doodadGroup);

@@ -131,7 +131,7 @@ public class LevelMenu : MonoBehaviour {
 		if(Main.PlayerStats.ActEnabled(curAct) && !Main.PlayerStats.ActUnlocked(curAct)) {
 			UIEnabled = false;
 			preselectedLevel = Main.PlayerStats.UnlockedLevel;
-		} else if(Main.ScreenManager.SelectedLevel == 0 && ((int)Main.PlayerStats.UnlockedLevel <= (int)Props.LV.Blob_Dungeon)) {
+		} else if(Main.ScreenManager.SelectedLevel == 0 && (Main.PlayerStats.UnlockedLevel <= (int)Props.LV.Blob_Dungeon)) {
 			preselectedLevel = Main.PlayerStats.UnlockedLevel;
 		} else {
 			preselectedLevel = Main.ScreenManager.SelectedLevel;

@@ -62,7 +62,7 @@ public class LightManager
         }
 
         GameObject prefab = Game.AssetLibrary.Get("Lights/" + lightName, "Models/");
-        globalLight = GameObject.Instantiate(prefab) as GameObject;
+        globalLight = GameObject.Instantiate(prefab);
         globalLight.transform.parent = Game.Instance.transform;
         globalLight.name = prefab.name;
         globalLightTweener = globalLight.AddComponent<LightTweener>();
@@ -77,7 +77,7 @@ public class LightManager
         }
 
         GameObject prefab = Game.AssetLibrary.Get("Lights/" + lightName, "Models/");
-        playerLight = GameObject.Instantiate(prefab) as GameObject;
+        playerLight = GameObject.Instantiate(prefab);
         // Parented to the player so it follows the hero; the prefab's world position is used as
         // the local offset.
         playerLight.transform.parent = Game.UnitManager.Player.transform;

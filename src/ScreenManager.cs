@@ -324,6 +324,6 @@ public class ScreenManager
     /// <returns>-1 for never time out, -2 for system settings.</returns>
     private int GetScreenTimeoutForCurrentLevel()
     {
-        return (int)SleepTimeout.NeverSleep;
+        return SleepTimeout.NeverSleep;
     }
 }
