@@ -255,8 +255,7 @@ public abstract class LevelAbstract
         {
             questSetups = new List<QuestSetup>();
         }
-        float c = chance;
-        questSetups.Add(new QuestSetup(type, c));
+        questSetups.Add(new QuestSetup(type, chance));
     }
 
     protected List<int> GetRandomAreas(int count, params int[] types){

@@ -83,8 +83,7 @@ public class OgreSlaveBehaviour : EnemyBehaviour
 
     private bool ConditionForBirth(StateBridge bridge)
     {
-        bool result = Vector3.Distance(monoHolder.trans.position, playerTransform.position) < startDistance;
-        return result;
+        return Vector3.Distance(monoHolder.trans.position, playerTransform.position) < startDistance;
     }
 
     private void enterBirth()

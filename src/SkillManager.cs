@@ -122,8 +122,7 @@ public class SkillManager : Writable, IViewable
 
     public Skill GetSkill(string id)
     {
-        Skill skill = skills.Find(x => x.Id == id);
-        return skill;
+        return skills.Find(x => x.Id == id);
     }
 
     public bool MatchRequiredSkills(Props.SkillReq[] reqSkills, bool matchAll)

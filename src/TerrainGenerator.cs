@@ -44,8 +44,7 @@ public class TerrainGenerator
 		this.texturemapNatural = GenerateTexturemap(level.naturalTextures);
 		this.texturemapManmade = GenerateTexturemap(level.manmadeTextures);
 		
-        TerrainNode[,] terrain = CreateTerrainNodes();
-        return terrain;
+        return CreateTerrainNodes();
     }
 
 	/// <summary>
