@@ -281,9 +281,9 @@ public class DoodadManager {
                         if (!neighbour.visited && neighbour.IsProtected) {
                             neighbour.visited = true;
 
-                            float increase = protectionFallPerTile * neighbours[j].magnitude;
+                            float decrease = protectionFallPerTile * neighbours[j].magnitude;
 
-                            float newProtection = actTile.Protection - increase;
+                            float newProtection = actTile.Protection - decrease;
                             if (newProtection < 0) {
                                 newProtection = 0;
                             }
@@ -426,16 +426,16 @@ public class DoodadManager {
     /// With a texture, each tile writes it into the map node at grid / resolution.
     /// </summary>
     public void BlockArea(Vector2 pos, int areaSize, TerrainTexture groundTexture = null) {
-        int height = (int)(pos.y + DoodadManager.resolution - 1);
-        int width = (int)(pos.x + DoodadManager.resolution - 1);
+        int centerY = (int)(pos.y + DoodadManager.resolution - 1);
+        int centerX = (int)(pos.x + DoodadManager.resolution - 1);
         areaSize--;
         int start = (int)Mathf.Floor(-areaSize / 2.0f);
         int end = (int)Mathf.Floor(areaSize / 2.0f);
         for (int i = start; i <= end; i++) {
             for (int j = start; j <= end; j++) {
-                doodadMap[width - i, height - j].blockAllDoodads = true;
+                doodadMap[centerX - i, centerY - j].blockAllDoodads = true;
                 if (groundTexture != null) {
-                    level.nodes[(height - j) / DoodadManager.resolution, (width - i) / DoodadManager.resolution].texture = groundTexture;
+                    level.nodes[(centerY - j) / DoodadManager.resolution, (centerX - i) / DoodadManager.resolution].texture = groundTexture;
                 }
             }
         }
@@ -517,12 +517,12 @@ public class DoodadManager {
     /// Tiles on Empty cells stay null in the snapshot.
     /// </summary>
     public void buildDataInfoMap() {
-        int height = doodadMap.GetLength(0);
-        int width = doodadMap.GetLength(1);
+        int width = doodadMap.GetLength(0);
+        int height = doodadMap.GetLength(1);
 
-        doodadInfoMap = new DoodadInfo[height, width];
-        for (int x = 0; x < height; x++) {
-            for (int y = 0; y < width; y++) {
+        doodadInfoMap = new DoodadInfo[width, height];
+        for (int x = 0; x < width; x++) {
+            for (int y = 0; y < height; y++) {
                 if (doodadMap[x, y].cell.type == MapCellType.Empty) {
                     continue;
                 }

@@ -259,11 +259,11 @@ public abstract class LevelAbstract
     }
 
     protected List<int> GetRandomAreas(int count, params int[] types){
-        List<int> types1 = new List<int>();
-        types1.AddRange(types);
-        GeneralHelper.Shuffle(types1);
-        types1 = types1.GetRange(0, count);
-        return types1;
+        List<int> areas = new List<int>();
+        areas.AddRange(types);
+        GeneralHelper.Shuffle(areas);
+        areas = areas.GetRange(0, count);
+        return areas;
     }
 
     protected QuestType[] GetQuestSetup(int numAreas)
@@ -280,9 +280,9 @@ public abstract class LevelAbstract
         {
             if (i == areaWithQuest)
             {
-                var type = questSetups[Random.Range(0, questSetups.Count)];
+                var setup = questSetups[Random.Range(0, questSetups.Count)];
                 
-                types.Add(type.questType);
+                types.Add(setup.questType);
             }
             else
             {

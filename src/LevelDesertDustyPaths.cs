@@ -280,7 +280,7 @@ prefabs = Game.AssetLibrary.GetAllFromFolder("Doodads/Deco/Desert/Rocks/",
 
         // The result lies in 0 to sectionCount-1, so exactly one of the loop sections gets the
         // boss block and the shrine. This keeps shrineSection non-null by line 643.
-        int generalShortcut = UnityEngine.Random.Range(0, sectionCount);
+        int shrineIndex = UnityEngine.Random.Range(0, sectionCount);
         LevelSection shrineSection = null;
 
         // One of each quest type is registered, presumably so GetQuestSetup can hand out a mix
@@ -288,7 +288,7 @@ prefabs = Game.AssetLibrary.GetAllFromFolder("Doodads/Deco/Desert/Rocks/",
         SetupQuest(LevelAbstract.QuestType.Key, 1);
         SetupQuest(LevelAbstract.QuestType.Lever, 1);
         SetupQuest(LevelAbstract.QuestType.None, 1);
-        LevelAbstract.QuestType[] q = GetQuestSetup(sectionCount);
+        LevelAbstract.QuestType[] questTypes = GetQuestSetup(sectionCount);
 
         for (int i = 0; i < sectionCount; i++)
         {
@@ -312,13 +312,13 @@ prefabs = Game.AssetLibrary.GetAllFromFolder("Doodads/Deco/Desert/Rocks/",
 
             // The boss block is appended into the area section just built, before any quest gate
             // section is added after it.
-            if (i == generalShortcut)
+            if (i == shrineIndex)
             {
                 builder.Last.Add(bossBlock);
                 shrineSection = builder.Last;
             }
 
-            switch (q[i])
+            switch (questTypes[i])
             {
                 // Key quest: a key carried by a snake mob is placed in the current area, then a
                 // gate section with a door is added. KeyQuest binds the key to that gate section.

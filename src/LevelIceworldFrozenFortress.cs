@@ -294,7 +294,7 @@ public class LevelIceworldFrozenFortress : LevelIceworldBase {
         // Quest kinds must be registered before GetQuestSetup draws one quest per area.
         SetupQuest(QuestType.Iceworld_Cage, 1);
         SetupQuest(QuestType.Key, 1);
-        QuestType[] quests = GetQuestSetup(totalAreas);
+        QuestType[] questTypes = GetQuestSetup(totalAreas);
         List<LevelSection> coinHeaps = new List<LevelSection>();
 
         for (int i = 0; i < totalAreas; i++) {
@@ -315,9 +315,9 @@ public class LevelIceworldFrozenFortress : LevelIceworldBase {
                     sectionBuilder.AddMob(mobT1_2, mobT1_2, mobT2_2, mobT2_2, mobT1_1);
                     break;
             }
-            // quests[i] pairs one quest with area i. Any quest type without its own case gets a
+            // questTypes[i] pairs one quest with area i. Any quest type without its own case gets a
             // plain gate.
-            switch (quests[i]) {
+            switch (questTypes[i]) {
                 case QuestType.Iceworld_Cage:
                     // The cage section keeps its template order, so the link block comes before
                     // the small connector.

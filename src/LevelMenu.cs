@@ -146,12 +146,12 @@ public class LevelMenu : MonoBehaviour {
 
 		prologueLabel.text = Main.XPath.GetLang("name");
 
-		System.Xml.XPath.XPathNodeIterator acts1Iterator = Main.XPath.Nav.Select("level");
+		System.Xml.XPath.XPathNodeIterator levelIterator = Main.XPath.Nav.Select("level");
 		// l is the global level id and runs on across all acts; k restarts per act as the index
 		// into that act's button array.
 		int k=0;
 		int l=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 
 			// Prologue levels always take a description, so they never show progress runes.
@@ -169,9 +169,9 @@ public class LevelMenu : MonoBehaviour {
 
 		act1Label.text = Main.XPath.GetLang("name");
 
-		acts1Iterator = Main.XPath.Nav.Select("level");
+		levelIterator = Main.XPath.Nav.Select("level");
 		k=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 			
 			if(itNav.Has("description")) {
@@ -195,9 +195,9 @@ public class LevelMenu : MonoBehaviour {
 
 		act2Label.text = Main.XPath.GetLang("name");
 
-		acts1Iterator = Main.XPath.Nav.Select("level");
+		levelIterator = Main.XPath.Nav.Select("level");
 		k=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 			
 			if(itNav.Has("description")) {
@@ -221,9 +221,9 @@ public class LevelMenu : MonoBehaviour {
 
 		act3Label.text = Main.XPath.GetLang("name");
 
-		acts1Iterator = Main.XPath.Nav.Select("level");
+		levelIterator = Main.XPath.Nav.Select("level");
 		k=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 			
 			if(itNav.Has("description")) {
@@ -245,9 +245,9 @@ public class LevelMenu : MonoBehaviour {
 
 		act4Label.text = Main.XPath.GetLang("name");
 
-		acts1Iterator = Main.XPath.Nav.Select("level");
+		levelIterator = Main.XPath.Nav.Select("level");
 		k=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 			
 			if(itNav.Has("description")) {

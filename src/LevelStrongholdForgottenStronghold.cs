@@ -200,10 +200,10 @@ public class LevelStrongholdForgottenStronghold : LevelStrongholdBase
         // Two areas are picked from a pool of {Halls, Halls, Platforms, Platforms}; the boss value
         // 2 is appended so the loop never reaches it.
         var areaCount= 2;
-        var setups= GetRandomAreas(areaCount, new int[]{ (int)Area.Halls, (int)Area.Halls, (int)Area.Platforms, (int)Area.Platforms });
+        var areaIds= GetRandomAreas(areaCount, new int[]{ (int)Area.Halls, (int)Area.Halls, (int)Area.Platforms, (int)Area.Platforms });
 
         // boss
-        setups.Add((int)Area.Boss);
+        areaIds.Add((int)Area.Boss);
 
         // All three quest types register with a weight of 1; GetQuestSetup then picks one for each
         // area.
@@ -217,7 +217,7 @@ public class LevelStrongholdForgottenStronghold : LevelStrongholdBase
         for (int i= 0; i < areaCount; i++)
         {
                 // area
-            switch (setups[i])
+            switch (areaIds[i])
             {
                 case (int)Area.Halls:
                     var areas= new int[]{ 1, 2 };

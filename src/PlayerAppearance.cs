@@ -21,26 +21,26 @@ public class PlayerAppearance : MonoBehaviour
 	private void Start()
 	{
 		string path = "Models/Units/Player/Dwarf/" + Main.SetCollectionManager.CurrentSet.Id;
-		string text = "Models/Units/Player/Dwarf/Textures/texture_" + Main.SetCollectionManager.CurrentSet.Id;
-		string path2 = "Models/Units/Player/Weapons/" + Main.WeaponManager.CurrentWeapon.Model;
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path2));
+		string texturePath = "Models/Units/Player/Dwarf/Textures/texture_" + Main.SetCollectionManager.CurrentSet.Id;
+		string weaponPath = "Models/Units/Player/Weapons/" + Main.WeaponManager.CurrentWeapon.Model;
+		GameObject weapon = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(weaponPath));
 
 		// Scale is copied before parenting, so the weapon takes the player's scale and the bone's
 		// transform is applied on top of it.
-		gameObject.transform.localScale = base.transform.localScale;
-		gameObject.transform.parent = this.weaponBone;
-		gameObject.transform.localPosition = Vector3.zero;
+		weapon.transform.localScale = base.transform.localScale;
+		weapon.transform.parent = this.weaponBone;
+		weapon.transform.localPosition = Vector3.zero;
 		// Rotates the weapon 270 degrees around Z to align it with the bone.
-		gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 270f);
+		weapon.transform.localEulerAngles = new Vector3(0f, 0f, 270f);
 
-		weaponFX = gameObject.transform.FindChild("WeaponEffect");
+		weaponFX = weapon.transform.FindChild("WeaponEffect");
 
 		if (this.isMainMenu)
 		{
 			// In the main menu the weapon outline is made fully transparent and moved to its own
 			// layer.
-			gameObject.GetComponent<MeshRenderer>().material.SetColor("_OutlineColor", new Color(0f, 0f, 0f, 0f));
-			gameObject.layer = LayerMask.NameToLayer("MainMenuCharacter");
+			weapon.GetComponent<MeshRenderer>().material.SetColor("_OutlineColor", new Color(0f, 0f, 0f, 0f));
+			weapon.layer = LayerMask.NameToLayer("MainMenuCharacter");
 		}
 		for (int i = 0; i < this.playerMesh.Length; i++)
 		{
@@ -48,11 +48,11 @@ public class PlayerAppearance : MonoBehaviour
 			// texture; every other mesh is turned off.
 			if (this.playerMesh[i].name == "model_" + Main.SetCollectionManager.CurrentSet.Id)
 			{
-				UnityEngine.Debug.Log("Loading texture: " + text);
-				Texture value = (Texture)Resources.Load(text, typeof(Texture2D));
+				UnityEngine.Debug.Log("Loading texture: " + texturePath);
+				Texture texture = (Texture)Resources.Load(texturePath, typeof(Texture2D));
 				// Writes to the shared material, so every renderer using that material shows the
 				// new texture.
-				this.playerMesh[i].sharedMaterial.SetTexture("_MainTex", value);
+				this.playerMesh[i].sharedMaterial.SetTexture("_MainTex", texture);
 			}
 			else
 			{

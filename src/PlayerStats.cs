@@ -232,12 +232,12 @@ public class PlayerStats : Writable
 		xmlWriter.WriteStartAttribute(KEY_UNLOCKEDLEVEL); xmlWriter.WriteValue(unlockedLevel); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_SOLVEDLEVEL); xmlWriter.WriteValue(solvedLevel); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_ACTSUNLOCKED);
-		string[] temp = new string[actUnlocked.Length];
+		string[] actUnlockedStrings = new string[actUnlocked.Length];
 			for (int i = 0; i < actUnlocked.Length; i++)
 			{
-			temp[i] = actUnlocked[i].ToString();
+			actUnlockedStrings[i] = actUnlocked[i].ToString();
 		}
-		xmlWriter.WriteValue(String.Join(",", temp)); xmlWriter.WriteEndAttribute();
+		xmlWriter.WriteValue(String.Join(",", actUnlockedStrings)); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_GOLD); xmlWriter.WriteValue(money); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_SKILLPOINTS); xmlWriter.WriteValue(skillPoints); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_SECRETKEYS); xmlWriter.WriteValue(keys); xmlWriter.WriteEndAttribute();

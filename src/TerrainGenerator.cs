@@ -121,7 +121,7 @@ public class TerrainGenerator
 			MapBlock[] blocks = level.sections[i].blocks;
 			for (int j = 0; j < blocks.Length; j++)
 			{
-				float mid = 0;
+				float heightSum = 0;
 				int count = 0;
 				
 				// Bounds can include cells of other blocks, so only cells owned by this block are
@@ -131,11 +131,11 @@ public class TerrainGenerator
 					{
 						if (map[y, x].block == blocks[j])
 						{
-							mid += heightMap[y, x];
+							heightSum += heightMap[y, x];
 							count++;
 						}
 					}			
-				blocks[j].averageHeight = mid / count;
+				blocks[j].averageHeight = heightSum / count;
 			}
 		}
 		
@@ -303,15 +303,15 @@ public class TerrainGenerator
     {
         for (int i = 0; i < r; i++)
         {
-            int[,] resp = new int[pattern.GetLength(1), pattern.GetLength(0)];
+            int[,] transposed = new int[pattern.GetLength(1), pattern.GetLength(0)];
             for (int y = 0; y < pattern.GetLength(0); y++)
             {
                 for (int x = 0; x < pattern.GetLength(1); x++)
                 {
-                    resp[x, y] = pattern[y, x];
+                    transposed[x, y] = pattern[y, x];
                 }
             }
-            pattern = resp;
+            pattern = transposed;
         }
         return pattern;
     }

@@ -113,14 +113,14 @@ public class WaterArea : MonoBehaviour {
 		float p;
 
 		float period = Mathf.PI * 2.0f;
-		float seed = Time.time;
+		float timeOffset = Time.time;
 		for (int i = 0; i < len; i++)
 		{
 			v = verts[i];
 			
 			// The phase depends only on x, so the crests run along z; % period keeps the table
 			// index inside one period.
-			p = (v.x/waveLength * Mathf.PI + seed * waveSpeed) % period;
+			p = (v.x/waveLength * Mathf.PI + timeOffset * waveSpeed) % period;
             p = sinusValues[(int)(p/period*sinusAccuracy)];
 
 			// The surface sits heightOffset below height and swings by plus or minus waveHeight.

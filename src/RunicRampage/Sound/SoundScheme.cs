@@ -51,7 +51,7 @@ namespace RunicRampage.Sound {
             SoundItem soundItem;
 
             if (HasSoundType(type)) {
-                soundItem = GetListForType(type);
+                soundItem = GetItemForType(type);
             } else {
                 soundItem = new SoundItem(type);
                 lists.Add(soundItem);
@@ -112,11 +112,11 @@ namespace RunicRampage.Sound {
         }
 
         bool HasSoundType (SoundType type) {
-            SoundItem list = GetListForType(type);
-            return (list != null);
+            SoundItem item = GetItemForType(type);
+            return (item != null);
         }
 
-        SoundItem GetListForType (SoundType type) {
+        SoundItem GetItemForType (SoundType type) {
             for (int i = 0; i < lists.Count; i++) {
                 if (lists[i].type == type) {
                     return lists[i];
