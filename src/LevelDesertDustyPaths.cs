@@ -279,7 +279,7 @@ prefabs = Game.AssetLibrary.GetAllFromFolder("Doodads/Deco/Desert/Rocks/",
         areas.Add(Area.Boss); 
 
         // The result lies in 0 to sectionCount-1, so exactly one of the loop sections gets the
-        // boss block and the shrine. This keeps shrineSection non-null by line 643.
+        // boss block and the shrine. This keeps shrineSection non-null.
         int shrineIndex = UnityEngine.Random.Range(0, sectionCount);
         LevelSection shrineSection = null;
 
