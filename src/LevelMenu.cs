@@ -131,7 +131,7 @@ public class LevelMenu : MonoBehaviour {
 		if(Main.PlayerStats.ActEnabled(curAct) && !Main.PlayerStats.ActUnlocked(curAct)) {
 			UIEnabled = false;
 			preselectedLevel = Main.PlayerStats.UnlockedLevel;
-		} else if(Main.ScreenManager.SelectedLevel == 0 && ((int)Main.PlayerStats.UnlockedLevel <= (int)Props.LV.Blob_Dungeon)) {
+		} else if(Main.ScreenManager.SelectedLevel == 0 && (Main.PlayerStats.UnlockedLevel <= (int)Props.LV.Blob_Dungeon)) {
 			preselectedLevel = Main.PlayerStats.UnlockedLevel;
 		} else {
 			preselectedLevel = Main.ScreenManager.SelectedLevel;
@@ -146,12 +146,12 @@ public class LevelMenu : MonoBehaviour {
 
 		prologueLabel.text = Main.XPath.GetLang("name");
 
-		System.Xml.XPath.XPathNodeIterator acts1Iterator = Main.XPath.Nav.Select("level");
+		System.Xml.XPath.XPathNodeIterator levelIterator = Main.XPath.Nav.Select("level");
 		// l is the global level id and runs on across all acts; k restarts per act as the index
 		// into that act's button array.
 		int k=0;
 		int l=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 
 			// Prologue levels always take a description, so they never show progress runes.
@@ -169,9 +169,9 @@ public class LevelMenu : MonoBehaviour {
 
 		act1Label.text = Main.XPath.GetLang("name");
 
-		acts1Iterator = Main.XPath.Nav.Select("level");
+		levelIterator = Main.XPath.Nav.Select("level");
 		k=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 			
 			if(itNav.Has("description")) {
@@ -195,9 +195,9 @@ public class LevelMenu : MonoBehaviour {
 
 		act2Label.text = Main.XPath.GetLang("name");
 
-		acts1Iterator = Main.XPath.Nav.Select("level");
+		levelIterator = Main.XPath.Nav.Select("level");
 		k=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 			
 			if(itNav.Has("description")) {
@@ -221,9 +221,9 @@ public class LevelMenu : MonoBehaviour {
 
 		act3Label.text = Main.XPath.GetLang("name");
 
-		acts1Iterator = Main.XPath.Nav.Select("level");
+		levelIterator = Main.XPath.Nav.Select("level");
 		k=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 			
 			if(itNav.Has("description")) {
@@ -245,9 +245,9 @@ public class LevelMenu : MonoBehaviour {
 
 		act4Label.text = Main.XPath.GetLang("name");
 
-		acts1Iterator = Main.XPath.Nav.Select("level");
+		levelIterator = Main.XPath.Nav.Select("level");
 		k=0;
-		foreach(System.Xml.XPath.XPathNavigator nav in acts1Iterator) {
+		foreach(System.Xml.XPath.XPathNavigator nav in levelIterator) {
 			XpathHelper itNav = new XpathHelper(nav);
 			
 			if(itNav.Has("description")) {
@@ -340,7 +340,7 @@ public class LevelMenu : MonoBehaviour {
 		SoundManager.Instance.StopAll(1.0f);
 		Main.ScreenManager.SelectedLevel = levelId;
 		// Level 0 and Desert_Outskirts go through the story screen before play.
-		if((int)levelId == (int)Props.LV.Desert_Outskirts || (int)levelId == 0) {
+		if(levelId == (int)Props.LV.Desert_Outskirts || levelId == Props.LEVEL_TUTORIAL) {
 			Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Story);
 		} else {
 			Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Game);

@@ -34,8 +34,8 @@ public class PlayerStats : Writable
 	private const string KEY_DIFFICULTY_MODIFIER = "difficultyMod";
 	private const string KEY_DEBUG_LASTLEVELSEED = "DEBUG_LastLevelSeed";
 
-	private float damage = 50f;
-	private float health = 500f;
+	private float damage = Props.PLAYER_DAMAGE;
+	private float health = Props.PLAYER_HEALTH;
 
 	private int[] winsPerLevel = new int[14];
 
@@ -178,11 +178,11 @@ public class PlayerStats : Writable
 
 		// Special case for the tutorial:
 		bool unlockedNewLevel = false;
-		if (levelNum == 0) // Tutorial was won -> Skip Tutorial 2 and unlock 3
+		if (levelNum == Props.LEVEL_TUTORIAL) // Tutorial was won -> Skip Tutorial 2 and unlock 3
 		{
 			// Winning level 0 tries to unlock level 2 directly, so level 1 is never unlocked
 			// through this path.
-			unlockedNewLevel = UnlockNextLevel(2);
+			unlockedNewLevel = UnlockNextLevel(Props.LEVEL_ACT1_LEVEL1);
 		}
 		else // Normal win -> unlock next level
 		{
@@ -232,12 +232,12 @@ public class PlayerStats : Writable
 		xmlWriter.WriteStartAttribute(KEY_UNLOCKEDLEVEL); xmlWriter.WriteValue(unlockedLevel); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_SOLVEDLEVEL); xmlWriter.WriteValue(solvedLevel); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_ACTSUNLOCKED);
-		string[] temp = new string[actUnlocked.Length];
+		string[] actUnlockedStrings = new string[actUnlocked.Length];
 			for (int i = 0; i < actUnlocked.Length; i++)
 			{
-			temp[i] = actUnlocked[i].ToString();
+			actUnlockedStrings[i] = actUnlocked[i].ToString();
 		}
-		xmlWriter.WriteValue(String.Join(",", temp)); xmlWriter.WriteEndAttribute();
+		xmlWriter.WriteValue(String.Join(",", actUnlockedStrings)); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_GOLD); xmlWriter.WriteValue(money); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_SKILLPOINTS); xmlWriter.WriteValue(skillPoints); xmlWriter.WriteEndAttribute();
 		xmlWriter.WriteStartAttribute(KEY_SECRETKEYS); xmlWriter.WriteValue(keys); xmlWriter.WriteEndAttribute();
