@@ -90,7 +90,7 @@ public class MainMenu : MonoBehaviour
 		// stopping sounds over one second.
 		if(Main.PlayerStats.firstStart){
 			SoundManager.Instance.StopAll(1f);
-			Main.ScreenManager.SelectedLevel = 0;
+			Main.ScreenManager.SelectedLevel = Props.LEVEL_TUTORIAL;
 			Main.ScreenManager.ChangeScreen(ScreenManager.Screens.Story);
 		}
 		else

@@ -41,15 +41,15 @@ public class StoryScreen : MonoBehaviour
 	private static int PartOf(int level)
 	{
 		switch (level) {
-		case 0:
+		case Props.LEVEL_TUTORIAL:
 			return INTRO;
-		case 4:
+		case Props.LEVEL_ACT1_BOSS:
 			return 2;
-		case 7:
+		case Props.LEVEL_ACT2_BOSS:
 			return 3;
-		case 10:
+		case Props.LEVEL_ACT3_BOSS:
 			return 4;
-		case 13:
+		case Props.LEVEL_ACT4_BOSS:
 			return 5;
 		default:
 			// 1 and -1: the legend.
