@@ -275,8 +275,8 @@ public class LevelForestTempleInTheWoods : LevelForestBase
     int amount = 2;
     // Draws one area kind per slot, given as Area values. Appending Area.Boss lets numList[index +
     // 1] read the boss section after the last area, so the lookahead below stays in range.
-    List<int> numList = GetRandomAreas(amount, 1, 1, 1, 0);
-    numList.Add(2);
+    List<int> numList = GetRandomAreas(amount, Area.Temple, Area.Temple, Area.Temple, Area.WaterWood);
+    numList.Add(Area.Boss);
     // The int overload of Range excludes the upper bound, so this picks index 0 or 1. Because the
     // loop visits every index, levelSection is always set before line 346.
     int blockWithShrine = UnityEngine.Random.Range(0, amount);
@@ -291,11 +291,11 @@ public class LevelForestTempleInTheWoods : LevelForestBase
       // 0 is WaterWood and 1 is Temple, as in the Area class.
       switch (numList[index])
       {
-        case 0:
+        case Area.WaterWood:
           levelSectionBuilder.Add(mapBlockTemplate2, ghost3, ghost3, template1);
           levelSectionBuilder.AddMob(monsterMob2, monsterMob2, pickRandom(monsterMob3, monsterMob4, pickRandom(monsterMob3, monsterMob4)));
           break;
-        case 1:
+        case Area.Temple:
           levelSectionBuilder.Add(ghost5, ghost7, ghost8, ghost8, ghost6);
           levelSectionBuilder.AddMob(monsterMob2, monsterMob3, monsterMob3, monsterMob4, pickRandom(monsterMob3, monsterMob4));
           break;
@@ -313,7 +313,7 @@ public class LevelForestTempleInTheWoods : LevelForestBase
         case LevelAbstract.QuestType.Key:
           // Between two water-wood areas the key opens a plain door. Any other neighbour gets a
           // forest gate.
-          if (numList[index] == 0 && numList[index + 1] == 0)
+          if (numList[index] == Area.WaterWood && numList[index + 1] == Area.WaterWood)
           {
             levelSectionBuilder.Add(mapBlockTemplate2);
             levelSectionBuilder.AddMob(monsterMob5);
@@ -342,7 +342,7 @@ public class LevelForestTempleInTheWoods : LevelForestBase
           questItemManager.buttons.Add(new QuestItemTemplate("Gameitems/Misc/ButtonForest", levelSectionBuilder.Last, 2));
           // Which gate block is used depends on the next area: ghost10 before water-wood, ghost9
           // otherwise.
-          if (numList[index + 1] == 0)
+          if (numList[index + 1] == Area.WaterWood)
             levelSectionBuilder.Add(ghost10);
           else
             levelSectionBuilder.Add(ghost9);
@@ -352,9 +352,9 @@ public class LevelForestTempleInTheWoods : LevelForestBase
         default:
           // Without a quest, the gate is chosen by the pair of neighbouring areas. Temple followed
           // by Temple gets no gate, and the sections join directly.
-          if (numList[index] == 0)
+          if (numList[index] == Area.WaterWood)
           {
-            if (numList[index + 1] == 0)
+            if (numList[index + 1] == Area.WaterWood)
             {
               levelSectionBuilder.Add(mapBlockTemplate3);
               questItemManager.doors.Add(new QuestItemTemplate(_CloseGate, levelSectionBuilder.Last, 6));
@@ -364,13 +364,13 @@ public class LevelForestTempleInTheWoods : LevelForestBase
             questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));
             break;
           }
-          if (numList[index + 1] == 0)
+          if (numList[index + 1] == Area.WaterWood)
           {
             levelSectionBuilder.Add(ghost10);
             questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));
             break;
           }
-          if (numList[index + 1] == 2)
+          if (numList[index + 1] == Area.Boss)
           {
             levelSectionBuilder.Add(ghost9);
             questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));

@@ -6,9 +6,6 @@ using UnityEngine;
 /// </summary>
 public class LevelIceworldIcyAbyss : LevelIceworldBase {
 
-    /// <summary>
-    /// The values must stay 0 to 3, because setupShape matches the areas by these literal numbers.
-    /// </summary>
     private static class Area {
         public const int Path = 0;
         public const int Labyrinth = 1;
@@ -259,18 +256,16 @@ public class LevelIceworldIcyAbyss : LevelIceworldBase {
         QuestType[] quests = GetQuestSetup(totalAreas);
         for (int i = 0; i < totalAreas; i++) {
             switch (availableAreas[i]) {
-                // The case labels are the Area values written as literals: 0 Path, 1 Labyrinth, 2
-                // Abyss.
-                case 0: //Path
+                case Area.Path:
                     sectionBuilder.Add(new MapBlockTemplate[] { labyrinth });
                     sectionBuilder.Add(new MapBlockTemplate[] { bridge, bridgeStart, practiceField, ramp });
                     sectionBuilder.AddMob(mobT1_1, mobT1_1, mobT2_2, mobT2_2, mobT1_2);
                     break;
-                case 1:
+                case Area.Labyrinth:
                     sectionBuilder.Add(new MapBlockTemplate[] { labyrinth, bridgeStart, bridge, ramp, abyss });
                     sectionBuilder.AddMob(mobT2_2, mobT2_2, mobT1_1, mobT1_1, mobT1_2);
                     break;
-                case 2: //Abyss
+                case Area.Abyss:
                     sectionBuilder.Add(new MapBlockTemplate[] { bridgeStart });
                     sectionBuilder.Add(new MapBlockTemplate[] { labyrinth, bridge, end, ramp });
                     sectionBuilder.AddMob(mobT2_2, mobT2_2, mobT1_1, mobT1_1, mobT1_2);
