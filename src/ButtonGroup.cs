@@ -52,12 +52,12 @@ public class ButtonGroup
 
     private void CheckAllButtons()
     {
-        int num = 0;
+        int pressedCount = 0;
         for (int i = 0; i < this.buttons.Count; i++)
         {
             if (this.buttons[i].ButtonPressed)
             {
-                num++;
+                pressedCount++;
             }
 
             Button b = this.buttons[i];
@@ -69,9 +69,9 @@ public class ButtonGroup
             }
         }
         // All pressed raises allButtonsPressed on every check while it stays true.
-        if (num >= this.buttons.Count)
+        if (pressedCount >= this.buttons.Count)
         {
-            this.buttonsPressed = num;
+            this.buttonsPressed = pressedCount;
             if (this.allButtonsPressed != null)
             {
                 this.allButtonsPressed.Invoke(this);
@@ -81,19 +81,19 @@ public class ButtonGroup
         {
             // Shows the remaining count only when it changed and at least one is pressed; with 4
             // buttons and 1 pressed it shows "3" plus the text.
-            if (num != this.buttonsPressed && num != 0)
+            if (pressedCount != this.buttonsPressed && pressedCount != 0)
             {
-                int num2 = this.buttons.Count - num;
-                if (num2 == 1)
+                int remainingCount = this.buttons.Count - pressedCount;
+                if (remainingCount == 1)
                 {
                     Game.IngameGui.notificationManager.ShowMessage(this.oneRemainingText, string.Empty);
                 }
                 else
                 {
-                    Game.IngameGui.notificationManager.ShowMessage(num2 + " " + this.remainingText, string.Empty);
+                    Game.IngameGui.notificationManager.ShowMessage(remainingCount + " " + this.remainingText, string.Empty);
                 }
             }
-            this.buttonsPressed = num;
+            this.buttonsPressed = pressedCount;
         }
     }
 }

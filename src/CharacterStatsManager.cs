@@ -37,10 +37,10 @@ public class CharacterStatsManager : Writable
 		Main.XPath.Reset();
 		Main.XPath.GoToNext("characterAttributes");
 
-		XPathNodeIterator i = Main.XPath.Nav.Select("attribute");
+		XPathNodeIterator iterator = Main.XPath.Nav.Select("attribute");
 		// Index follows node order, which Props lookups and the save file order both rely on.
 		int index = 0;
-		foreach (XPathNavigator attribute in i) {
+		foreach (XPathNavigator attribute in iterator) {
 			CharacterAttribute characterAttribute = new CharacterAttribute(index++);
 			characterAttribute.Init(attribute.Clone());
 

@@ -18,11 +18,11 @@ public class CollectableMana : Collectable {
 		}
 	}
 
-	public static void activateManaOrb(Energy mana, float lifeRefresh, float improvement)
+	public static void activateManaOrb(Energy mana, float manaRefresh, float improvement)
 	{
 		// The amount is a portion handed to AddPortion, not absolute mana: with 0.15 and
 		// improvement 0, 0.15 is added.
-		float manaToRefresh = lifeRefresh * (1.0f + improvement);
+		float manaToRefresh = manaRefresh * (1.0f + improvement);
 		
 		mana.AddPortion(manaToRefresh);
 	}

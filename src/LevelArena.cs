@@ -43,7 +43,7 @@ public class LevelArena : LevelIceworldBase
 
     protected override void setupShape()
     {
-        MonsterMob banditsLittle = new MonsterMob(new MonsterUnit(pathTroll, 1, 1, true));
+        MonsterMob trollBoss = new MonsterMob(new MonsterUnit(pathTroll, 1, 1, true));
 
         // build shape
         MapBlockTemplate startFalling = new MapBlockTemplate(5, 5, 4, 0);
@@ -62,7 +62,7 @@ public class LevelArena : LevelIceworldBase
         lb.Add(tempSpawn);
         lb.Add(mid);
 
-        lb.AddMob(banditsLittle);
+        lb.AddMob(trollBoss);
 
         chestSection = lb.Last;
 

@@ -188,95 +188,95 @@ public class LevelForestTempleInTheWoods : LevelForestBase
     MapBlockTemplate template1 = new MapBlockTemplate(3, 3, 3, 8);
     template1.maxChilds = 0;
     MapBlockTemplate mapBlockTemplate2 = new MapBlockTemplate(3, 3, 3, 8);
-    MapBlockTemplate ghost3 = new MapBlockTemplate(6, 6, 7, 5);
+    MapBlockTemplate waterWoodBlock = new MapBlockTemplate(6, 6, 7, 5);
     MapBlockTemplate mapBlockTemplate3 = new MapBlockTemplate(3, 1, 2, 0);
     mapBlockTemplate3.connectSize = 1;
     mapBlockTemplate3.isGate = true;
     // Temple rooms use per-side arrays. The first two sides have visible borders and the last two
     // hidden ones.
-    MapBlockTemplate ghost5 = new MapBlockTemplate(4, 3, new int[4], new int[4]
+    MapBlockTemplate templeRoom = new MapBlockTemplate(4, 3, new int[4], new int[4]
     {
       0,
       0,
       16,
       16
     });
-    ghost5.borderTypes = new MapCellType[4]
+    templeRoom.borderTypes = new MapCellType[4]
     {
       MapCellType.BorderVisible,
       MapCellType.BorderVisible,
       MapCellType.BorderHidden,
       MapCellType.BorderHidden
     };
-    ghost5.material = MapBlockMaterial.Manmade;
-    ghost5.heightThreshold = 1f;
-    MapBlockTemplate ghost6 = new MapBlockTemplate(4, 4, new int[4], new int[4]
+    templeRoom.material = MapBlockMaterial.Manmade;
+    templeRoom.heightThreshold = 1f;
+    MapBlockTemplate templeDeadEnd = new MapBlockTemplate(4, 4, new int[4], new int[4]
     {
       0,
       0,
       16,
       16
     });
-    ghost6.borderTypes = new MapCellType[4]
+    templeDeadEnd.borderTypes = new MapCellType[4]
     {
       MapCellType.BorderVisible,
       MapCellType.BorderVisible,
       MapCellType.BorderHidden,
       MapCellType.BorderHidden
     };
-    ghost6.material = MapBlockMaterial.Manmade;
-    ghost6.maxChilds = 0;
-    ghost6.heightThreshold = 1f;
-    MapBlockTemplate ghost7 = new MapBlockTemplate(2, 4, 0, 20);
-    ghost7.material = MapBlockMaterial.Manmade;
-    ghost7.maxChilds = 1;
-    ghost7.connectOnOppositeFace = true;
-    ghost7.heightThreshold = 1f;
-    MapBlockTemplate ghost8 = new MapBlockTemplate(6, 6, 0, 20);
-    ghost8.material = MapBlockMaterial.Manmade;
-    ghost8.heightThreshold = 1f;
+    templeDeadEnd.material = MapBlockMaterial.Manmade;
+    templeDeadEnd.maxChilds = 0;
+    templeDeadEnd.heightThreshold = 1f;
+    MapBlockTemplate templeCorridor = new MapBlockTemplate(2, 4, 0, 20);
+    templeCorridor.material = MapBlockMaterial.Manmade;
+    templeCorridor.maxChilds = 1;
+    templeCorridor.connectOnOppositeFace = true;
+    templeCorridor.heightThreshold = 1f;
+    MapBlockTemplate templeHall = new MapBlockTemplate(6, 6, 0, 20);
+    templeHall.material = MapBlockMaterial.Manmade;
+    templeHall.heightThreshold = 1f;
     // A narrow gate of width 2 with a 3-wide connection. It is reused for the key quest, the
     // button quest and the plain transitions.
-    MapBlockTemplate ghost9 = new MapBlockTemplate(2, 0, 0, 0);
-    ghost9.material = MapBlockMaterial.Manmade;
-    ghost9.connectSize = 3;
-    ghost9.connectOnOppositeFace = true;
-    ghost9.heightThreshold = 1f;
-    ghost9.isGate = true;
-    MapBlockTemplate ghost10 = new MapBlockTemplate(2, 0, 3, 0);
-    ghost10.connectSize = 3;
-    ghost10.connectOnOppositeFace = true;
-    ghost10.isGate = true;
+    MapBlockTemplate templeGate = new MapBlockTemplate(2, 0, 0, 0);
+    templeGate.material = MapBlockMaterial.Manmade;
+    templeGate.connectSize = 3;
+    templeGate.connectOnOppositeFace = true;
+    templeGate.heightThreshold = 1f;
+    templeGate.isGate = true;
+    MapBlockTemplate waterWoodGate = new MapBlockTemplate(2, 0, 3, 0);
+    waterWoodGate.connectSize = 3;
+    waterWoodGate.connectOnOppositeFace = true;
+    waterWoodGate.isGate = true;
     // Shrine block. It accepts no children, so it stays a dead end off its section.
-    MapBlockTemplate ghost11 = new MapBlockTemplate(2, 2, 0, 20);
-    ghost11.material = MapBlockMaterial.Manmade;
-    ghost11.connectSize = 1;
-    ghost11.maxChilds = 0;
-    ghost11.isShrineBlock = true;
-    MapBlockTemplate ghost12 = new MapBlockTemplate(6, 6, 0, 20);
-    ghost12.material = MapBlockMaterial.Manmade;
-    ghost12.connectSize = 3;
-    ghost12.isGate = true;
+    MapBlockTemplate shrineBlock = new MapBlockTemplate(2, 2, 0, 20);
+    shrineBlock.material = MapBlockMaterial.Manmade;
+    shrineBlock.connectSize = 1;
+    shrineBlock.maxChilds = 0;
+    shrineBlock.isShrineBlock = true;
+    MapBlockTemplate buttonGateBlock = new MapBlockTemplate(6, 6, 0, 20);
+    buttonGateBlock.material = MapBlockMaterial.Manmade;
+    buttonGateBlock.connectSize = 3;
+    buttonGateBlock.isGate = true;
     // Button block. Two are added per button quest, one for each button template.
-    MapBlockTemplate ghost13 = new MapBlockTemplate(2, 2, 0, 20);
-    ghost13.material = MapBlockMaterial.Manmade;
-    ghost13.maxChilds = 0;
-    ghost13.isButtonBlock = true;
-    ghost13.connectSize = 1;
-    MapBlockTemplate ghost14 = new MapBlockTemplate(2, 1, 0, 20);
-    ghost14.material = MapBlockMaterial.Manmade;
-    ghost14.maxChilds = 1;
-    ghost14.connectOnOppositeFace = true;
-    ghost14.heightThreshold = 1f;
-    ghost14.isGate = true;
-    ghost14.connectSize = 3;
+    MapBlockTemplate buttonBlock = new MapBlockTemplate(2, 2, 0, 20);
+    buttonBlock.material = MapBlockMaterial.Manmade;
+    buttonBlock.maxChilds = 0;
+    buttonBlock.isButtonBlock = true;
+    buttonBlock.connectSize = 1;
+    MapBlockTemplate bossGate = new MapBlockTemplate(2, 1, 0, 20);
+    bossGate.material = MapBlockMaterial.Manmade;
+    bossGate.maxChilds = 1;
+    bossGate.connectOnOppositeFace = true;
+    bossGate.heightThreshold = 1f;
+    bossGate.isGate = true;
+    bossGate.connectSize = 3;
     LevelSectionBuilder levelSectionBuilder = new LevelSectionBuilder(mapBlockTemplate1);
     levelSectionBuilder.Add(mapBlockTemplate2);
     int amount = 2;
-    // Draws one area kind per slot, given as Area values. Appending Area.Boss lets numList[index +
+    // Draws one area kind per slot, given as Area values. Appending Area.Boss lets areas[index +
     // 1] read the boss section after the last area, so the lookahead below stays in range.
-    List<int> numList = GetRandomAreas(amount, Area.Temple, Area.Temple, Area.Temple, Area.WaterWood);
-    numList.Add(Area.Boss);
+    List<int> areas = GetRandomAreas(amount, Area.Temple, Area.Temple, Area.Temple, Area.WaterWood);
+    areas.Add(Area.Boss);
     // The int overload of Range excludes the upper bound, so this picks index 0 or 1. Because the
     // loop visits every index, levelSection is always set before line 346.
     int blockWithShrine = UnityEngine.Random.Range(0, amount);
@@ -289,14 +289,14 @@ public class LevelForestTempleInTheWoods : LevelForestBase
     for (int index = 0; index < amount; ++index)
     {
       // 0 is WaterWood and 1 is Temple, as in the Area class.
-      switch (numList[index])
+      switch (areas[index])
       {
         case Area.WaterWood:
-          levelSectionBuilder.Add(mapBlockTemplate2, ghost3, ghost3, template1);
+          levelSectionBuilder.Add(mapBlockTemplate2, waterWoodBlock, waterWoodBlock, template1);
           levelSectionBuilder.AddMob(monsterMob2, monsterMob2, pickRandom(monsterMob3, monsterMob4, pickRandom(monsterMob3, monsterMob4)));
           break;
         case Area.Temple:
-          levelSectionBuilder.Add(ghost5, ghost7, ghost8, ghost8, ghost6);
+          levelSectionBuilder.Add(templeRoom, templeCorridor, templeHall, templeHall, templeDeadEnd);
           levelSectionBuilder.AddMob(monsterMob2, monsterMob3, monsterMob3, monsterMob4, pickRandom(monsterMob3, monsterMob4));
           break;
       }
@@ -304,7 +304,7 @@ public class LevelForestTempleInTheWoods : LevelForestBase
       {
         // The shrine block is appended to the area's last section. Shuffling is switched off so
         // the templates stay in the order they were added.
-        levelSectionBuilder.Last.Add(ghost11);
+        levelSectionBuilder.Last.Add(shrineBlock);
         levelSectionBuilder.Last.shuffleTemplates = false;
         levelSection = levelSectionBuilder.Last;
       }
@@ -313,7 +313,7 @@ public class LevelForestTempleInTheWoods : LevelForestBase
         case LevelAbstract.QuestType.Key:
           // Between two water-wood areas the key opens a plain door. Any other neighbour gets a
           // forest gate.
-          if (numList[index] == Area.WaterWood && numList[index + 1] == Area.WaterWood)
+          if (areas[index] == Area.WaterWood && areas[index + 1] == Area.WaterWood)
           {
             levelSectionBuilder.Add(mapBlockTemplate2);
             levelSectionBuilder.AddMob(monsterMob5);
@@ -325,54 +325,54 @@ public class LevelForestTempleInTheWoods : LevelForestBase
           }
           else
           {
-            levelSectionBuilder.Add(ghost9);
+            levelSectionBuilder.Add(templeGate);
             levelSectionBuilder.AddMob(monsterMob5);
             levelSectionBuilder.AddItem(standardKey);
-            levelSectionBuilder.Add(ghost9);
+            levelSectionBuilder.Add(templeGate);
             questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));
           }
           // The quest is tied to the section that holds the door.
           quests.Add(new KeyQuest(standardKey, levelSectionBuilder.Last, "Passed Forest2 Key Quest"));
           break;
         case LevelAbstract.QuestType.Button:
-          levelSectionBuilder.Add(ghost12, ghost13, ghost13);
+          levelSectionBuilder.Add(buttonGateBlock, buttonBlock, buttonBlock);
           // Order is kept, so the gate block comes first, followed by both button blocks.
           levelSectionBuilder.Last.shuffleTemplates = false;
           questItemManager.buttons.Add(new QuestItemTemplate("Gameitems/Misc/ButtonForest", levelSectionBuilder.Last, 2));
           questItemManager.buttons.Add(new QuestItemTemplate("Gameitems/Misc/ButtonForest", levelSectionBuilder.Last, 2));
-          // Which gate block is used depends on the next area: ghost10 before water-wood, ghost9
-          // otherwise.
-          if (numList[index + 1] == Area.WaterWood)
-            levelSectionBuilder.Add(ghost10);
+          // Which gate block is used depends on the next area: waterWoodGate before water-wood,
+          // templeGate otherwise.
+          if (areas[index + 1] == Area.WaterWood)
+            levelSectionBuilder.Add(waterWoodGate);
           else
-            levelSectionBuilder.Add(ghost9);
+            levelSectionBuilder.Add(templeGate);
           questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));
           quests.Add(new ButtonQuest(levelSectionBuilder.Last, "Passed Forest2 Button Quest"));
           break;
         default:
           // Without a quest, the gate is chosen by the pair of neighbouring areas. Temple followed
           // by Temple gets no gate, and the sections join directly.
-          if (numList[index] == Area.WaterWood)
+          if (areas[index] == Area.WaterWood)
           {
-            if (numList[index + 1] == Area.WaterWood)
+            if (areas[index + 1] == Area.WaterWood)
             {
               levelSectionBuilder.Add(mapBlockTemplate3);
               questItemManager.doors.Add(new QuestItemTemplate(_CloseGate, levelSectionBuilder.Last, 6));
               break;
             }
-            levelSectionBuilder.Add(ghost9);
+            levelSectionBuilder.Add(templeGate);
             questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));
             break;
           }
-          if (numList[index + 1] == Area.WaterWood)
+          if (areas[index + 1] == Area.WaterWood)
           {
-            levelSectionBuilder.Add(ghost10);
+            levelSectionBuilder.Add(waterWoodGate);
             questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));
             break;
           }
-          if (numList[index + 1] == Area.Boss)
+          if (areas[index + 1] == Area.Boss)
           {
-            levelSectionBuilder.Add(ghost9);
+            levelSectionBuilder.Add(templeGate);
             questItemManager.doors.Add(new QuestItemTemplate("Gameitems/Doors/Forest/ForestGate", levelSectionBuilder.Last, 12));
             break;
           }
@@ -381,8 +381,8 @@ public class LevelForestTempleInTheWoods : LevelForestBase
     }
     // The boss section always follows the last area. Its chest goes in the same section as the
     // boss mob.
-    levelSectionBuilder.Add(ghost14);
-    levelSectionBuilder.Add(ghost8);
+    levelSectionBuilder.Add(bossGate);
+    levelSectionBuilder.Add(templeHall);
     levelSectionBuilder.AddMob(pickRandom(monsterMob6, monsterMob7));
     // Placed after the loop because the shrine section is known only once the loop has run.
     questItemManager.shrines.Add(new QuestItemTemplate("Gameitems/Misc/ShrineForest", levelSection, 8));

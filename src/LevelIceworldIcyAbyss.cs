@@ -253,7 +253,7 @@ public class LevelIceworldIcyAbyss : LevelIceworldBase {
         SetupQuest(QuestType.Iceworld_Bridge, 1);
         SetupQuest(QuestType.Iceworld_Cage, 1);
         SetupQuest(QuestType.Key, 1);
-        QuestType[] quests = GetQuestSetup(totalAreas);
+        QuestType[] questSetup = GetQuestSetup(totalAreas);
         for (int i = 0; i < totalAreas; i++) {
             switch (availableAreas[i]) {
                 case Area.Path:
@@ -271,8 +271,8 @@ public class LevelIceworldIcyAbyss : LevelIceworldBase {
                     sectionBuilder.AddMob(mobT2_2, mobT2_2, mobT1_1, mobT1_1, mobT1_2);
                     break;
             }
-            Debug.Log("Quest in section " + i + ": " + quests[i]);
-            switch (quests[i]) {
+            Debug.Log("Quest in section " + i + ": " + questSetup[i]);
+            switch (questSetup[i]) {
                 case QuestType.Iceworld_Bridge:
                     // The bridge quest keeps the listed order, so the gate connector comes before
                     // the plain one. Doors go on both this section and the natural connector after

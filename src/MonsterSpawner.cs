@@ -231,16 +231,15 @@ using System.Collections.Generic;
           DoodadTile[,] doodadMap = DoodadManager.Instance.DoodadMap;
           
           List<Vector2> tempGrid = new List<Vector2>();
-          // The names are swapped: maxX and maxZ are the lower bounds and minX and minZ the upper
-          // ones. Rect 2..5 gives x from 7 up to 20.
-          int maxX = (int)rect.xMin * 4 - 1;
-          int maxZ = (int)rect.yMin * 4 - 1;
-          int minX = (int)rect.xMax * 4 + 1;
-          int minZ = (int)rect.yMax * 4 + 1;
+          // Rect 2..5 gives x from 7 up to 20.
+          int minX = (int)rect.xMin * 4 - 1;
+          int minZ = (int)rect.yMin * 4 - 1;
+          int maxX = (int)rect.xMax * 4 + 1;
+          int maxZ = (int)rect.yMax * 4 + 1;
 
-          for (int x = maxX; x < minX; x += 2)
+          for (int x = minX; x < maxX; x += 2)
           {
-              for (int z = maxZ; z < minZ; z += 2)
+              for (int z = minZ; z < maxZ; z += 2)
               {
                   if (doodadMap[x, z].ProtectionLevel <= dirtInCentre  && doodadMap[x, z].reachable && doodadMap[x + 1, z].reachable && doodadMap[x + 1, z + 1].reachable && doodadMap[x, z + 1].reachable)
                   {

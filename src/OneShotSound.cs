@@ -19,13 +19,13 @@ public class OneShotSound : MonoBehaviour
         bool foundOneShotSound = false;
         do
         {
-            OneShotSound[] asgs = FindObjectsOfType<OneShotSound>();
-            foreach (OneShotSound asg in asgs)
+            OneShotSound[] oneShots = FindObjectsOfType<OneShotSound>();
+            foreach (OneShotSound oneShot in oneShots)
             {
-                if (!asg.GetComponent<AudioSource>().isPlaying)
+                if (!oneShot.GetComponent<AudioSource>().isPlaying)
                 {
-                    asg.transform.position = position;
-                    asg.Play(clip, volume, is2DSound);
+                    oneShot.transform.position = position;
+                    oneShot.Play(clip, volume, is2DSound);
                     foundOneShotSound = true;
                     break;
                 }
@@ -44,9 +44,9 @@ public class OneShotSound : MonoBehaviour
         {
             // Each created object carries both an AudioSource and a OneShotSound, because Awake
             // and the idle check both read the AudioSource.
-            var src = new GameObject("OneShotSound").AddComponent<AudioSource>().gameObject.AddComponent<OneShotSound>();
+            var oneShot = new GameObject("OneShotSound").AddComponent<AudioSource>().gameObject.AddComponent<OneShotSound>();
             // Kept across scene loads so later Play calls can reuse it.
-            DontDestroyOnLoad(src.gameObject);
+            DontDestroyOnLoad(oneShot.gameObject);
         }
     }
 

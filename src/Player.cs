@@ -208,21 +208,21 @@ public class Player : MonoBehaviour
 		//Get Boost Summary -> resetBoost for calculating the price in the shop, after retruning from another scene a new check has to be made
 		BoostSummary boostSummary = Main.ShopManager.CreateBoostSummary(resetBoosts);
 		//Get Upgrade Summary
-		StatSummary statSummary2 = Main.UpgradeManager.CreateUpgradeSummary();
+		StatSummary upgradeSummary = Main.UpgradeManager.CreateUpgradeSummary();
 
 		//Sum up totals
-		statSummary.CritChance += statSummary2.CritChance + this.attackingObj.critChance;
+		statSummary.CritChance += upgradeSummary.CritChance + this.attackingObj.critChance;
 		// Armor and ItemChance take only base plus upgrade, with no component value added.
-		statSummary.Armor += statSummary2.Armor;
-		statSummary.Damage += statSummary2.Damage + boostSummary.Damage + Main.PlayerStats.Damage;
-		statSummary.DamageReflectFactor += statSummary2.DamageReflectFactor + this.attackable.damageReflect;
-		statSummary.DodgeChance += statSummary2.DodgeChance + this.attackable.chanceToDodge;
-		statSummary.Health += statSummary2.Health + boostSummary.Health + Main.PlayerStats.Health;
-		statSummary.OrbHealthFactor += statSummary2.OrbHealthFactor + this.collectingObj.orbHealthFactor;
-		statSummary.SpeedFactor += statSummary2.SpeedFactor + this.movingObj.BaseSpeedMultiplier;
-		statSummary.ShrineDurationFactor += statSummary2.ShrineDurationFactor + this.buffableObj.shrineDurationFactor;
-		statSummary.GoldDropFactor += statSummary2.GoldDropFactor + this.collectingObj.goldDropMultiplier;
-		statSummary.ItemChance += statSummary2.ItemChance;
+		statSummary.Armor += upgradeSummary.Armor;
+		statSummary.Damage += upgradeSummary.Damage + boostSummary.Damage + Main.PlayerStats.Damage;
+		statSummary.DamageReflectFactor += upgradeSummary.DamageReflectFactor + this.attackable.damageReflect;
+		statSummary.DodgeChance += upgradeSummary.DodgeChance + this.attackable.chanceToDodge;
+		statSummary.Health += upgradeSummary.Health + boostSummary.Health + Main.PlayerStats.Health;
+		statSummary.OrbHealthFactor += upgradeSummary.OrbHealthFactor + this.collectingObj.orbHealthFactor;
+		statSummary.SpeedFactor += upgradeSummary.SpeedFactor + this.movingObj.BaseSpeedMultiplier;
+		statSummary.ShrineDurationFactor += upgradeSummary.ShrineDurationFactor + this.buffableObj.shrineDurationFactor;
+		statSummary.GoldDropFactor += upgradeSummary.GoldDropFactor + this.collectingObj.goldDropMultiplier;
+		statSummary.ItemChance += upgradeSummary.ItemChance;
 		return statSummary;
 	}
 

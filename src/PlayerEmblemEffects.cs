@@ -147,10 +147,10 @@ public class PlayerEmblemEffects : MonoBehaviour
 	{
 		// All three triggers are evaluated before combining, so every matching effect fires;
 		// short-circuiting with || would skip the later ones.
-		bool a = TriggerFireWall();
-		bool b = TriggerBurstingIce(pos);
-		bool c = TriggerDeathStrike(pos, target);
-		return (a || b || c);
+		bool fireWallCast = TriggerFireWall();
+		bool iceBurstCast = TriggerBurstingIce(pos);
+		bool deathStrikeCast = TriggerDeathStrike(pos, target);
+		return (fireWallCast || iceBurstCast || deathStrikeCast);
 	}
 
 	public virtual bool ProcessJumpAttack(Vector3 pos)
@@ -184,10 +184,10 @@ public class PlayerEmblemEffects : MonoBehaviour
 			Projectile fireWall = Game.AssetLibrary.GetPrefabFromPool(fireWallPrefab, startPos, null) as Projectile;
 			// Upgrade levels are taken as starting at 1 here, so level 1 gives the base lifetime
 			// and the max level doubles it; e.g. base 4, level 3 of 5 gives 4 + 4/4*2 = 6.
-			float base2 = skill.UpgradeLevel - 1;
-			float division2 = skill.MaxUpgradeLevel - 1;
-			((LineSpawnProjectile)fireWall).maxLifeTime = Props.SKILL_FIRE_WALL_LIFETIME + (Props.SKILL_FIRE_WALL_LIFETIME / division2 * base2);
-			((LineSpawnProjectile)fireWall).spawnedLifeTime = Props.SKILL_FIRE_WALL_FIRE_LIFETIME + (Props.SKILL_FIRE_WALL_FIRE_LIFETIME / division2 * base2);
+			float upgradeSteps = skill.UpgradeLevel - 1;
+			float maxUpgradeSteps = skill.MaxUpgradeLevel - 1;
+			((LineSpawnProjectile)fireWall).maxLifeTime = Props.SKILL_FIRE_WALL_LIFETIME + (Props.SKILL_FIRE_WALL_LIFETIME / maxUpgradeSteps * upgradeSteps);
+			((LineSpawnProjectile)fireWall).spawnedLifeTime = Props.SKILL_FIRE_WALL_FIRE_LIFETIME + (Props.SKILL_FIRE_WALL_FIRE_LIFETIME / maxUpgradeSteps * upgradeSteps);
 			// Direct damage is zero; the harm comes from the spawned objects.
 			DamageEntity dmg = new DamageEntity(0f,0f,0f,0f);
 			fireWall.initTarget(monoHolder.attackingObject, null, finalPos, dmg, 0f, 10f);
@@ -222,7 +222,7 @@ public class PlayerEmblemEffects : MonoBehaviour
 	private bool TriggerBurstingIce(Vector3 strikePos) {
 		Skill skill = Main.SkillManager.GetSkill("ice_strike");
 		if(buffableObject.HasBuffType(BuffType.IceWeapon1) && skill.Learned) {
-			bool hadSomeToes = false;
+			bool killedFrozen = false;
 			// Range grows from base to twice base at max upgrade; e.g. base 5, level 1 of 5 gives
 			// 6.
 			float range = Props.SKILL_ICE_STRIKE_RANGE + Props.SKILL_ICE_STRIKE_RANGE / skill.MaxUpgradeLevel * skill.UpgradeLevel;
@@ -235,14 +235,14 @@ public class PlayerEmblemEffects : MonoBehaviour
 						// Only frost that has already started counts, so enemies whose freeze is
 						// still pending survive the strike.
 						if(buff.Type == BuffType.Frost && buff.HasStarted) {
-							hadSomeToes = true;
+							killedFrozen = true;
 							((Component)enemie).GetComponent<Attackable>().KillWithMagic();
 						}
 					}
 				}
 			}
 			// The frozen-death sound plays once per strike no matter how many enemies died.
-			if(hadSomeToes) {
+			if(killedFrozen) {
 				Game.AudioHandler.Play(SoundType.FrozenDeath, strikePos);
 			}
 			// The cloud and spell sound play even when no frozen enemy was in range; the method

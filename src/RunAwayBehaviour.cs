@@ -33,8 +33,8 @@ public class RunAwayBehaviour : MonoBehaviour
 
 		runAwayTime = duration;
 
-        Vector3 dirToPlayer = Game.UnitManager.Player.transform.position;
-        Vector3 fleeDirection = (transform.position - dirToPlayer).normalized;
+        Vector3 playerPos = Game.UnitManager.Player.transform.position;
+        Vector3 fleeDirection = (transform.position - playerPos).normalized;
 
         // Flee target lies 100 units away from the player along the line through this unit; if
         // both positions match, normalized gives zero and the target is the unit's own position.

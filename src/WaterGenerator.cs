@@ -75,13 +75,13 @@ public class WaterGenerator
 
 	private void expandArea (Area area, int x, int y)
 	{
-		canBeExpandedTo(area, x+1, y);
-		canBeExpandedTo(area, x-1, y);
-		canBeExpandedTo(area, x, y+1);
-		canBeExpandedTo(area, x, y-1);
+		expandTo(area, x+1, y);
+		expandTo(area, x-1, y);
+		expandTo(area, x, y+1);
+		expandTo(area, x, y-1);
 	}
 
-	private void canBeExpandedTo (Area area, int x, int y)
+	private void expandTo (Area area, int x, int y)
 	{
 		// Also accepts cells next to a BorderHidden cell, so pools reach one cell past the hidden
 		// border. Recursion depth grows with the area size.
@@ -144,7 +144,7 @@ public class WaterGenerator
 		int ts = TerrainManager.Instance.TileSize;
 
 		GameObject prefab = level.liquidPrefab;
-		GameObject g = new GameObject("Water");
+		GameObject waterParent = new GameObject("Water");
 
 		foreach (Area area in areas)
 		{
@@ -169,7 +169,7 @@ public class WaterGenerator
 			float height = calculateHeight(area);
 
 			GameObject go = GameObject.Instantiate(prefab) as GameObject;
-			go.transform.parent   = g.transform;
+			go.transform.parent   = waterParent.transform;
 			go.transform.position = new Vector3(area.xMin * ts - ts, 0, area.yMin * ts - ts);
 			go.name = "Water_" + ++count;
 
