@@ -133,7 +133,7 @@ public class Buff {
 		}
 
 		if (buffProjection != null && !reset){
-			buffProjectionInstance = (GameObject.Instantiate(buffProjection.gameObject) as GameObject).GetComponent<BuffVisualisation>();
+			buffProjectionInstance = GameObject.Instantiate(buffProjection.gameObject).GetComponent<BuffVisualisation>();
 			buffProjectionInstance.StartVisualisation(target.gameObject);
 		}
 		if (iconName != string.Empty){

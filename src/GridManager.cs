@@ -256,7 +256,7 @@ public class GridManager
     /// <summary>
     /// With 0.4 tiles, 30 per row cover 12 world units.
     /// </summary>
-    public int TilesPerRow { get { return (int) 30; } }
+    public int TilesPerRow { get { return 30; } }
     public Grid Grid { get { return grid; } }
     #endregion Accessors
 }

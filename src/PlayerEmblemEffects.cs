@@ -229,14 +229,14 @@ public class PlayerEmblemEffects : MonoBehaviour
 			List<Enemy> enemies = Game.UnitManager.getAllEnemiesInArea(this.gameObject, range);
 			foreach(Enemy enemie in enemies)
 			{
-				BuffableObject behaviour = ((Component)enemie).GetComponent<BuffableObject>();
+				BuffableObject behaviour = enemie.GetComponent<BuffableObject>();
 				if(behaviour != null && behaviour.HasBuffType(BuffType.Frost)) {
 					foreach(Buff buff in behaviour.ActiveBuffs) {
 						// Only frost that has already started counts, so enemies whose freeze is
 						// still pending survive the strike.
 						if(buff.Type == BuffType.Frost && buff.HasStarted) {
 							killedFrozen = true;
-							((Component)enemie).GetComponent<Attackable>().KillWithMagic();
+							enemie.GetComponent<Attackable>().KillWithMagic();
 						}
 					}
 				}
@@ -305,7 +305,7 @@ public class PlayerEmblemEffects : MonoBehaviour
 			List<StandingObject> units = Game.UnitManager.getAllUnitsInArea(this.gameObject, range);
 			foreach(StandingObject unit in units)
 			{
-				BuffableObject behaviour = ((Component)unit).GetComponent<BuffableObject>();
+				BuffableObject behaviour = unit.GetComponent<BuffableObject>();
 				if(behaviour != null && behaviour.HasBuffType(BuffType.Vampire)) {
 					Game.AssetLibrary.GetPrefabFromPool("Effects/Attacks/ExecutionDeathFX", behaviour.transform.position, null);
 					behaviour.GetComponent<Attackable>().KillWithMagic();

@@ -168,7 +168,7 @@ public class WaterGenerator
 
 			float height = calculateHeight(area);
 
-			GameObject go = GameObject.Instantiate(prefab) as GameObject;
+			GameObject go = GameObject.Instantiate(prefab);
 			go.transform.parent   = waterParent.transform;
 			go.transform.position = new Vector3(area.xMin * ts - ts, 0, area.yMin * ts - ts);
 			go.name = "Water_" + ++count;
