@@ -183,8 +183,7 @@ public class Buff {
 	private void tickBuff(){
 		float usingValue = 0;
 		if (isContinuous) {
-			float deltaTime = Time.deltaTime;
-			usingValue = value/(maxLifeTime/deltaTime);
+			usingValue = value/(maxLifeTime/Time.deltaTime);
 		} else {
 			usingValue = value/(maxLifeTime/tickInterval);
 		}

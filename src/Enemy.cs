@@ -90,13 +90,10 @@ public class Enemy : MonoBehaviour
     {
         if (difficultyScale != null)
         {
-            var prevValue = difficultyScale.Value;
-            var prevMutiplicator = prevValue;
-            monoHolder.attackingObject.attackDamage /= prevMutiplicator;
+            monoHolder.attackingObject.attackDamage /= difficultyScale.Value;
         }
 
-        var multiplicator = scale;
-        monoHolder.attackingObject.attackDamage *= multiplicator;
+        monoHolder.attackingObject.attackDamage *= scale;
 
         difficultyScale = scale;
     }

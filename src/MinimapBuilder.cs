@@ -70,18 +70,14 @@ public class MinimapBuilder : MonoBehaviour {
 		TL = new Vector2((TL.x + 0.5F*w) / w, (TL.y + 0.5F*h) / h);
 		TR = new Vector2((TR.x + 0.5F*w) / w, (TR.y + 0.5F*h) / h);
 
-		Vector2[] uv = new Vector2[] { BL,TR,BR,TL};
-
-		return uv;
+		return new Vector2[] { BL,TR,BR,TL};
 	}
 	Vector2 rotateVector(Vector2 v, float deg) {
 		float angle = deg * (Mathf.PI / 180);
 		float newx = v.x * Mathf.Cos(angle) - v.y * Mathf.Sin(angle);
 		float newy = v.x * Mathf.Sin(angle) + v.y * Mathf.Cos(angle);
 
-		Vector2 values = new Vector2(newx, newy);
-
-		return values;
+		return new Vector2(newx, newy);
 	}
 
 	void drawMiniMapTiles(Texture2D tex) {

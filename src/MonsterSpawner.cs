@@ -25,8 +25,7 @@ using System.Collections.Generic;
 
               List<MapBlock> preparedMobBlocks = new List<MapBlock> (level.sections [s].blocks);
               List<MapBlock> blocksRelevantForMob = preparedMobBlocks.FindAll (delegate(MapBlock x) {
-                  bool checkingForOccupiedWonHere = true;
-                  return x.template.isOccupied == checkingForOccupiedWonHere;
+                  return x.template.isOccupied;
               });
               if (level.sections [s].autosortMobs) {
                   blocksRelevantForMob.Sort ((MapBlock m1, MapBlock m2) => {
