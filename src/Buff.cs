@@ -133,7 +133,7 @@ public class Buff {
 		}
 
 		if (buffProjection != null && !reset){
-			buffProjectionInstance = (GameObject.Instantiate(buffProjection.gameObject) as GameObject).GetComponent<BuffVisualisation>();
+			buffProjectionInstance = GameObject.Instantiate(buffProjection.gameObject).GetComponent<BuffVisualisation>();
 			buffProjectionInstance.StartVisualisation(target.gameObject);
 		}
 		if (iconName != string.Empty){
@@ -183,8 +183,7 @@ public class Buff {
 	private void tickBuff(){
 		float usingValue = 0;
 		if (isContinuous) {
-			float deltaTime = Time.deltaTime;
-			usingValue = value/(maxLifeTime/deltaTime);
+			usingValue = value/(maxLifeTime/Time.deltaTime);
 		} else {
 			usingValue = value/(maxLifeTime/tickInterval);
 		}

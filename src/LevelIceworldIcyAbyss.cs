@@ -6,9 +6,6 @@ using UnityEngine;
 /// </summary>
 public class LevelIceworldIcyAbyss : LevelIceworldBase {
 
-    /// <summary>
-    /// The values must stay 0 to 3, because setupShape matches the areas by these literal numbers.
-    /// </summary>
     private static class Area {
         public const int Path = 0;
         public const int Labyrinth = 1;
@@ -256,28 +253,26 @@ public class LevelIceworldIcyAbyss : LevelIceworldBase {
         SetupQuest(QuestType.Iceworld_Bridge, 1);
         SetupQuest(QuestType.Iceworld_Cage, 1);
         SetupQuest(QuestType.Key, 1);
-        QuestType[] quests = GetQuestSetup(totalAreas);
+        QuestType[] questSetup = GetQuestSetup(totalAreas);
         for (int i = 0; i < totalAreas; i++) {
             switch (availableAreas[i]) {
-                // The case labels are the Area values written as literals: 0 Path, 1 Labyrinth, 2
-                // Abyss.
-                case 0: //Path
+                case Area.Path:
                     sectionBuilder.Add(new MapBlockTemplate[] { labyrinth });
                     sectionBuilder.Add(new MapBlockTemplate[] { bridge, bridgeStart, practiceField, ramp });
                     sectionBuilder.AddMob(mobT1_1, mobT1_1, mobT2_2, mobT2_2, mobT1_2);
                     break;
-                case 1:
+                case Area.Labyrinth:
                     sectionBuilder.Add(new MapBlockTemplate[] { labyrinth, bridgeStart, bridge, ramp, abyss });
                     sectionBuilder.AddMob(mobT2_2, mobT2_2, mobT1_1, mobT1_1, mobT1_2);
                     break;
-                case 2: //Abyss
+                case Area.Abyss:
                     sectionBuilder.Add(new MapBlockTemplate[] { bridgeStart });
                     sectionBuilder.Add(new MapBlockTemplate[] { labyrinth, bridge, end, ramp });
                     sectionBuilder.AddMob(mobT2_2, mobT2_2, mobT1_1, mobT1_1, mobT1_2);
                     break;
             }
-            Debug.Log("Quest in section " + i + ": " + quests[i]);
-            switch (quests[i]) {
+            Debug.Log("Quest in section " + i + ": " + questSetup[i]);
+            switch (questSetup[i]) {
                 case QuestType.Iceworld_Bridge:
                     // The bridge quest keeps the listed order, so the gate connector comes before
                     // the plain one. Doors go on both this section and the natural connector after
