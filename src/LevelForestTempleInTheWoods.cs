@@ -278,7 +278,7 @@ public class LevelForestTempleInTheWoods : LevelForestBase
     List<int> areas = GetRandomAreas(amount, Area.Temple, Area.Temple, Area.Temple, Area.WaterWood);
     areas.Add(Area.Boss);
     // The int overload of Range excludes the upper bound, so this picks index 0 or 1. Because the
-    // loop visits every index, levelSection is always set before line 346.
+    // loop visits every index, levelSection is always set before the shrine is added after it.
     int blockWithShrine = UnityEngine.Random.Range(0, amount);
     LevelSection levelSection = null;
     // Both quest types are registered before GetQuestSetup assigns one type, or none, to each
