@@ -36,7 +36,7 @@ public class CastedRocks : MonoBehaviour {
         }
         
         audioHandler.Play(SoundType.Attack, true);
-        Game.CameraShaker.Shake(.04f,.007f);
+        Game.CameraShaker.Shake(CameraShaker.NORMAL_INTENSITY,.007f);
 
     }
     

@@ -58,7 +58,7 @@ public class Explodable : ParticlesPooledObject
 
 		PlayExplosionSound();
 
-		Game.CameraShaker.Shake(0.02f, 0.007f);
+		Game.CameraShaker.Shake(CameraShaker.LOW_INTENSITY, 0.007f);
 	}
 
     void RemoveExplosion()

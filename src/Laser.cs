@@ -191,7 +191,7 @@ public class Laser : MonoBehaviour
     {
         if (laserObjectIsActive)
         {
-            Game.CameraShaker.Shake(0.02f, 0.007f);
+            Game.CameraShaker.Shake(CameraShaker.LOW_INTENSITY, 0.007f);
             
         }
     }
