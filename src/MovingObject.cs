@@ -37,8 +37,7 @@ public class MovingObject : StandingObject
 
     private MovingObject lastCollidedObj;
     private bool hasCollidedObj;
-    private Vector3 resumeWalkTarget;
-    private bool resumeWalk;
+    private Vector3? resumeWalkTarget;
 
     private WalkType currentWalkType;
 
@@ -118,8 +117,8 @@ public class MovingObject : StandingObject
                     InitNewAttackTarget(target);
                 else if(currentPath.smoothedWaypoints.Count > 1)
                     InitNewWalkTarget(LastPathTarget);
-                else if(resumeWalk)
-                    InitNewWalkTarget(resumeWalkTarget);
+                else if(resumeWalkTarget.HasValue)
+                    InitNewWalkTarget(resumeWalkTarget.Value);
 
                 lastCollidedObj = null;
                 hasCollidedObj = false;
@@ -280,7 +279,7 @@ public class MovingObject : StandingObject
             return;
         target = null;
         hasTarget = false;
-        resumeWalk = false;
+        resumeWalkTarget = null;
 
         // Only one request per unit is kept in the pathfinder at a time.
         if (currentRequest != null)
@@ -429,7 +428,6 @@ public class MovingObject : StandingObject
                 hasCollidedObj = true;
                 waitingTime = maxWaitingTime;
                 resumeWalkTarget = LastPathTarget;
-                resumeWalk = true;
                 stopWalking();
             }
         }
@@ -465,7 +463,6 @@ public class MovingObject : StandingObject
                 hasCollidedObj = true;
                 waitingTime = maxWaitingTime;
                 resumeWalkTarget = LastPathTarget;
-                resumeWalk = true;
                 stopWalking();
             }
         }
