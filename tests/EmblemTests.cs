@@ -33,12 +33,6 @@ public class EmblemTests : EngineTest
 		return player;
 	}
 
-	static void WaitForLesson(string skill)
-	{
-		TutorialController tutorial = Game.IngameGui.tutorialController;
-		Play.RunUntil(() => tutorial.gameObject.activeSelf && tutorial.headline.text == Main.SkillManager.GetSkill(skill).Name, 300);
-	}
-
 	static Enemy TrollAt(Player player, Vector3 offset)
 	{
 		Enemy troll = Play.TrollAhead(player, 0f);
@@ -82,11 +76,11 @@ public class EmblemTests : EngineTest
 	public void EachEmblemLessonFollowsTheLastUpToTheUltimate()
 	{
 		Player player = WalkIntoEmblem("Fire");
-		WaitForLesson("fire_effect");
+		TutorialTests.WaitForHeadline(Main.SkillManager.GetSkill("fire_effect").Name);
 		Play.Press(Game.IngameGui.actionButton3);
-		WaitForLesson("fire_strike");
+		TutorialTests.WaitForHeadline(Main.SkillManager.GetSkill("fire_strike").Name);
 		Smash(player);
-		WaitForLesson("fire_ultimate");
+		TutorialTests.WaitForHeadline(Main.SkillManager.GetSkill("fire_ultimate").Name);
 		Assert.DoesNotContain("Exception", Log);
 	}
 

@@ -22,9 +22,15 @@ public class TutorialTests : EngineTest
 	/// <summary>Runs frames until the lesson shows (a notification on screen holds it back).</summary>
 	static void WaitFor(string lesson)
 	{
-		for (int i = 0; i < 300 && (Tutorial.headline.text != Name(lesson) || !Tutorial.gameObject.activeSelf); i++)
+		WaitForHeadline(Name(lesson));
+	}
+
+	/// <summary>Runs frames until a lesson with this headline shows (an emblem's lessons are headed by the skill's name).</summary>
+	internal static void WaitForHeadline(string headline)
+	{
+		for (int i = 0; i < 300 && (Tutorial.headline.text != headline || !Tutorial.gameObject.activeSelf); i++)
 			Frames(1);
-		Assert.Equal(Name(lesson), Tutorial.headline.text);
+		Assert.Equal(headline, Tutorial.headline.text);
 		Assert.True(Tutorial.HasTutorialRunning);
 	}
 
