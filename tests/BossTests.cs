@@ -101,6 +101,7 @@ public class BossTests : EngineTest
 		// defeat has been shown), and only his played death clip throws the stone letter.
 		MobSpawner spawner = boss.GetComponent<MobSpawner>();
 		Play.RunUntil(() => spawner.Count == 2);
+		Assert.All(spawner.SpawnedMobs, mob => Assert.NotNull(mob.GetComponent<ItemContainer>()));
 		CollectableQuestItem letter = ThrownAtDeath(boss, () => Object.FindObjectOfType<CollectableQuestItem>());
 		Assert.All(spawner.SpawnedMobs, mob => Assert.False(mob.GetComponent<Enemy>().IsAlive));
 		Picks(letter);

@@ -618,6 +618,8 @@ static class GameScene
 		mobs.numOfMobsToSpawn = 2;
 		mobs.spawnInterval = 1f;
 		mobs.rangeRadius = 8f;
+		// The boss's handler puts a health globe in its minions' ItemContainer, so they drop.
+		mobs.disableMobsDroppingObjects = false;
 	}
 
 	/// <summary>A boss's drop: a prefab whose child, thrown to the player, is the pickup.</summary>
