@@ -618,7 +618,7 @@ static class GameScene
 		mobs.numOfMobsToSpawn = 2;
 		mobs.spawnInterval = 1f;
 		mobs.rangeRadius = 8f;
-		// The boss's handler puts a health globe in its minions' ItemContainer, so they drop.
+		// The boss's handler gives each minion a 60 % chance of a health globe in its ItemContainer, so they drop.
 		mobs.disableMobsDroppingObjects = false;
 	}
 
